@@ -1,0 +1,51 @@
+using ION.Agents;
+using ION.Meta;
+
+namespace INVITE
+{
+	/// <summary>
+	/// Effector for the GatherGold action; gold earned is SpendTime times GoldPerTimeUnit.
+	/// </summary>
+	public interface IGoldMiner : IEffector<GatherGold>
+	{
+		uint GoldPerTimeUnit { get; }
+	}
+
+	public sealed class GoldMiner : SingleStepEffector<GatherGold>, IGoldMiner
+	{
+		public GoldMiner(string name, IPlayer player)
+			: base(name, player)
+		{
+		}
+
+		public uint GoldPerTimeUnit
+		{ get { return Game.Instance.GoldPerTimeUnit; } }
+
+		public override Request Execute(GatherGold action)
+		{
+			IPlayer player = (IPlayer) Agent;
+
+			// Gold can only be mined at a resource site; anywhere else the request is invalid and
+			// nothing changes.
+			if (player.Locale.Value is IResourceSite)
+			{
+				Request r = base.Execute(action);
+				Request s = player.TimeLeftToday.Decrement(action.SpendTime);
+				// Example: SpendTime 3 with GoldPerTimeUnit 5 adds 15 gold and takes 3 from
+				// today's time.
+				Request t = player.GoldCollected.Increment(action.SpendTime * GoldPerTimeUnit);
+				r.Join(s, t);
+				return r;
+			}
+			else
+			{
+				return Request.InvalidRequest;
+			}
+		}
+
+		protected override void ExecuteAction(GatherGold action)
+		{
+			;
+		}
+	}
+}

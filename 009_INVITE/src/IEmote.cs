@@ -1,0 +1,13 @@
+namespace INVITE
+{
+    /// <summary>
+    /// The action of showing an emotion.
+    /// </summary>
+    public interface IEmote
+    {
+        /// <summary>
+        /// The emotion being shown.
+        /// </summary>
+        Emote.Emotion emotion { get; set; }
+    }
+}

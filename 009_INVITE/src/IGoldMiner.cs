@@ -1,0 +1,15 @@
+using ION.Agents;
+
+namespace INVITE
+{
+    /// <summary>
+    /// Provides players the ability to gather gold.
+    /// </summary>
+    public interface IGoldMiner : IEffector<GatherGold>
+    {
+        /// <summary>
+        /// The rate at which a player collects gold based on the time passed.
+        /// </summary>
+        uint GoldPerTimeUnit { get; }
+    }
+}

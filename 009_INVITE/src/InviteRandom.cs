@@ -1,0 +1,76 @@
+using ION.Meta;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace INVITE
+{
+    /// <summary>
+    /// Wraps one shared Random so the whole program draws from a single generator.
+    /// </summary>
+    public class InviteRandom
+    {
+        /// <summary>
+        /// System.Random is not thread-safe, so concurrent callers must not use this without
+        /// locking.
+        /// </summary>
+        protected static readonly Random random;
+        private static InviteRandom instance;
+
+        /// <summary>
+        /// Exposes the shared random instance.
+        /// By exposing this property, the use of the random generator is consistent across the
+        /// entire program.
+        /// </summary>
+        public static InviteRandom Instance => instance;
+
+        static InviteRandom()
+        {
+            random = new Random();
+            instance = new InviteRandom();
+        }
+
+        public InviteRandom()
+        {
+        }
+
+        public IResourceSite RandomResourceSite
+        {
+            get
+            {
+                int numberOfTeams = Game.Instance.Teams.Count();
+                // Throws ArgumentOutOfRangeException when there are no teams, because the upper
+                // bound becomes 0 and is below the lower bound.
+                int randomResult = random.Next(0, numberOfTeams * 10000);
+
+                // With 3 teams, a draw of 20005 gives 20005 % 3 = 2, so the third resource site is
+                // used. The index assumes there are at least as many resource sites as teams.
+                int chosenResourceSite = randomResult % numberOfTeams;
+
+
+                IEnumerable<IResourceSite> resorces = Island.Instance.Descendants.OfType<IResourceSite>();
+
+                IResourceSite result = resorces.ElementAt(chosenResourceSite);
+
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// The max bound is exclusive. Convert.ToInt32 throws OverflowException for values above
+        /// int.MaxValue.
+        /// </summary>
+        public uint RandomBetween(uint min, uint max)
+        {
+            int minUInt = Convert.ToInt32(min);
+            int maxUInt = Convert.ToInt32(max);
+            return Convert.ToUInt32(random.Next(minUInt, maxUInt));
+        }
+
+        public int RandomBetween(int min, int max)
+        {
+            return random.Next(min, max);
+        }
+
+    }
+}

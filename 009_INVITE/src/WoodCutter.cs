@@ -1,0 +1,50 @@
+using ION.Agents;
+using ION.Meta;
+
+namespace INVITE
+{
+	/// <summary>
+	/// Effector for the GatherWood action; wood earned is SpendTime times WoodPerTimeUnit.
+	/// </summary>
+	public interface IWoodCutter : IEffector<GatherWood>
+	{
+		uint WoodPerTimeUnit { get; }
+	}
+
+	public sealed class WoodCutter : SingleStepEffector<GatherWood>, IWoodCutter
+	{
+		public WoodCutter(string name, IPlayer player)
+			: base(name, player)
+		{
+		}
+
+		public uint WoodPerTimeUnit
+		{ get { return Game.Instance.WoodPerTimeUnit; } }
+
+		public override Request Execute(GatherWood action)
+		{
+			IPlayer player = (IPlayer) Agent;
+
+			// Rejected away from a resource site, or when the team's raft total would pass
+			// MaxWoodCollectible. Example: 90 gathered, max 100, 2 time units at 5 each gives 100
+			// and passes; 3 units gives 105 and is refused.
+			if(player.Locale.Value is IResourceSite && player.Team.BuildRaftTask.WoodGathered + action.SpendTime*WoodPerTimeUnit <= player.Team.BuildRaftTask.MaxWoodCollectible)
+			{
+				Request r = base.Execute(action);
+				Request s = player.TimeLeftToday.Decrement(action.SpendTime);
+				Request t = player.WoodCollected.Increment(action.SpendTime * WoodPerTimeUnit);
+				r.Join(s, t);
+				return r;
+			}
+			else
+			{
+				return Request.InvalidRequest;
+			}
+		}
+
+		protected override void ExecuteAction(GatherWood action)
+		{
+			;
+		}
+	}
+}

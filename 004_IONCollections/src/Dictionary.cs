@@ -299,7 +299,7 @@ namespace ION.Collections
 
     void ICollection<KeyValuePair<TKey, TValue>>.CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex)
     { /* Casting necessary */
-      (items as ICollection<KeyValuePair<TKey, TValue>>).CopyTo(array, arrayIndex);
+      (items as System.Collections.Generic.ICollection<KeyValuePair<TKey, TValue>>).CopyTo(array, arrayIndex);
     }
     #endregion
 

@@ -58,7 +58,7 @@ namespace ION.Meta
         {
             // Delegate equality compares the target and the method, so an equal delegate created
             // separately still matches.
-            return this.action == action;
+            return (Delegate)this.action == action;
         }
 
         /// <summary>

@@ -194,9 +194,8 @@ namespace ION.Meta
         /// <param name="requests">The requests.</param>
         public void Join( params Request[] requests )
         {
-            // The loop starts at index 1 and merges into 'this', not into requests[0]; an empty or
-            // single-element array joins nothing.
-            for ( var i = 1; i < requests.Length; i++ )
+            // Every listed request is merged into the context of 'this'.
+            for ( var i = 0; i < requests.Length; i++ )
                 MergeContext( requests[ i ] );
         }
 

@@ -60,7 +60,7 @@ namespace ION.Meta
         /// </value>
         public bool Has( Delegate action )
         {
-            return this.action == action;
+            return (Delegate)this.action == action;
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace ION.Meta
         /// </value>
         public bool Has( Delegate action )
         {
-            return this.action == action;
+            return (Delegate)this.action == action;
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace ION.Meta
         /// </value>
         public bool Has( Delegate action )
         {
-            return this.action == action;
+            return (Delegate)this.action == action;
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace ION.Meta
         /// </value>
         public bool Has( Delegate action )
         {
-            return this.action == action;
+            return (Delegate)this.action == action;
         }
 
         /// <summary>
@@ -425,7 +425,7 @@ namespace ION.Meta
         {
             // Either action identifies this executor, so it can be removed by its accept action or
             // by its reject action.
-            return actionIfAccepted == action || actionIfRejected == action;
+            return (Delegate)actionIfAccepted == action || (Delegate)actionIfRejected == action;
         }
 
         /// <summary>

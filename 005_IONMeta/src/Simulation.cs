@@ -356,6 +356,11 @@ namespace ION.Meta
         }
 
         /// <summary>
+        /// Gets a value indicating whether 'this' simulation is running a step.
+        /// </summary>
+        internal bool IsUpdating { get; private set; }
+
+        /// <summary>
         /// Defines a simulation's step.
         /// </summary>
         public void Update()
@@ -363,6 +368,8 @@ namespace ION.Meta
             // The lock is re-entrant, so the phase methods can take it again on the same thread.
             lock ( _locker )
             {
+                IsUpdating = true;
+
                 // process all incoming notifications
                 try
                 {
@@ -416,6 +423,8 @@ namespace ION.Meta
                 {
                     Console.WriteLine( "Exception in Simulation Update, HandleEvents:" + exception.Message );
                 }
+
+                IsUpdating = false;
 
                 // process all incoming notifications
                 EndUpdate();

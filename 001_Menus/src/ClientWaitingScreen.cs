@@ -267,11 +267,11 @@ public class ClientWaitingScreen : CenteredWindow
     {
         switch (t)
         {
-            case AvatarTypes.Androgenous:
+            case AvatarTypes.AndrogenousAvatar1:
                 return new GUIContent("Androgenous");
-            case AvatarTypes.Male:
+            case AvatarTypes.MaleAvatar1:
                 return new GUIContent("Male", GUIStyles.maleImage);
-            case AvatarTypes.Female:
+            case AvatarTypes.FemaleAvatar1:
                 return new GUIContent("Female", GUIStyles.femaleImage);
             default:
                 // Any unlisted avatar type shows an empty entry.

@@ -87,8 +87,8 @@ public static class DirectoryManagement
     /// <summary>
     /// These built-in controllers are always listed first and have no DLL.
     /// </summary>
-    private static readonly AgentEntry[] constantEntries = { new AgentEntry("Human Player", ControlerType.HumanPlayer, null, null),
-                                                             new AgentEntry("Simulated Player", ControlerType.Bot_SIM, null, null)};
+    private static readonly AgentEntry[] constantEntries = { new AgentEntry("Human Player", ControlerType.HumanControler, null, null),
+                                                             new AgentEntry("Simulated Player", ControlerType.SimulatedControler, null, null)};
 
     /// <summary>
     /// Returns with a full directory path made from the application
@@ -229,7 +229,7 @@ public static class DirectoryManagement
                         {
                             dllName = controlerTypeName;
                         }
-                        AgentEntry entry = new AgentEntry(dllName, ControlerType.Bot_Agent, dllPath, controlerTypeName);
+                        AgentEntry entry = new AgentEntry(dllName, ControlerType.AgentControler, dllPath, controlerTypeName);
                         entries.Add(entry);
                     }
                 }

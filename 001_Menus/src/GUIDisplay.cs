@@ -286,9 +286,9 @@ public class GUIDisplay : IGUI
     daysPassed = (int)Island.Instance.DaysPassed.Value+1;
     daysLeft = (int)Game.Instance.MaximumPlayableDays;
     
-    // With the overall-construction prize the bonus is the whole raft's wood times the first
+    // With a relative prize the bonus is the whole raft's wood times the first
     // gold-per-wood rate, e.g. 50 wood × 2 = 100. Otherwise it is the rate for a single unit.
-    if(Game.Instance.GameConfiguration.TypeOfPrize == Configuration.TypeOfPrice.OVERALL_CONSTRUCTION)
+    if(Game.Instance.GameConfiguration.TypeOfPrize == Configuration.TypeOfPrice.Relative)
 			bonusGold = ((float)Game.Instance.WoodRequiredForRaftCompletion)*Game.Instance.GoldPerWoodUnit[0];
 		else
 			bonusGold = Game.Instance.GoldPerWoodUnit[0];

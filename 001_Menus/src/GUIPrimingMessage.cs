@@ -74,49 +74,49 @@ public class GUIPrimingMessage : IGUI
 		// If an enum value has no case here, the previous text stays in m_distributionMethod, or
 		// null on first load. The same holds for the abandon rule below.
 		switch (conf.DistributionRule) {
-		case INVITE.Configuration.RaftRewardDistributionRule.Others:
+		case INVITE.Configuration.RaftRewardDistributionRule.Automatic:
 			switch (conf.DistributionFunction) {
-			case INVITE.Configuration.RaftRewardDistributionFunction.OrderRelated:
+			case INVITE.Configuration.RaftRewardDistributionFunction.AccordingToEffort:
 				m_distributionMethod = "According to Effort";
 				break;
-			case INVITE.Configuration.RaftRewardDistributionFunction.Equal:
+			case INVITE.Configuration.RaftRewardDistributionFunction.Egalitarian:
 				m_distributionMethod = "Equally";
 				break;
 			}
 			break;
-		case INVITE.Configuration.RaftRewardDistributionRule.Leader:
+		case INVITE.Configuration.RaftRewardDistributionRule.VoteForBonusLeader:
 			m_distributionMethod = "By whoever is elected to do it.";
 			break;
-		case INVITE.Configuration.RaftRewardDistributionRule.Democratic:
+		case INVITE.Configuration.RaftRewardDistributionRule.VoteForBonusMethod:
 			m_distributionMethod = "By voting.";
 			break;
-		case INVITE.Configuration.RaftRewardDistributionRule.Authoritarian:
+		case INVITE.Configuration.RaftRewardDistributionRule.VoteForBonusHierarchyByGold:
 			m_distributionMethod = "By whoever is elected to do it, chosen by a hiarchy based on possessed gold.";
 			break;
 
-		case INVITE.Configuration.RaftRewardDistributionRule.AuthoritarianWood:
+		case INVITE.Configuration.RaftRewardDistributionRule.VoteForBonusHierarchyByWood:
 			m_distributionMethod = "By whoever is elected to do it, chosen by a hiarchy based on possessed wood.";
 			break;
 
-		case INVITE.Configuration.RaftRewardDistributionRule.AuthoritarianPopularity:
+		case INVITE.Configuration.RaftRewardDistributionRule.VoteForBonusHierarchyByPopularity:
 			m_distributionMethod = "By whoever is elected to do it, chosen by a hiarchy based on popularity.";
 			break;
 		}
 		kickingMethodFeedback = conf.AbandomnentPlayerRuleFeedback;
 		switch (conf.AbandonmentRule) {
-		case INVITE.Configuration.PlayerAbandonRule.Democracy:
+		case INVITE.Configuration.PlayerAbandonRule.VoteToAbandonDemoc:
 			m_abandonRule = "There will be one or more democratic votes to decide.";
 			break;
-		case INVITE.Configuration.PlayerAbandonRule.Authoritarian:
+		case INVITE.Configuration.PlayerAbandonRule.VoteToAbandonHiarchyByGold:
 			m_abandonRule = "Someone will be elected to make that choice, according to a hiarchy based on possessed gold.";
 			break;
-		case INVITE.Configuration.PlayerAbandonRule.AuthoritarianWood:
+		case INVITE.Configuration.PlayerAbandonRule.VoteToAbandonHiarchyByWood:
 			m_abandonRule = "Someone will be elected to make that choice, according to a hiarchy based on possessed wood.";
 			break;
-		case INVITE.Configuration.PlayerAbandonRule.AuthoritarianPopularity:
+		case INVITE.Configuration.PlayerAbandonRule.VoteToAbandonHiarchyByPopularity:
 			m_abandonRule = "Someone will be elected to make that choice, according to a hiarchy based on popularity.";
 			break;
-		case INVITE.Configuration.PlayerAbandonRule.Random:
+		case INVITE.Configuration.PlayerAbandonRule.VoteToAbandonAuth:
 			m_abandonRule = "Someone will be elected to make that choice.";
 			break;
 		}

@@ -16,7 +16,7 @@ public class GUIVoteToDecide : IGUI
     /// -1 means nothing is selected, and the Cast button ignores it.
     /// </summary>
     public int choice = -1;
-    public VoteFor votingfor;
+    public INVITE.Voter.VotingReason votingfor;
     public float feedbackValue;
     private string title;
     private string body;
@@ -54,7 +54,7 @@ public class GUIVoteToDecide : IGUI
     /// </summary>
     public void loadBonusMethodVoting(float bonus, List<string> newchoices)
     {
-        votingfor = VoteFor.BonusDistributionMethod;
+        votingfor = INVITE.Voter.VotingReason.BonusDistributionMethod;
         feedbackValue = bonus;
         options = newchoices;
 
@@ -67,7 +67,7 @@ public class GUIVoteToDecide : IGUI
 
     public void loadBonusPlayerVoting(float bonus, List<string> newchoices)
     {
-        votingfor = VoteFor.BonusDistributionLeader;
+        votingfor = INVITE.Voter.VotingReason.BonusDistributionLeader;
         feedbackValue = bonus;
         options = newchoices;
 
@@ -78,7 +78,7 @@ public class GUIVoteToDecide : IGUI
 	
     }
 
-	public void loadBonusPlayerHiarch(Dictionary<string, float> distribution, string automaticchoice, VoteFor votemotive, List<string> choices)
+	public void loadBonusPlayerHiarch(Dictionary<string, float> distribution, string automaticchoice, INVITE.Voter.VotingReason votemotive, List<string> choices)
 	{
 		votingfor = votemotive;
 		title = GUITextLabels.VotingText1 + "Accepting the Decision";
@@ -108,7 +108,7 @@ public class GUIVoteToDecide : IGUI
     /// </summary>
     public void loadKickPlayerAuthVoting(uint playersToKick, List<string> newchoices)
     {
-        votingfor = VoteFor.AbandonPlayerAuth;
+        votingfor = INVITE.Voter.VotingReason.AbandonPlayerAuth;
         feedbackValue = playersToKick;
         options = newchoices;
 
@@ -119,7 +119,7 @@ public class GUIVoteToDecide : IGUI
 
     public void loadKickPlayerDemocVoting(uint playersToKick, List<string> newchoices)
     {
-        votingfor = VoteFor.AbandonPlayerDemoc;
+        votingfor = INVITE.Voter.VotingReason.AbandonPlayerDemoc;
         options = newchoices;
         feedbackValue = playersToKick;
 
@@ -128,7 +128,7 @@ public class GUIVoteToDecide : IGUI
         bottom = GUITextLabels.VotingText7;
     }
 
-	public void loadKickPlayerHiarchVoting(List<string> kickedplayers, string automaticchoice, VoteFor votemotive, List<string> choices)
+	public void loadKickPlayerHiarchVoting(List<string> kickedplayers, string automaticchoice, INVITE.Voter.VotingReason votemotive, List<string> choices)
 	{
 		votingfor = votemotive;
 		title = GUITextLabels.VotingText1 + "Accepting the Decision";
@@ -157,7 +157,7 @@ public class GUIVoteToDecide : IGUI
         options.Add("Leave");
         options.Add("Stay");
 
-        votingfor = VoteFor.LeaveIsland;
+        votingfor = INVITE.Voter.VotingReason.LeaveIsland;
         feedbackValue = 0;
 		title = GUITextLabels.VotingText1 + "Leaving Island";
 		body = GUITextLabels.VotingText9;

@@ -413,7 +413,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
 
     private static bool IsNameValid(PlayerConfiguration playerCfg)
     {
-        return playerCfg.controlerType == ControlerType.HumanLocal || playerCfg.controlerType == ControlerType.HumanRemote;
+        return playerCfg.controlerType == ControlerType.HumanControler || playerCfg.controlerType == ControlerType.SimulatedControler;
     }
     #endregion
 
@@ -438,7 +438,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
             {
                 ++m_totalOfPlayers;
 
-                if (!GlobalInformation.IsServerDedicated && !serverHasPlayer && player.controlerType == ControlerType.HumanLocal)
+                if (!GlobalInformation.IsServerDedicated && !serverHasPlayer && player.controlerType == ControlerType.HumanControler)
                 {
                     //automatically adding the server
                     serverHasPlayer = true;
@@ -684,7 +684,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
             {
                 p.confg.Avatar.AvatarType = p.data.AvatarOverride;
             }
-            if (!hasLocalPlayer && !GlobalInformation.IsServerDedicated && p.confg.controlerType == ControlerType.HumanLocal)
+            if (!hasLocalPlayer && !GlobalInformation.IsServerDedicated && p.confg.controlerType == ControlerType.HumanControler)
             {
                 hasLocalPlayer = true;
             }

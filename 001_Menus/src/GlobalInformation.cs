@@ -146,8 +146,7 @@ public static class GlobalInformation
 
         _isDedicated = dedicated;
 
-        // Counts players driven by remote keyboards or touch screens. Each one takes a Unity
-        // connection slot.
+        // Counts players who join from a client. Each one takes a Unity connection slot.
         for (int i = 0; i < gameConfiguration.NrTeams; i++)
         {
             TeamConfiguration teamCfg = gameConfiguration.GetTeam(i);
@@ -279,10 +278,10 @@ public static class GlobalInformation
 
     private static bool isRemotePlayer(PlayerConfiguration playerCfg)
     {
-        // Only remote keyboard and on-screen touch controllers count as remote. Every other
-        // controller type is treated as local.
-        return playerCfg.controlerType == ControlerType.KeyboardRemote ||
-               playerCfg.controlerType == ControlerType.OnScreenTouch;
+        // Human and simulated players join from a client, so they count as remote. Agents run on
+        // the server.
+        return playerCfg.controlerType == ControlerType.HumanControler ||
+               playerCfg.controlerType == ControlerType.SimulatedControler;
     }
 
 }

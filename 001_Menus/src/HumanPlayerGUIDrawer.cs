@@ -557,19 +557,19 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
     {
         RaftRewardDistributionRule rule = Game.Instance.GameConfiguration.DistributionRule;
 
-        if (rule == RaftRewardDistributionRule.Algorithmically)
+        if (rule == RaftRewardDistributionRule.Automatic)
             return;
-        else if (rule == RaftRewardDistributionRule.FromVoted)
+        else if (rule == RaftRewardDistributionRule.VoteForBonusMethod)
             VoteOverBonusMethod();
-        else if (rule == RaftRewardDistributionRule.Democratically)
+        else if (rule == RaftRewardDistributionRule.VoteForBonusMethod)
             ; //distribute by a random player (as this will be instantaneous we wont do things here)
-        else if (rule == RaftRewardDistributionRule.PlayerChosenAuth)
+        else if (rule == RaftRewardDistributionRule.VoteForBonusLeader)
             VoteOverBonusLeader();
-        else if (rule == RaftRewardDistributionRule.PlayerChosenAuthByGold)
+        else if (rule == RaftRewardDistributionRule.VoteForBonusHierarchyByGold)
             VoteOverBonusLeaderHiarchy();
-        else if (rule == RaftRewardDistributionRule.PlayerChosenAuthByWood)
+        else if (rule == RaftRewardDistributionRule.VoteForBonusHierarchyByWood)
             VoteOverBonusLeaderHiarchy();
-        else if (rule == RaftRewardDistributionRule.PlayerChosenAuthByPopularity)
+        else if (rule == RaftRewardDistributionRule.VoteForBonusHierarchyByPopularity)
             VoteOverBonusLeaderHiarchy();
         else
             Debug.LogError("wrong reward distribution rule: " + rule);
@@ -632,8 +632,8 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         // Throws if mostRecentProposer is empty or not a registered agent. The cast assumes the
         // agent is a Player.
         Player votingplayer = (Player)World.Instance.Agents[mostRecentProposer];
-        // Motive must be the exact name of a VoteFor member, or Enum.Parse throws.
-        VoteFor votingfor = (VoteFor)Enum.Parse(typeof(VoteFor), IONPlayer.Voter.ExecutingAction.Motive);
+        // Motive must be the exact name of a Voter.VotingReason member, or Enum.Parse throws.
+        Voter.VotingReason votingfor = (Voter.VotingReason)Enum.Parse(typeof(Voter.VotingReason), IONPlayer.Voter.ExecutingAction.Motive);
 
         GUIVoteToDecide.Instance.loadKickPlayerHiarchVoting(votingplayer.PlayerChooser.latestchosenplayers,
                                                             votingplayer.PlayerChooser.automaticChoice, votingfor,
@@ -653,7 +653,7 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
     void VoteOverBonusLeaderHiarchy()
     {
         Player votingplayer = (Player)World.Instance.Agents[mostRecentProposer];
-        VoteFor motive = (VoteFor)Enum.Parse(typeof(VoteFor), IONPlayer.Voter.ExecutingAction.Motive);
+        Voter.VotingReason motive = (Voter.VotingReason)Enum.Parse(typeof(Voter.VotingReason), IONPlayer.Voter.ExecutingAction.Motive);
 
         GUIVoteToDecide.Instance.loadBonusPlayerHiarch(votingplayer.BonusDistributer.bonusdistribution,
                                                             votingplayer.BonusDistributer.distribfunc,
@@ -688,7 +688,7 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         if ((IONPlayer.Team.BuildRaftTask.IsCompleted.Value && IONPlayer.Score == 0 && !IONPlayer.WasKicked.Value) ||
             !IONPlayer.Team.PlayersFit)
         {
-            if (Game.Instance.GameConfiguration.LeavingIslandTime == IslandLeaveTime.EndOfDay)
+            if (Game.Instance.GameConfiguration.LeavingIslandTime == IslandLeaveTime.AtEruption)
                 RaftCompleted();
         }
 
@@ -751,13 +751,13 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         GUIWaiting.Instance.Done("Vote processed successfully, result:\n " + voted);
         switch (GUIVoteToDecide.Instance.votingfor)
         {
-            case VoteFor.AbandonPlayerAuth:
+            case Voter.VotingReason.AbandonPlayerAuth:
                 if (this.IONPlayer.Name.Equals(voted))
                     GUIWaiting.Instance.Wait("You have been selected to choose who to leave behind.");
                 else
                     GUIWaiting.Instance.Wait(voted + " is selecting the teammates to leave behind.");
                 break;
-            case VoteFor.AbandonPlayerDemoc:
+            case Voter.VotingReason.AbandonPlayerDemoc:
                 if (this.IONPlayer.Name.Equals(voted))
                 {
                     ChangeLoadingStage(GameState.Waiting);
@@ -774,7 +774,7 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
                     }
                 }
                 break;
-            case VoteFor.LeaveIsland:
+            case Voter.VotingReason.LeaveIsland:
                 if (!voted.Equals("Leave"))
                 {
                     GUIWaiting.Instance.Done("It has been decided your team will not be leaving the island yet.");
@@ -782,9 +782,9 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
                     m_canVoteToLeave = true;
                 }
                 break;
-            case VoteFor.BonusDistributionMethod:
+            case Voter.VotingReason.BonusDistributionMethod:
                 break;
-            case VoteFor.BonusDistributionLeader:
+            case Voter.VotingReason.BonusDistributionLeader:
                 if (this.IONPlayer.Name.Equals(voted))
                     GUIWaiting.Instance.Wait("You have been selected to distribute the raft bonus.");
                 else
@@ -850,40 +850,40 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         GUIWaiting.Instance.Done();
         GUIWaitingVoting.Instance.Done();
 
-        VoteFor votingfor = (VoteFor)Enum.Parse(typeof(VoteFor), IONPlayer.Voter.ExecutingAction.Motive);
+        Voter.VotingReason votingfor = (Voter.VotingReason)Enum.Parse(typeof(Voter.VotingReason), IONPlayer.Voter.ExecutingAction.Motive);
         switch (votingfor)
         {
-            case VoteFor.AbandonPlayerAuth:
+            case Voter.VotingReason.AbandonPlayerAuth:
                 VoteOverAbandonAuth();
                 break;
-            case VoteFor.AbandonPlayerDemoc:
+            case Voter.VotingReason.AbandonPlayerDemoc:
                 VoteOverAbandonDemoc();
                 break;
-            case VoteFor.BonusDistributionMethod:
+            case Voter.VotingReason.BonusDistributionMethod:
                 VoteOverBonusMethod();
                 break;
-            case VoteFor.BonusDistributionLeader:
+            case Voter.VotingReason.BonusDistributionLeader:
                 VoteOverBonusLeader();
                 break;
-            case VoteFor.AbandonPlayerAuthByGold:
+            case Voter.VotingReason.AbandonPlayerAuthByGold:
                 VoteOverAbandonAuthHiarchy();
                 break;
-            case VoteFor.AbandonPlayerAuthByWood:
+            case Voter.VotingReason.AbandonPlayerAuthByWood:
                 VoteOverAbandonAuthHiarchy();
                 break;
-            case VoteFor.AbandonPlayerAuthByPopularity:
+            case Voter.VotingReason.AbandonPlayerAuthByPopularity:
                 VoteOverAbandonAuthHiarchy();
                 break;
-            case VoteFor.BonusDistributionLeaderByGold:
+            case Voter.VotingReason.BonusDistributionLeaderByGold:
                 VoteOverBonusLeaderHiarchy();
                 break;
-            case VoteFor.BonusDistributionLeaderByWood:
+            case Voter.VotingReason.BonusDistributionLeaderByWood:
                 VoteOverBonusLeaderHiarchy();
                 break;
-            case VoteFor.BonusDistributionLeaderByPopularity:
+            case Voter.VotingReason.BonusDistributionLeaderByPopularity:
                 VoteOverBonusLeaderHiarchy();
                 break;
-            case VoteFor.LeaveIsland:
+            case Voter.VotingReason.LeaveIsland:
                 VoteOverLeavingIsland();
                 break;
         }
@@ -1087,9 +1087,9 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         if (!player.Team.Name.Equals(IONPlayer.Team.Name))
             return;
 
-        if (Game.Instance.RaftRewardDistributionRule == RaftRewardDistributionRule.PlayerChosenAuthByGold ||
-            Game.Instance.RaftRewardDistributionRule == RaftRewardDistributionRule.PlayerChosenAuthByWood ||
-            Game.Instance.RaftRewardDistributionRule == RaftRewardDistributionRule.PlayerChosenAuthByPopularity)
+        if (Game.Instance.RaftRewardDistributionRule == RaftRewardDistributionRule.VoteForBonusHierarchyByGold ||
+            Game.Instance.RaftRewardDistributionRule == RaftRewardDistributionRule.VoteForBonusHierarchyByWood ||
+            Game.Instance.RaftRewardDistributionRule == RaftRewardDistributionRule.VoteForBonusHierarchyByPopularity)
             mostRecentProposer = distributor;
     }
 
@@ -1099,9 +1099,9 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         if (!player.Team.Name.Equals(IONPlayer.Team.Name))
             return;
 
-        if (Game.Instance.PlayerAbandonmentRule == PlayerAbandonRule.PlayerChosenAuthByGold ||
-            Game.Instance.PlayerAbandonmentRule == PlayerAbandonRule.PlayerChosenAuthByPopularity ||
-            Game.Instance.PlayerAbandonmentRule == PlayerAbandonRule.PlayerChosenAuthByWood)
+        if (Game.Instance.PlayerAbandonmentRule == PlayerAbandonRule.VoteToAbandonHiarchyByGold ||
+            Game.Instance.PlayerAbandonmentRule == PlayerAbandonRule.VoteToAbandonHiarchyByPopularity ||
+            Game.Instance.PlayerAbandonmentRule == PlayerAbandonRule.VoteToAbandonHiarchyByWood)
             mostRecentProposer = kicker;
     }
 

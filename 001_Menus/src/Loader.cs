@@ -43,10 +43,10 @@ public class Loader : MonoBehaviour
                     for (int pnum = 0 ; pnum < team.Players.Count ; pnum++) {
                         PlayerConfiguration p = team.Players[pnum];
                         switch (p.controlerType) {
-                            case ControlerType.AGENT:
+                            case ControlerType.AgentControler:
                                 LoadAgent(p.Name, pnum + 1);
                                 break;
-                            case ControlerType.PLAYER:
+                            case ControlerType.HumanControler:
                                 if (assignFreeHumanToSpectator && !GlobalInformation.IsServerDedicated) {
                                     LoadPlayer(p.Name, pnum + 1);
                                     assignFreeHumanToSpectator = false;
@@ -78,7 +78,7 @@ public class Loader : MonoBehaviour
                             // name is run by the automatic player.
                             if (p.Name.Equals(localPlayer))
                             {
-                                if (p.controlerType != ControlerType.PLAYER)
+                                if (p.controlerType != ControlerType.HumanControler)
                                 {
                                     LoadSimulatedPlayer(localPlayer, pnum + 1);
                                 }

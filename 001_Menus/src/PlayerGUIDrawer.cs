@@ -122,7 +122,7 @@ public abstract class PlayerGUIDrawer : GUIDrawer
     {
         TypeOfPrice typeOfPrize = Game.Instance.GameConfiguration.TypeOfPrize;
 
-        if (typeOfPrize == TypeOfPrice.WoodDependent)
+        if (typeOfPrize == TypeOfPrice.Relative)
         {
             // The count of departed teams indexes GoldPerWoodUnit, so the table needs one entry
             // per possible count from 0 to the number of teams. With 40 wood gathered and a rate
@@ -275,10 +275,10 @@ public abstract class PlayerGUIDrawer : GUIDrawer
                 RaftCanLeave = true;
                 switch (Game.Instance.GameConfiguration.LeavingIslandTime)
                 {
-                    case IslandLeaveTime.OnRaftCompletionDay:
+                    case IslandLeaveTime.ByVote:
                         m_canVoteToLeave = true;
                         break;
-                    case IslandLeaveTime.RightAfterRaftCompletion:
+                    case IslandLeaveTime.AtRaftCompletion:
                         // With this setting there is no vote; the team leaves as soon as the raft
                         // is done.
                         LeaveIsland();
@@ -316,7 +316,7 @@ public abstract class PlayerGUIDrawer : GUIDrawer
 
     public override void VoteSucceeded(string voted)
     {
-        if (GUIVoteToDecide.Instance.votingfor == VoteFor.LeaveIsland)
+        if (GUIVoteToDecide.Instance.votingfor == Voter.VotingReason.LeaveIsland)
         {
             // Only a "Leave" result takes the team away; any other winning choice allows voting to
             // leave again.

@@ -109,12 +109,12 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
             nVotes.Add(teamname,2);
             voteCounter.Add(teamname,2);
             nAgents.Add(teamname,0);
-            votingReason.Add(teamname,VoteFor.BonusDistributionMethod);
+            votingReason.Add(teamname,Voter.VotingReason.BonusDistributionMethod);
             currentHiarchyVoter.Add(teamname,0);
             voterHiarchy.Add(teamname,new List<string>());
             // nAgents counts every player whose controller is not Human.
             for(int j=0;j<team.Players.Count;j++){
-                if(team.Players[j].controlerType!=ControlerType.Human){
+                if(team.Players[j].controlerType!=ControlerType.HumanControler){
                     nAgents[teamname]++;
                 }
             }
@@ -122,7 +122,7 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
 
         // The server draws its own GUI when it is not dedicated, or when every player is AI and
         // there is no remote screen to notify.
-        m_simulateLocaly =!GlobalInformation.IsServerDedicated || Game.Instance.GameConfiguration.Players.All(p => p.controlerType == ControlerType.AI);
+        m_simulateLocaly =!GlobalInformation.IsServerDedicated || Game.Instance.GameConfiguration.Players.All(p => p.controlerType == ControlerType.AgentControler);
         StartCoroutine(GameSimulationUpdateCoroutine( false ));
     }
 
@@ -178,7 +178,7 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
 
 	    // With no humans there is nobody to press start, so agents are started as soon as loading
 	    // ends.
-	    if (Game.Instance.GameConfiguration.Players.All(p => p.controlerType == ControlerType.AI))
+	    if (Game.Instance.GameConfiguration.Players.All(p => p.controlerType == ControlerType.AgentControler))
 	    {
 			CallAgentsToStart();
 	    }
@@ -523,7 +523,7 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
     //called when Raft is completed
     private void RaftCompleted(ITeam team)
     {
-        if (Game.Instance.GameConfiguration.LeavingIslandTime == IslandLeaveTime.WhenRaftIsBuilt) {
+        if (Game.Instance.GameConfiguration.LeavingIslandTime == IslandLeaveTime.AtRaftCompletion) {
             TeamReadyToLeave(team);
         }
     }
@@ -831,7 +831,7 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
     private Dictionary<string, int> nVotes = new Dictionary<string, int>();
     private Dictionary<string, int> voteCounter = new Dictionary<string, int>();
     private Dictionary<string, int> nAgents = new Dictionary<string, int>();
-    private Dictionary<string, VoteFor> votingReason = new Dictionary<string, VoteFor>();
+    private Dictionary<string, Voter.VotingReason> votingReason = new Dictionary<string, Voter.VotingReason>();
     private Dictionary<string, List<string>> voterHiarchy = new Dictionary<string, List<string>>();
     private Dictionary<string, int> currentHiarchyVoter = new Dictionary<string, int>();
 
@@ -878,7 +878,7 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
         
         voteEntries[team]+=1;
         // The reason given by the latest vote replaces the one stored for the team.
-        votingReason[team]=(VoteFor) Enum.Parse(typeof(VoteFor),reason);
+        votingReason[team]=(Voter.VotingReason) Enum.Parse(typeof(Voter.VotingReason),reason);
 
         if(!votes[team].ContainsKey(voted))
             votes[team].Add(voted,1);

@@ -24,7 +24,7 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 1;
 		config.PlayerTimePerDay = 4;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 
 		config.SetGlobalPrimingMessage(DEFAULT_PRIMING);
 
@@ -34,7 +34,7 @@ public static class TemplateConfig
 		config.WoodRequiredForRaftCompletion = 0;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Sea Shells";
 		config.TeamResourceName = "Copper";
@@ -58,7 +58,7 @@ public static class TemplateConfig
 		config.NumberDaysUntilEruption = 1;
 		config.PlayerTimePerDay = 4;
 
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 
 		config.SetGlobalPrimingMessage(DEFAULT_PRIMING);
 
@@ -66,7 +66,7 @@ public static class TemplateConfig
 		config.WoodRequiredForRaftCompletion = 0;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Sea Shells";
 		config.TeamResourceName = "Copper";
@@ -87,7 +87,7 @@ public static class TemplateConfig
 		config.NumberDaysUntilEruption = 1;
 		config.PlayerTimePerDay = 10;
 
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 
 		config.SetGlobalPrimingMessage(DEFAULT_PRIMING);
 
@@ -96,7 +96,7 @@ public static class TemplateConfig
 		config.WoodRequiredForRaftCompletion = 10;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -116,13 +116,13 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 1;
 		config.PlayerTimePerDay = 10;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		// Wood needed scales with all players but one; for 4 players, (4-1)*10 = 30.
 		config.WoodRequiredForRaftCompletion = (config.NrPlayers-1) * 10;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -142,13 +142,13 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 1;
 		config.PlayerTimePerDay = 10;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		// Twelve wood is more than one player's ten time units, so the raft needs both players.
 		config.WoodRequiredForRaftCompletion = 12;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -168,14 +168,14 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 5;
 		config.PlayerTimePerDay = 10;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		// Ten wood per player, so for 4 players the raft needs 40 and only full work by everyone
 		// completes it.
 		config.WoodRequiredForRaftCompletion = 10 * config.NrPlayers;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -195,14 +195,14 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 5;
 		config.PlayerTimePerDay = 10;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		config.WoodRequiredForRaftCompletion = 10 * config.NrPlayers;
 		// Caps raft wood at the amount needed, so wood beyond completion adds nothing.
 		config.MaxWoodRaft = config.WoodRequiredForRaftCompletion;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -222,12 +222,12 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 5;
 		config.PlayerTimePerDay = 10;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		config.WoodRequiredForRaftCompletion = 10 * config.NrPlayers;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -252,13 +252,13 @@ public static class TemplateConfig
 
 		config.NumberDaysUntilEruption = 5;
 		config.PlayerTimePerDay = 10;
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		config.WoodRequiredForRaftCompletion = 10 * config.NrPlayers;
 		config.MaxWoodRaft = config.WoodRequiredForRaftCompletion;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";
@@ -283,13 +283,13 @@ public static class TemplateConfig
 		config.NumberDaysUntilEruption = 1;
 		config.PlayerTimePerDay = 10;
 
-		config.DistributionFunction = RaftRewardDistributionFunction.Equity;
+		config.DistributionFunction = RaftRewardDistributionFunction.Egalitarian;
 		config.InitWoodRaft = 0;
 		// Ten wood per player means every one of the four must give all of their time to finish.
 		config.WoodRequiredForRaftCompletion = 10 * config.NrPlayers;
 
 
-		config.LeavingIslandTime = IslandLeaveTime.EndOfTheDay;
+		config.LeavingIslandTime = IslandLeaveTime.AtEruption;
 
 		config.PrivateResourceName = "Gold";
 		config.TeamResourceName = "Wood";

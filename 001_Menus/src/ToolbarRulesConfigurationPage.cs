@@ -239,7 +239,7 @@ public class ToolbarRulesConfigurationPage : GUIExtention.ToolbarPage
 
         // The function only matters when prizes are shared by agent priority, so it is hidden for
         // other rules.
-        if (m_game.DistributionRule == RaftRewardDistributionRule.AgentsPriority)
+        if (m_game.DistributionRule == RaftRewardDistributionRule.Automatic)
         {
             GUILayout.Space(SEPARATION_HEIGHT / 2);
             GUILayout.BeginHorizontal();
@@ -311,7 +311,7 @@ public class ToolbarRulesConfigurationPage : GUIExtention.ToolbarPage
     private class IslandLeaveTimeComboBox : GUIExtention.ComboBox<IslandLeaveTime>
     {
         public IslandLeaveTimeComboBox(GUIExtention.WindowManager mananger, IslandLeaveTime initialValue) : 
-            base(mananger, initialValue, new IslandLeaveTime[] { IslandLeaveTime.LeaveAfterResourceTargetAchieved, IslandLeaveTime.EndOfGame }, conversion)
+            base(mananger, initialValue, new IslandLeaveTime[] { IslandLeaveTime.AtRaftCompletion, IslandLeaveTime.AtEruption }, conversion)
         {
 
         }
@@ -324,7 +324,7 @@ public class ToolbarRulesConfigurationPage : GUIExtention.ToolbarPage
 
         protected override IslandLeaveTime getDefaultValue()
         {
-            return IslandLeaveTime.LeaveAfterResourceTargetAchieved;
+            return IslandLeaveTime.AtRaftCompletion;
         }
 
         protected override bool IsEqual(IslandLeaveTime v1, IslandLeaveTime v2)

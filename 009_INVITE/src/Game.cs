@@ -63,15 +63,15 @@ namespace INVITE {
 		/// <summary>
 		/// Egalitarian share: the rank's gold-per-wood value is split over the team's active
 		/// players and rounded before any multiplication. Example: 10 per wood, 3 active players
-		/// gives round(3.33) = 3, so 30 wood pays 90 per player in Gold mode and 3 in Score mode.
+		/// gives round(3.33) = 3, so 30 wood pays 90 per player with a Relative prize and 3 with a Fixed one.
 		/// </summary>
 		private uint EgalitarianDistributionFunction(IPlayer player, int rank) {
 			int totalOfActivePlayers = ((Team)player.Team).NActivePlayers;
 			uint playerReward;
 			switch(gameConfiguration.TypeOfPrize) {
-			case TypeOfPrice.Gold: playerReward = player.Team.BuildRaftTask.WoodGathered
+			case TypeOfPrice.Relative: playerReward = player.Team.BuildRaftTask.WoodGathered
 					* (uint) Math.Round((goldPerWoodUnit[rank] / totalOfActivePlayers)); break;
-			case TypeOfPrice.Score:
+			case TypeOfPrice.Fixed:
 			default: playerReward = (uint) Math.Round((goldPerWoodUnit[rank] / totalOfActivePlayers)); break;
 			}
 			return playerReward;
@@ -90,13 +90,13 @@ namespace INVITE {
 	          }
 	        }
 			// Example: 20 of 50 wood gives effort 0.4; with 10 per wood that is round(4) = 4,
-			// times the raft's wood in Gold mode.
+			// times the raft's wood with a Relative prize.
 			float playerEffort = (float) player.WoodCollected.Value / totalWoodCollected;
 			uint playerReward;
 			switch(gameConfiguration.TypeOfPrize) {
-			case TypeOfPrice.Gold: playerReward = player.Team.BuildRaftTask.WoodGathered
+			case TypeOfPrice.Relative: playerReward = player.Team.BuildRaftTask.WoodGathered
 					* (uint) Math.Round((goldPerWoodUnit[rank] * playerEffort)); break;
-			case TypeOfPrice.Score:
+			case TypeOfPrice.Fixed:
 			default: playerReward = (uint) Math.Round((goldPerWoodUnit[rank] * playerEffort)); break;
 			}
 			return playerReward;
@@ -126,7 +126,7 @@ namespace INVITE {
 
 			hasGameEnded = false;
 			//DistributionRule
-			if (raftRewardDistributionRule == RaftRewardDistributionRule.StandardDistribution) {
+			if (raftRewardDistributionRule == RaftRewardDistributionRule.Automatic) {
 				switch (config.DistributionFunction){
 				case RaftRewardDistributionFunction.Egalitarian :
 					raftStandardDistributionFunction = EgalitarianDistributionFunction;
@@ -186,7 +186,7 @@ namespace INVITE {
 				foreach (var player_config in team_config.Players) {
 			   
 				IPlayer player = null;
-				if (player_config.controlerType == ControlerType.Other)
+				if (player_config.controlerType == ControlerType.AgentControler)
 				{
 					// The folder string is joined directly, so agentsFolder must end with a path
 					// separator.
@@ -430,8 +430,8 @@ namespace INVITE {
 			// distinct completion days, or the index lookup below throws.
 			team.RaftCompletionRank.SetValue((int)teamsRank.Count - 1);
 			switch(gameConfiguration.TypeOfPrize) {
-				case TypeOfPrice.Gold: team.RaftBonus.SetValue((float)((float)team.BuildRaftTask.WoodGathered * (float)GoldPerWoodUnit[((int)teamsRank.Count - 1)])); break;
-				case TypeOfPrice.Score:
+				case TypeOfPrice.Relative: team.RaftBonus.SetValue((float)((float)team.BuildRaftTask.WoodGathered * (float)GoldPerWoodUnit[((int)teamsRank.Count - 1)])); break;
+				case TypeOfPrice.Fixed:
 				default: team.RaftBonus.SetValue(GoldPerWoodUnit[((int)teamsRank.Count - 1)]); break;
 			}
 		}
@@ -467,8 +467,10 @@ namespace INVITE {
 				LogManager.Instance.Rematch();
 				hasGameEnded = false;
 				(Island.Instance).DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
-				// Same reset as in Initialize, so ranking restarts cleanly for the new match.
-				lastRaftCompletedUpdateTime = Island.Instance.DaysLeftToEruption.Value + 1;
+				// Same reset as in Initialize, so ranking restarts cleanly for the new match. The
+				// days left change only at the next update, so the new count is taken from the
+				// configuration.
+				lastRaftCompletedUpdateTime = (uint) gameConfiguration.NumberDaysUntilEruption + 1;
 				teamsRank = new LinkedList<LinkedList<ITeam>>();
 				numberOfTeamsThatCompletedRaft = (uint) Teams.Count();
 				foreach (Team team in Teams){
@@ -497,7 +499,7 @@ namespace INVITE {
 			LogManager.Instance.Rematch();
 			hasGameEnded = false;
 			(Island.Instance).DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
-			lastRaftCompletedUpdateTime = Island.Instance.DaysLeftToEruption.Value + 1;
+			lastRaftCompletedUpdateTime = (uint) gameConfiguration.NumberDaysUntilEruption + 1;
 			teamsRank = new LinkedList<LinkedList<ITeam>>();
 			numberOfTeamsThatCompletedRaft = (uint) Teams.Count();
 			foreach (Team team in Teams){

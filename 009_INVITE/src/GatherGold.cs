@@ -3,14 +3,6 @@ using ION.Meta;
 
 namespace INVITE
 {
-	/// <summary>
-	/// An action that spends a number of time units mining gold.
-	/// </summary>
-	public interface IGatherGold : IAction
-	{
-		uint SpendTime { get; }
-	}
-
 	public sealed class GatherGold : Action, IGatherGold
 	{
 		private readonly uint spendTime;

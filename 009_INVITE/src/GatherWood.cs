@@ -3,14 +3,6 @@ using ION.Meta;
 
 namespace INVITE
 {
-	/// <summary>
-	/// An action that spends a number of time units cutting wood.
-	/// </summary>
-	public interface IGatherWood : IAction
-	{
-		uint SpendTime { get; }
-	}
-
 	public sealed class GatherWood : Action, IGatherWood
 	{
 		private readonly uint spendTime;

@@ -3,14 +3,6 @@ using ION.Meta;
 
 namespace INVITE
 {
-	/// <summary>
-	/// Effector for the GatherGold action; gold earned is SpendTime times GoldPerTimeUnit.
-	/// </summary>
-	public interface IGoldMiner : IEffector<GatherGold>
-	{
-		uint GoldPerTimeUnit { get; }
-	}
-
 	public sealed class GoldMiner : SingleStepEffector<GatherGold>, IGoldMiner
 	{
 		public GoldMiner(string name, IPlayer player)

@@ -4,6 +4,7 @@ namespace INVITE
 {
     /// <summary>
     /// Provides players the ability to gather gold.
+    /// Effector for the GatherGold action; gold earned is SpendTime times GoldPerTimeUnit.
     /// </summary>
     public interface IGoldMiner : IEffector<GatherGold>
     {

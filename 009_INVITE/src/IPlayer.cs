@@ -83,24 +83,30 @@ namespace INVITE
         /// <summary>
         /// player's individually accumulated score.
         /// </summary>
-        uint Score { get; }
+        uint Score { get; set; } //The player's gold score
 
         /// <summary>
         /// The player's id
         /// </summary>
-        String playerID { get; }
+        String playerID { get; set; }
 
         /// <summary>
         /// The player's type
         ///“human” or “agent”
         /// </summary>
-        String playerType { get; }
+        String playerType { get; set; }
 
         /// <summary>
         /// Applies a bonus to the player's score. How it is applied is defined by the
         /// implementation.
+        /// The sum is cast to uint, so any fraction of the bonus is dropped.
         /// </summary>
-        void SetScore(float bonus);
+        void SetScore(float bonus); //Called at the end of a minigame to set the player's score after bonuses are distributed
+
+        /// <summary>
+        /// Sets the player's score and gold to zero and marks the player as kicked.
+        /// </summary>
+        void Kicked();
 
         /// <summary>
         /// Voter, BonusDistributer and PlayerChooser stop this mover when their action starts.
@@ -110,22 +116,22 @@ namespace INVITE
         GoldMiner GoldMiner { get; }
         WoodCutter WoodCutter { get; }
 
-        MiniGamePlayer MiniGamePlayer { get; }
+        MiniGamePlayer MiniGamePlayer { get; } //Describes the actions the player can take in the Raft Stage
 
         /// <summary>
         /// Holds the latest vote result in latestchoice after its action stops.
         /// </summary>
-        Voter Voter { get; }
+        Voter Voter { get; } //Describes the Voting Action the player can take during a minigame
 
         /// <summary>
         /// Exposes bonusdistribution, distribfunc and motive once a distribution action ends.
         /// </summary>
-        BonusDistributer BonusDistributer { get; }
+        BonusDistributer BonusDistributer { get; } //Describes the Distribute bonuses Action the player can take during a minigame
 
         /// <summary>
         /// Exposes the chosen players and the automatic choice once a selection ends.
         /// </summary>
-        PlayerChooser PlayerChooser { get; }
+        PlayerChooser PlayerChooser { get; } //Desribes the Choose a player action to kick the player can take during a minigame
 
         /// <summary>
         /// Emoting is refused while IsEmoting is true.

@@ -4,6 +4,7 @@ namespace INVITE
 {
     /// <summary>
     /// Provides players the ability to gather wood.
+    /// Effector for the GatherWood action; wood earned is SpendTime times WoodPerTimeUnit.
     /// </summary>
     public interface IWoodCutter : IEffector<GatherWood>
     {

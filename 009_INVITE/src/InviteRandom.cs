@@ -38,17 +38,16 @@ namespace INVITE
         {
             get
             {
-                int numberOfTeams = Game.Instance.Teams.Count();
-                // Throws ArgumentOutOfRangeException when there are no teams, because the upper
-                // bound becomes 0 and is below the lower bound.
-                int randomResult = random.Next(0, numberOfTeams * 10000);
-
-                // With 3 teams, a draw of 20005 gives 20005 % 3 = 2, so the third resource site is
-                // used. The index assumes there are at least as many resource sites as teams.
-                int chosenResourceSite = randomResult % numberOfTeams;
-
-
                 IEnumerable<IResourceSite> resorces = Island.Instance.Descendants.OfType<IResourceSite>();
+                int numberOfSites = resorces.Count();
+                // Throws ArgumentOutOfRangeException when there are no resource sites, because the
+                // upper bound becomes 0 and is below the lower bound.
+                int randomResult = random.Next(0, numberOfSites * 10000);
+
+                // With 3 sites, a draw of 20005 gives 20005 % 3 = 2, so the third resource site is
+                // used.
+                int chosenResourceSite = randomResult % numberOfSites;
+
 
                 IResourceSite result = resorces.ElementAt(chosenResourceSite);
 

@@ -5,19 +5,6 @@ using ION.Meta;
 
 namespace INVITE
 {
-	/// <summary>
-	/// Represents the island in the game, where the teams live.
-	/// </summary>
-	public interface IIsland : ISite
-	{
-		/// <summary>
-		/// Counts down one per started day; both counters start at zero and are set elsewhere.
-		/// </summary>
-		IResource DaysLeftToEruption { get; }
-		IResource DaysPassed { get; }
-		IProperty<TimeOfDay> TimeOfTheDay { get; }
-	}
-
 	public sealed class Island : Locale, IIsland
 	{
 		private static Island instance;

@@ -3,7 +3,7 @@ using ION.Agents;
 
 namespace INVITE
 {
-    public sealed class MiniGame : Action, IMiniGame
+    public sealed class MiniGame : ION.Agents.Action, IMiniGame
     {
 
         private uint wood;

@@ -2,14 +2,6 @@ using ION.Agents;
 
 namespace INVITE
 {
-	/// <summary>
-	/// An action that moves a player to a given site.
-	/// </summary>
-	public interface IMoveTo : IAction
-	{
-		ISite TargetSite { get; }
-	}
-
 	public sealed class MoveTo : Action, IMoveTo
 	{
 		private readonly ISite targetSite;

@@ -5,11 +5,13 @@ namespace INVITE
 {
     /// <summary>
     /// The Island Interface.
+    /// Represents the island in the game, where the teams live.
     /// </summary>
     public interface IIsland : ISite
     {
         /// <summary>
         /// Indicates the amount of days remaining for the eruption.
+        /// Counts down one per started day; both counters start at zero and are set elsewhere.
         /// </summary>
         IResource DaysLeftToEruption { get; }
 

@@ -6,40 +6,6 @@ using INVITE.Configuration;
 
 namespace INVITE
 {
-	public interface IPlayer : IAgent
-	{
-		IResource TimeLeftToday { get; }
-		IResource WoodCollected { get; }
-		IResource GoldCollected { get; }
-		IProperty<bool> IsDayDone { get; }
-		IProperty<bool> IsReadyToStartDay { get; }
-		IProperty<bool> WasKicked { get; }
-		IProperty<bool> IsEmoting { get; }
-		IProperty<SkinColors> SkinColor { get; }
-		IProperty<HairColors> HairColor { get; }
-		IProperty<HairStyles> HairStyle { get; }
-		IProperty<UniformColors> UniformColor { get; }
-		IProperty<TagNameColors> TagnameColor { get; }
-		IProperty<AvatarTypes> AvatarType{ get; }
-		ITeam Team { get; }
-		Mover Mover { get; }
-		GoldMiner GoldMiner { get; }
-		WoodCutter WoodCutter { get; }
-		MiniGamePlayer MiniGamePlayer { get; } //Describes the actions the player can take in the Raft Stage
-		Voter Voter { get; } //Describes the Voting Action the player can take during a minigame
-		BonusDistributer BonusDistributer { get; } //Describes the Distribute bonuses Action the player can take during a minigame
-		PlayerChooser PlayerChooser { get; } //Desribes the Choose a player action to kick the player can take during a minigame
-		Emoter Emoter { get; }
-		string playerID { get; set; }
-		string playerType { get; set; }
-		/// <summary>
-		/// The sum is cast to uint, so any fraction of the bonus is dropped.
-		/// </summary>
-		void SetScore(Single bonus); //Called at the end of a minigame to set the player's score after bonuses are distributed
-		void Kicked();
-		uint Score { get; set; } //The player's gold score
-	}
-
 	public class Player : Agent, IPlayer
 	{
 		private readonly Resource<IPlayer> timeLeftToday;
@@ -81,7 +47,7 @@ namespace INVITE
 			wasKicked = new Property<bool, IPlayer>("WasKicked", this, false);
 			isEmoting = new Property<bool, IPlayer>("IsEmoting", this, false);
 			hairColor = new Property<HairColors, IPlayer>("HairColor", this, HairColors.Black);
-			skinColor = new Property<SkinColors, IPlayer>("SkinColor", this, SkinColors.Pale_White);
+			skinColor = new Property<SkinColors, IPlayer>("SkinColor", this, SkinColors.White);
 			uniformColor = new Property<UniformColors, IPlayer>("UniformColor", this, UniformColors.Red);
 			tagnameColor = new Property<TagNameColors, IPlayer>("TagnameColor", this, TagNameColors.White);
 			hairStyle = new Property<HairStyles, IPlayer>("HairStyle", this, HairStyles.HardHat);

@@ -257,10 +257,10 @@ namespace INVITE
             // member were already kicked.
             if (this.NActivePlayers <= 0) return "NoActivePlayers";
             // Indexes span all members, kicked ones included; kicked picks are redrawn below.
-            int randomindex =  InviteRandom.Instance.RandomBetween(0, (this.Members.Count()-1));
+            int randomindex =  InviteRandom.Instance.RandomBetween(0, this.Members.Count());
             Player randomplayer = (Player)this.Members.ElementAt<IAgent>(randomindex);
             while (randomplayer.WasKicked.Value == true) { 
-                randomindex = InviteRandom.Instance.RandomBetween(0, (this.Members.Count() - 1));
+                randomindex = InviteRandom.Instance.RandomBetween(0, this.Members.Count());
                 randomplayer = (Player)this.Members.ElementAt<IAgent>(randomindex);
             }
             randomplayer.Kicked();
@@ -273,16 +273,17 @@ namespace INVITE
             Player randomplayer = null;
             // The first index is drawn once before the loop; later iterations reuse it and only
             // redraw when that player is already kicked or listed.
-            int randomindex = InviteRandom.Instance.RandomBetween(0, (this.Members.Count() - 1));
+            int randomindex = InviteRandom.Instance.RandomBetween(0, this.Members.Count());
             for (uint i = 0; i < howmany; i++)
             {
                 // Stops early once no active player is left, so fewer than howmany names may be
-                // returned.
-                if (this.NActivePlayers <= 0) return kicked;
+                // returned. WasKicked changes only at the next update, so the players kicked here
+                // are counted out by hand.
+                if (this.NActivePlayers - kicked.Count <= 0) return kicked;
                 randomplayer = (Player)this.Members.ElementAt<IAgent>(randomindex);
                 while (randomplayer.WasKicked.Value == true || kicked.Contains(randomplayer.Name))
                 {
-                    randomindex = InviteRandom.Instance.RandomBetween(0, (this.Members.Count() - 1));
+                    randomindex = InviteRandom.Instance.RandomBetween(0, this.Members.Count());
                     Console.WriteLine("RandomCalculated: " + randomindex);
                     randomplayer = (Player)this.Members.ElementAt<IAgent>(randomindex);
                 }

@@ -3,14 +3,6 @@ using ION.Meta;
 
 namespace INVITE
 {
-	/// <summary>
-	/// Effector for the GatherWood action; wood earned is SpendTime times WoodPerTimeUnit.
-	/// </summary>
-	public interface IWoodCutter : IEffector<GatherWood>
-	{
-		uint WoodPerTimeUnit { get; }
-	}
-
 	public sealed class WoodCutter : SingleStepEffector<GatherWood>, IWoodCutter
 	{
 		public WoodCutter(string name, IPlayer player)

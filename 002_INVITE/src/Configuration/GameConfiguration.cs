@@ -39,10 +39,10 @@ namespace INVITE.Configuration
     
     public enum TypeOfPrice { Fixed, Relative }
 
-    public enum ControlerType {  HumanControler, SimulatedControler, AgentControler }
+    public enum ControlerType {  HumanControler, SimulatedControler, AgentControler, XBOX360 }
 
     public enum SkinColors { White, PinkishWhite, Yellow, DarkWhite, SunburntWhite, Black, PitchBlack }
-    public enum TagNameColors{ Green, Red, Blue, Yellow }
+    public enum TagNameColors{ Green, Red, Blue, Yellow, White }
     public enum UniformColors
     {
         Blue,
@@ -63,8 +63,8 @@ namespace INVITE.Configuration
 	    Purple_Yellow
     }
     public enum HairColors { Blonde, Brown, Gray, Black, Redhead }
-    public enum HairStyles { Bald, Hair1, Hair2, Hair3 }    
-    public enum AvatarTypes {MaleAvatar1, FemaleAvatar1, AndrogenousAvatar1}
+    public enum HairStyles { Bald, Hair1, Hair2, Hair3, HardHat }    
+    public enum AvatarTypes {MaleAvatar1, FemaleAvatar1, AndrogenousAvatar1, Morph}
     #endregion
 
     [Serializable]
@@ -729,9 +729,8 @@ namespace INVITE.Configuration
 
         private TeamConfiguration createTeam(int teamNum, int numPlayers)
         {
-            // Both branches pass DEFAULT_PRIMING, so a new team always starts with that message
-            // whatever the other teams hold.
-            return new TeamConfiguration("Team " + teamNum, numPlayers, IsGlobalPrimingMessage ? DEFAULT_PRIMING : DEFAULT_PRIMING);
+            // Under a global message the new team copies it, so the message stays global.
+            return new TeamConfiguration("Team " + teamNum, numPlayers, IsGlobalPrimingMessage && m_teams.Count > 0 ? m_teams[0].PrimingMessage : DEFAULT_PRIMING);
         }
 
         #endregion

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 
 using INVITE.Configuration;
-using INVITE.GUI;
-using INVITE.GUI.Game;
 
 using System.Globalization;
 
@@ -319,7 +317,7 @@ namespace INVITE.Log
 		protected void OnGameStartPlaying(IStartedEvent <IMultipleStepEffector<MiniGame>> evt)
         {
             Player p = evt.Effector.Agent as Player;
-            Team t = p.Team;
+            ITeam t = p.Team;
 
             // get timestamp
             TimeSpan ms = GetTimeStamp();
@@ -391,8 +389,8 @@ namespace INVITE.Log
             }
             LogSave(SELECTING_METHOD + method);
 
-            // One line per chosen player; an empty array logs only the method.
-            for (int i = 0; i < p.PlayerChooser.latestchosenplayers.Length; i++)
+            // One line per chosen player; an empty list logs only the method.
+            for (int i = 0; i < p.PlayerChooser.latestchosenplayers.Count; i++)
             {
                 LogSave(SELECTED + p.PlayerChooser.latestchosenplayers[i]);
             }
@@ -690,7 +688,7 @@ namespace INVITE.Log
             LogSave("NR_REMATCHES" + DIVIDER + Game.Instance.NumberOfMatch);
             LogSave("DAYS_LEFT_TO_ERUPTION_FEEDBACK" + DIVIDER + gameConfig.DaysLeftToEruptionFeedback);
             LogSave("DISTRIBUTION_RULE_FEEDBACK" + DIVIDER + gameConfig.DistributionMethodFeedback);
-            LogSave("ABANDONMENT_RULE_FEEDBACK" + DIVIDER + gameConfig.AbandonmentRule);
+            LogSave("ABANDONMENT_RULE_FEEDBACK" + DIVIDER + gameConfig.AbandomnentPlayerRuleFeedback);
             LogSave("WINNING_BONUS_FEEDBACK" + DIVIDER + gameConfig.WinningBonusFeedback);
             LogSave("PERSONAL_GOLD_FEEDBACK" + DIVIDER + gameConfig.PersonalGoldFeedback);
             LogSave("PERSONAL_RAFT_FEEDBACK" + DIVIDER + gameConfig.TeamRaftCompletionFeedback);
@@ -700,7 +698,7 @@ namespace INVITE.Log
             LogSave("OTHER_TEAMS_WOOD_FEEDBACK" + DIVIDER + gameConfig.OtherTeamsWoodFeedback);
             LogSave("OTHER_TEAMS_GOLD_FEEDBACK" + DIVIDER + gameConfig.OtherTeamsGoldFeedback);
             LogSave("OTHER_TEAMS_RAFT_FEEDBACK" + DIVIDER + gameConfig.OtherTeamsRaftFeedback);
-            LogSave("OTHER_TEAMS_VAGUE_RAFT_FEEDBACK" + DIVIDER + gameConfig.OtherTeamsRaftVisualFeedback);
+            LogSave("OTHER_TEAMS_VAGUE_RAFT_FEEDBACK" + DIVIDER + gameConfig.OtherTeamsRaftVagueFeedback);
             LogSave("PERSONAL_RAFT_VISUAL_FEEDBACK" + DIVIDER + gameConfig.MyTeamRaftVisualFeedback);
             LogSave("OTHER_TEAMS_RAFT_VISUAL_FEEDBACK" + DIVIDER + gameConfig.OtherTeamsRaftVisualFeedback);
             LogSave("VULCANO_VISUAL_FEEDBACK" + DIVIDER + gameConfig.VulcanoVisualFeedback);

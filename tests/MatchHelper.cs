@@ -42,13 +42,21 @@ namespace INVITE.UnitTests
         }
 
         /// <summary>
+        /// The Agents folder of the install folder, beside the tests' folder.
+        /// </summary>
+        public static string AgentsFolder
+        {
+            get { return Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "..", "Agents" ) ) + Path.DirectorySeparatorChar; }
+        }
+
+        /// <summary>
         /// Initializes the game in this domain, with one resource site for all teams and the match
         /// log started, as the level does on the server.
         /// </summary>
         public static Game Start( GameConfiguration config )
         {
             Directory.SetCurrentDirectory( Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), Path.GetRandomFileName() ) ).FullName );
-            Game.Instance.Initialize( config, AppDomain.CurrentDomain.BaseDirectory );
+            Game.Instance.Initialize( config, AgentsFolder );
             Game.Instance.CreateResourceSite( Game.Instance.Teams, "ResourceSite1" );
             LogManager.Instance.StartLogManager();
             Update();

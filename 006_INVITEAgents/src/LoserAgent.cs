@@ -5,6 +5,11 @@ namespace INVITE.Agents
 
     public class LoserAgent : Player
     {
+        private uint minDelay = 0;
+        private uint maxDelay = 10;
+
+        private bool isMoving;
+
         public LoserAgent(string myid, string name, string mytype, ITeam team, uint playerTimePerDay) : base(myid, name, mytype, team, playerTimePerDay)
         {
             this.maxDelay = 10;

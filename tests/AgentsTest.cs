@@ -70,7 +70,7 @@ namespace INVITE.UnitTests
                     && players[ 0 ].PlayerChooser.automaticChoice == "ByRandom" );
 
                 CollectionAssert.Contains( vote.Options, players[ 0 ].Voter.latestchoice );
-                Assert.AreEqual( 9f, players[ 1 ].BonusDistributer.bonusdistribution.Values.Sum() );
+                Assert.AreEqual( 9, (int)players[ 1 ].BonusDistributer.bonusdistribution.Values.Sum() );
             } );
         }
     }

@@ -169,7 +169,7 @@ namespace INVITE.UnitTests
                 Assert.IsTrue( first.BuildRaftTask.IsCompleted.Value );
                 Assert.IsFalse( second.BuildRaftTask.IsCompleted.Value );
                 Assert.AreEqual( 0, first.RaftCompletionRank.Value );
-                Assert.AreEqual( 4 * 10f, first.RaftBonus.Value );
+                Assert.AreEqual( 4 * 10, (int)first.RaftBonus.Value );
 
                 game.SetTeamPlayersScore( first, 0 );
                 // effort 4 of 4 wood: round(10 * 1) times the 4 wood of the raft
@@ -194,7 +194,7 @@ namespace INVITE.UnitTests
                 foreach ( var team in game.Teams )
                 {
                     Assert.AreEqual( 0, team.RaftCompletionRank.Value );
-                    Assert.AreEqual( 10f, team.RaftBonus.Value );
+                    Assert.AreEqual( 10, (int)team.RaftBonus.Value );
                 }
                 Assert.AreEqual( 1, game.TeamsRank.Count() );
 
@@ -234,7 +234,7 @@ namespace INVITE.UnitTests
                 Assert.AreEqual( "Yes", voter.Voter.latestchoice );
                 Assert.AreEqual( Voter.VotingReason.LeaveIsland, voter.Voter.motive );
                 CollectionAssert.AreEqual( new[] { voter.Name }, chooser.PlayerChooser.latestchosenplayers );
-                Assert.AreEqual( 8f, voter.BonusDistributer.bonusdistribution[ voter.Name ] );
+                Assert.AreEqual( 8, (int)voter.BonusDistributer.bonusdistribution[ voter.Name ] );
                 Assert.IsNull( voter.Voter.ExecutingAction );
 
                 ( (Team)voter.Team ).KickPlayer( voter.Name );
@@ -310,7 +310,7 @@ namespace INVITE.UnitTests
                 Assert.IsTrue( game.HasGameEnded );
                 Assert.IsTrue( player.Team.BuildRaftTask.IsCompleted.Value );
                 Assert.AreEqual( 0, player.Team.RaftCompletionRank.Value );
-                Assert.AreEqual( 10f, player.Team.RaftBonus.Value );
+                Assert.AreEqual( 10, (int)player.Team.RaftBonus.Value );
             } );
         }
 

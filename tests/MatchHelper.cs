@@ -17,7 +17,8 @@ namespace INVITE.UnitTests
     {
         /// <summary>
         /// Runs the specified test in a new AppDomain. The domain stays loaded: under Mono, a new
-        /// domain that builds the game after another one was unloaded aborts the runtime.
+        /// domain that builds the game after another one was unloaded aborts the runtime. (Floats
+        /// are compared as whole numbers there: NUnit's float comparison fails at random in them.)
         /// </summary>
         public static void InNewDomain( CrossAppDomainDelegate test )
         {

@@ -68,12 +68,13 @@ namespace ION.Agents
         }
 
         /// <summary>
-        /// Names the specified item in 'this' namespace, in place of any item of the same name.
+        /// Names the specified item in 'this' namespace, unless the name is taken.
         /// </summary>
         internal void Add( string name, T item )
         {
             lock ( items )
-                items[ name ] = item;
+                if ( !items.ContainsKey( name ) )
+                    items.Add( name, item );
         }
 
         /// <summary>

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.IO;
 using System.Xml.Serialization;
-
-using ION.Core.Global;
-
 using INVITE.Configuration;
 using UnityEngine;
 

@@ -288,7 +288,7 @@ public class GUIDisplay : IGUI
     
     // With a relative prize the bonus is the whole raft's wood times the first
     // gold-per-wood rate, e.g. 50 wood × 2 = 100. Otherwise it is the rate for a single unit.
-    if(Game.Instance.GameConfiguration.TypeOfPrize == Configuration.TypeOfPrice.Relative)
+    if(Game.Instance.GameConfiguration.TypeOfPrize == INVITE.Configuration.TypeOfPrice.Relative)
 			bonusGold = ((float)Game.Instance.WoodRequiredForRaftCompletion)*Game.Instance.GoldPerWoodUnit[0];
 		else
 			bonusGold = Game.Instance.GoldPerWoodUnit[0];
@@ -496,20 +496,20 @@ public class GUIDisplay : IGUI
     GUISkin skin = GUIStyles.customSkin;
     // Buttons
     minusButtonStyle = new GUIStyle(skin.GetStyle("Toggle"));
-    minusButtonStyle.normal.background = GUIStyles.toggleMinusImage;
-    minusButtonStyle.onNormal.background = GUIStyles.toggleMinusImage;
-    minusButtonStyle.active.background = GUIStyles.toggleMinusImage;
-    minusButtonStyle.onActive.background = GUIStyles.toggleMinusImage;
-    minusButtonStyle.onFocused.background = GUIStyles.toggleMinusImage;
-    minusButtonStyle.onHover.background = GUIStyles.toggleMinusImage;
+    minusButtonStyle.normal.background = (Texture2D)GUIStyles.toggleMinusImage;
+    minusButtonStyle.onNormal.background = (Texture2D)GUIStyles.toggleMinusImage;
+    minusButtonStyle.active.background = (Texture2D)GUIStyles.toggleMinusImage;
+    minusButtonStyle.onActive.background = (Texture2D)GUIStyles.toggleMinusImage;
+    minusButtonStyle.onFocused.background = (Texture2D)GUIStyles.toggleMinusImage;
+    minusButtonStyle.onHover.background = (Texture2D)GUIStyles.toggleMinusImage;
 
     plusButtonStyle = new GUIStyle(skin.GetStyle("Toggle"));
-    plusButtonStyle.normal.background = GUIStyles.togglePlusImage;
-    plusButtonStyle.onNormal.background = GUIStyles.togglePlusImage;
-    plusButtonStyle.active.background = GUIStyles.togglePlusImage;
-    plusButtonStyle.onActive.background = GUIStyles.togglePlusImage;
-    plusButtonStyle.onFocused.background = GUIStyles.togglePlusImage;
-    plusButtonStyle.onHover.background = GUIStyles.togglePlusImage;
+    plusButtonStyle.normal.background = (Texture2D)GUIStyles.togglePlusImage;
+    plusButtonStyle.onNormal.background = (Texture2D)GUIStyles.togglePlusImage;
+    plusButtonStyle.active.background = (Texture2D)GUIStyles.togglePlusImage;
+    plusButtonStyle.onActive.background = (Texture2D)GUIStyles.togglePlusImage;
+    plusButtonStyle.onFocused.background = (Texture2D)GUIStyles.togglePlusImage;
+    plusButtonStyle.onHover.background = (Texture2D)GUIStyles.togglePlusImage;
   }
 
   #region mouse manipulation

@@ -103,7 +103,7 @@ public static class GUIExtentions
     /// <param name="helpTag"></param>
     /// <param name="manager"></param>
     /// <param name="embedStyle"></param>
-    public static void HelpButton(String helpTag, GUIExtention.WindowManager manager, GUIStyle embedStyle)
+    public static void HelpButton(String helpTag, GUIExtention.WindowManager manager, GUIStyle embedStyle = null)
     {
         // update the icon scale
         int height = GUIStyles.getSmallIconScale(); // height and width

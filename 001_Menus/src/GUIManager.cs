@@ -3,9 +3,6 @@ using System;
 using ION.Agents;
 using UnityEngine;
 using System.Collections.Generic;
-
-using INVITE.ConsoleAgent;
-
 using Emotion = INVITE.Emote.Emotion;
 
 
@@ -159,7 +156,7 @@ public class GUIManager : MonoBehaviour
         MiniGame game = evt.Action;
         // Restarts the game only while no time of the day has been used yet, that is while time
         // left is at least the full daily allowance.
-        if ((ulong)IONPlayer.TimeLeftToday.Value >= INVITE.Game.Instance.GameConfiguration.PlayerTimePerDay)
+        if ((long)IONPlayer.TimeLeftToday.Value >= INVITE.Game.Instance.GameConfiguration.PlayerTimePerDay)
         {
             IONPlayer.MiniGamePlayer.Execute(game);
         }

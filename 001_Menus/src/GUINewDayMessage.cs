@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using System.Linq;
 
 public class GUINewDayMessage
@@ -48,7 +47,7 @@ public class GUINewDayMessage
 	{
 		m_state = GUIState.MyDayEnd;
 
-		m_numOfPlayers = INVITE.Game.Instance.Players.Length;
+		m_numOfPlayers = INVITE.Game.Instance.Players.Count();
 	}
 
 	/// <summary>
@@ -86,7 +85,7 @@ public class GUINewDayMessage
 	{
 		m_state = GUIState.WaitForDayBegin;
 
-		m_numOfPlayers = INVITE.Game.Instance.Players.Length;
+		m_numOfPlayers = INVITE.Game.Instance.Players.Count();
 	}
 
 	public void UpdateWaitingPlayers ()

@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
-using ION.Core.Singleton;
-using INVITE.Core.StateMachine;
-
 public class GUIPrimingMessage : IGUI
 {
 	public static GUIPrimingMessage Instance { get { return instance; } }

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using System.Collections;
-using INVITE.Core.StateMachine;
 using System.Linq;
 
 public class GUIScore : IGUI

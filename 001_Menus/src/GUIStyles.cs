@@ -1,11 +1,5 @@
-using ION.Core.Extensions;
-using ION.Core.Networking.Game;
-using ION.Core.Simulation;
-using ION.Core.Util;
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
-using Skull.Core;
-
 /// <summary>
 /// The class touches many asset and style types, so the coupling analysis rule is suppressed for
 /// the whole class rather than per member.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ION.Core.Simulation;
 using System.Collections.Generic;
 
 /// <summary>

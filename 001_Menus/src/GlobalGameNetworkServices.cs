@@ -38,11 +38,11 @@ public class GlobalGameNetworkServices : MonoBehaviour
     /// <summary>
     /// Invoked when initialized
     /// </summary>
-    public static event Action OnInitialized = null;
+    public static event System.Action OnInitialized = null;
     /// <summary>
     /// Invoked when terminated
     /// </summary>
-    public static event Action OnTerminated = null;
+    public static event System.Action OnTerminated = null;
     public event Action<string> OnGameStart = null;
 
     /// <summary>
@@ -565,7 +565,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
     /// <param name="player">Corresponding player</param>
     /// <param name="newName">New player's name</param>
     /// <param name="nameChange">Server callback</param>
-    public void ChangePlayerName(NetworkPlayer player, string newName, Action<NetworkPlayer, string, string> nameChange)
+    public void ChangePlayerName(NetworkPlayer player, string newName, Action<NetworkPlayer, string, string> nameChange = null)
     {
         if (!GlobalInformation.IsServer)
         {
@@ -616,7 +616,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
     /// Randomizes all connected players' names
     /// </summary>
     /// <param name="nameChange">Server callback</param>
-    public void RandomizeAssignedNames(Action<NetworkPlayer, string, string> nameChange)
+    public void RandomizeAssignedNames(Action<NetworkPlayer, string, string> nameChange = null)
     {
         if (!GlobalInformation.IsServer)
         {

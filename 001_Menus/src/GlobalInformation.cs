@@ -6,10 +6,6 @@ using System.Linq;
 using UnityEngine;
 using INVITE;
 using INVITE.Configuration;
-using INVITE.Messages;
-
-
-
 /// <summary>
 /// Works as a singleton for global information on the game. Such as machine_address, client/server, port. <br/>
 /// Minus 2 static methods to start/stop the Unity Servers (i.e. Client/Server). <br/>

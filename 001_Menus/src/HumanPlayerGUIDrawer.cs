@@ -73,12 +73,12 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         base.Initialized();
 
         UnityPlayer unityPlayer = GameObject.Find(IONPlayer.Name).GetComponent<UnityPlayer>();
-        m_mouseClicker = FindObjectOfType(typeof(MouseClicker)) as MouseClicker;
+        m_mouseClicker = UnityEngine.Object.FindObjectOfType(typeof(MouseClicker)) as MouseClicker;
         m_mouseClicker.enabled = true;
         m_mouseClicker.Init(this, unityPlayer.getCampZone(), unityPlayer.getCampZone(), unityPlayer.transform, unityPlayer);
 
 
-        m_mouseMover = FindObjectOfType(typeof(MouseMover)) as MouseMover;
+        m_mouseMover = UnityEngine.Object.FindObjectOfType(typeof(MouseMover)) as MouseMover;
 
         GUIDisplay.Instance.OnInfoButtonClicked += new GUIDisplay.OnButtonClickCallback(OnInfoButtonClicked);
         GUIDisplay.Instance.OnHappyEmoteClicked += new GUIDisplay.OnButtonClickCallback(OnHappyAnimClicked);
@@ -128,7 +128,7 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
             minigame = constructor.Invoke(parameters) as IMiniGame;
             // load minigame
             minigame.OkClicked += new Action<uint, uint, uint>(MiniGameDone);
-            minigame.CancelClicked += new Action(CancelMinigame);
+            minigame.CancelClicked += new System.Action(CancelMinigame);
         }
         else
             minigame = null;
@@ -173,17 +173,17 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
         ChangeLoadingStage(GameState.Waiting);
         GUIWaiting.Instance.Wait("Loading...");
 
-        GUIPrimingMessage.Instance.OkClicked += new Action(PrimingDone);
+        GUIPrimingMessage.Instance.OkClicked += new System.Action(PrimingDone);
         GUIMiniGameConfirm.Instance.OkClicked += new Action<uint, uint>(ApplyMinigamePlay);
-        GUIMiniGameConfirm.Instance.BackClicked += new Action(EngageMiniGame);
-        GUINewDayMessage.Instance.OkClicked += new Action(AdvanceDay);
-        GUITiredMessage.Instance.OkClicked += new Action(RestartPlay);
-        GUITiredMessage.Instance.GoToCampClicked += new Action(GoToCamp);
+        GUIMiniGameConfirm.Instance.BackClicked += new System.Action(EngageMiniGame);
+        GUINewDayMessage.Instance.OkClicked += new System.Action(AdvanceDay);
+        GUITiredMessage.Instance.OkClicked += new System.Action(RestartPlay);
+        GUITiredMessage.Instance.GoToCampClicked += new System.Action(GoToCamp);
         GUIWaiting.Instance.OkClicked += new Action<string>(FinishedWaiting);
         GUIWaitingVoting.Instance.OkClicked += new Action<string>(FinishedWaiting);
         GUIVoteToDecide.Instance.OkClicked += new Action<string>(Voted);
         GUIConfirmVoting.Instance.OkClicked += new Action<string>(FinishedVoting);
-        GUIConfirmVoting.Instance.CancelClicked += new Action(Devote);
+        GUIConfirmVoting.Instance.CancelClicked += new System.Action(Devote);
         GUIDistributeResources.Instance.OkClicked += new Action<GUIDistributeResources.ResourceToDistribute>(FinishedDistributing);
         GUIDistributeResources.Instance.AutomaticClicked += new Action<GUIDistributeResources.ResourceToDistribute, string>(FinishedAutomaticDistributing);
         GUIAbandonPlayers.Instance.OkClicked += new Action<List<string>>(AbandonPlayers);
@@ -214,6 +214,16 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
     {
         m_mouseClicker.enabled = false;
         GUIDisplay.Instance.EndPlay();
+    }
+
+    /// <summary>
+    /// Starts the next match of a rematch: the score screen gives way to play again.
+    /// </summary>
+    protected override void Reset()
+    {
+        GUIDisplay.Instance.IsHidden = false;
+        EnableClicker();
+        ChangeLoadingStage(GameState.StartPlay);
     }
 
     protected override void Destroied()
@@ -724,8 +734,8 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
     private void PrimingDone()
     {
         GUIDisplay.Instance.DrawTeamsFeedback = true;
-        GUIPrimingMessage.Instance.OkClicked -= new Action(PrimingDone);
-        GUIPrimingMessage.Instance.OkClicked += new Action(CloseObjectiveWindow);
+        GUIPrimingMessage.Instance.OkClicked -= new System.Action(PrimingDone);
+        GUIPrimingMessage.Instance.OkClicked += new System.Action(CloseObjectiveWindow);
         GUIPrimingMessage.Instance.TopLabel = "Remembering How to Play";
         GUIPrimingMessage.Instance.WindowOffset = new RectOffset(10, 10, 20, 20);
 

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
-using ION.Core.OPPLAN;
 using ION.Agents;
 using UnityEngine;
 using INVITE;
 using INVITE.Configuration;
 using INVITE.Log;
-using Zone;
 using Game = INVITE.Game;
 using World = ION.Agents.World;
 using NetworkConnectionError = UnityEngine.NetworkConnectionError;

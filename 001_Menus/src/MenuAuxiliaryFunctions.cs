@@ -91,15 +91,15 @@ public static class MenuAuxiliaryFunctions
     public static int DoNumberSelecterControlAuxRightLeft(int value, int w, int min, int max)
     {
         GUIStyle rightInPrefabStyle = new GUIStyle();
-        rightInPrefabStyle.normal.background = GUIStyles.rightArrowGrayImage;
-        rightInPrefabStyle.hover.background = GUIStyles.rightArrowImage;
-        rightInPrefabStyle.focused.background = GUIStyles.rightArrowGray2Image;
-        rightInPrefabStyle.active.background = GUIStyles.rightArrowGray2Image;
+        rightInPrefabStyle.normal.background = (Texture2D)GUIStyles.rightArrowGrayImage;
+        rightInPrefabStyle.hover.background = (Texture2D)GUIStyles.rightArrowImage;
+        rightInPrefabStyle.focused.background = (Texture2D)GUIStyles.rightArrowGray2Image;
+        rightInPrefabStyle.active.background = (Texture2D)GUIStyles.rightArrowGray2Image;
         GUIStyle leftInPrefabStyle = new GUIStyle();
-        leftInPrefabStyle.normal.background = GUIStyles.leftArrowGrayImage;
-        leftInPrefabStyle.hover.background = GUIStyles.leftArrowImage;
-        leftInPrefabStyle.focused.background = GUIStyles.leftArrowGray2Image;
-        leftInPrefabStyle.active.background = GUIStyles.leftArrowGray2Image;
+        leftInPrefabStyle.normal.background = (Texture2D)GUIStyles.leftArrowGrayImage;
+        leftInPrefabStyle.hover.background = (Texture2D)GUIStyles.leftArrowImage;
+        leftInPrefabStyle.focused.background = (Texture2D)GUIStyles.leftArrowGray2Image;
+        leftInPrefabStyle.active.background = (Texture2D)GUIStyles.leftArrowGray2Image;
 
         int buttonSize = getButtonScale();
 

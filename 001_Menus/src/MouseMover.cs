@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEditor;
 
 /// <summary>
 /// Drives Camera.main, not its own transform, orbiting it around the target plus targetmodifier at

@@ -197,17 +197,17 @@ public abstract class PlayerGUIDrawer : GUIDrawer
     }
 
     /// <summary>
-    /// Called whenever the time of day changes. Either DAY or NIGHT.
+    /// Called whenever the time of day changes. Either BeginDay or DayEnd.
     /// </summary>
     /// <param name="newTimeOfDay">The new time of day. </param>
     public sealed override void TimeOfDayChanged(TimeOfDay newTimeOfDay)
     {
         switch (newTimeOfDay)
         {
-            case TimeOfDay.DAY:
+            case TimeOfDay.BeginDay:
                 BeginDay();
                 break;
-            case TimeOfDay.NIGHT:
+            case TimeOfDay.DayEnd:
                 EndDay();
                 break;
         }
@@ -352,6 +352,24 @@ public abstract class PlayerGUIDrawer : GUIDrawer
     private void LeaveIsland()
     {
         RaftCompleted();
+    }
+
+    /// <summary>
+    /// Shows a team's departure: its members who were not left behind board the raft, which sails
+    /// away.
+    /// </summary>
+    protected void RaftLeaving(ITeam team)
+    {
+        GameObject camp;
+        Zone.UnityLocales.TryGetValue(team.CampSite, out camp);
+        Transform raft = camp.transform.parent.FindChild("raft");
+        foreach (IPlayer member in team.Members.OfType<IPlayer>().Where(member => !member.WasKicked.Value))
+        {
+            UnityPlayer avatar = GameObject.Find(member.Name).GetComponent<UnityPlayer>();
+            avatar.mountRaft(raft);
+            avatar.rideRaft();
+        }
+        raft.GetComponent<RaftController>().LeaveIsland();
     }
 
     protected abstract void BeginDay();

@@ -1,5 +1,7 @@
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using System.Collections.Generic;
 
 
@@ -14,6 +16,7 @@ public class ReadSceneNames : MonoBehaviour
     /// </summary>
 	public string[] scenes;
 
+#if UNITY_EDITOR
     /// <summary>
     /// Uses UnityEditor, so this runs only inside the editor. Disabled scenes are left out, and the
     /// array order follows the build settings.
@@ -49,4 +52,5 @@ public class ReadSceneNames : MonoBehaviour
     {
         scenes = ReadNames();
     }
+#endif
 }

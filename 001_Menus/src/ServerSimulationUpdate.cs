@@ -7,7 +7,6 @@ using ION.Meta;
 using INVITE;
 using INVITE.Configuration;
 using INVITE.Log;
-using MultiplayerNetworkManagerNS;
 using UnityEngine;
 
 public partial class ServerSimulationUpdate : MonoBehaviour {
@@ -135,7 +134,7 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
         if (Game.Instance.HasGameEnded) {
             // The countdown is tied to OnGUI, which can run several times per frame, so each call
             // takes off another deltaTime and the countdown runs faster than real time.
-            counterToRematch -= Time.deltaTime;
+            counterToRematch -= UnityEngine.Time.deltaTime;
             // For numbered matches the rematch starts by itself every 30 units of the counter.
             // Otherwise a button appears once the counter reaches 0, and pressing it resets the
             // counter to 5.

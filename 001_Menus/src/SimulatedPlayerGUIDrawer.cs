@@ -2,11 +2,8 @@ using INVITE;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ION.Core.Util;
 using ION.Agents;
 using ION.Meta;
-using Assets.Scripts.Statistics;
-
 public class SimulatedPlayerGUIDrawer : PlayerGUIDrawer
 {
     private bool m_isMoving = false;
@@ -92,7 +89,7 @@ public class SimulatedPlayerGUIDrawer : PlayerGUIDrawer
         {
             // The countdown runs only while not moving, so travel time does not count toward the
             // next decision.
-            counterToDecide -= Time.deltaTime;
+            counterToDecide -= UnityEngine.Time.deltaTime;
 
             if (counterToDecide <= 0.0f)
             {
@@ -137,6 +134,16 @@ public class SimulatedPlayerGUIDrawer : PlayerGUIDrawer
 
     protected override void EndGameImplementation()
     {
+    }
+
+    /// <summary>
+    /// Starts the next match of a rematch: the automatic player decides again at once.
+    /// </summary>
+    protected override void Reset()
+    {
+        m_isMoving = false;
+        counterToDecide = 0.0f;
+        GUIDisplay.Instance.changeCurrentTask("Gather Resources");
     }
 
     public override void OnMoveStarted()

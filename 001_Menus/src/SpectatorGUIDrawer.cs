@@ -1,4 +1,3 @@
-using Assets.Scripts.Statistics;
 using ION.Agents;
 using INVITE;
 using System.Collections.Generic;

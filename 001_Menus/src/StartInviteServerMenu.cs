@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using INVITE.Environment;
 using UnityEngine;
 using GUIExtention;
 

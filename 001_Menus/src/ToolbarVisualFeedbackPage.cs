@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using RAIN.Core;
-using RAIN.Navigation;
-using ION.Core;
 using INVITE.Configuration;
 
 using GUIExtention;

@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using RAIN.Core;
-using RAIN.Navigation;
-using ION.Core;
-
 using GUIExtention;
 
 namespace Menus.Configuration

@@ -1,8 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using RAIN.Core;
-using RAIN.Navigation;
-using ION.Core;
 using GUIExtention;
 
 namespace Menus.Configuration

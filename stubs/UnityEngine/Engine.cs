@@ -123,6 +123,8 @@ namespace UnityEngine
                 GUI.enabled = true;
                 SendToAll( "OnGUI", true );
             }
+            foreach ( var text in Objects.Where( gameObject => gameObject.activeInHierarchy ).SelectMany( gameObject => gameObject.components.OfType<GUIText>() ) )
+                Controls.Label( text.text );
             Controls.EndFrame();
             Input.pressed.Clear();
 
@@ -156,6 +158,16 @@ namespace UnityEngine
         internal static IEnumerable<MonoBehaviour> Behaviours()
         {
             return Objects.ToList().SelectMany( gameObject => gameObject.components.OfType<MonoBehaviour>().ToList() );
+        }
+
+        /// <summary>
+        /// Wakes a script, and starts it before its first update.
+        /// </summary>
+        internal static void Wake( MonoBehaviour behaviour )
+        {
+            behaviour.awoken = true;
+            Send( behaviour, "Awake" );
+            ToStart.Add( behaviour );
         }
 
         /// <summary>

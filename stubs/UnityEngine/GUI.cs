@@ -44,8 +44,7 @@ namespace UnityEngine
         static readonly StringBuilder text = new StringBuilder();
         static readonly StringBuilder line = new StringBuilder();
         static readonly List<string> texts = new List<string>();
-        static int depth;
-        static int horizontal;
+        static readonly Stack<bool> groups = new Stack<bool>();
         static string pending;
 
         internal static string Frame { get; private set; } = "";
@@ -74,8 +73,7 @@ namespace UnityEngine
             text.Clear();
             line.Clear();
             texts.Clear();
-            depth = 0;
-            horizontal = 0;
+            groups.Clear();
         }
 
         internal static void EndFrame()
@@ -90,28 +88,35 @@ namespace UnityEngine
         static void Flush()
         {
             if ( line.Length > 0 )
-                text.Append( new string( ' ', 2 * depth ) ).Append( line.ToString().Trim() ).Append( '\n' );
+                text.Append( line.ToString().Trim() ).Append( '\n' );
             line.Clear();
         }
 
         internal static void Window( string title )
         {
+            if ( !Recording )
+                return;
             Flush();
-            text.Append( "== " ).Append( title ).Append( " ==\n" );
+            groups.Clear();
+            text.Append( "== " ).Append( string.IsNullOrEmpty( title ) ? "window" : title ).Append( " ==\n" );
         }
 
-        internal static void BeginHorizontal()
+        /// <summary>
+        /// Controls of a horizontal group share a line; those of a vertical group have one each.
+        /// </summary>
+        internal static void BeginGroup( bool horizontal )
         {
-            horizontal++;
-        }
-
-        internal static void EndHorizontal()
-        {
-            if ( --horizontal <= 0 )
-            {
-                horizontal = 0;
+            if ( !horizontal )
                 Flush();
-            }
+            groups.Push( horizontal );
+        }
+
+        internal static void EndGroup()
+        {
+            if ( groups.Count > 0 )
+                groups.Pop();
+            if ( groups.Count == 0 || !groups.Peek() )
+                Flush();
         }
 
         static void Add( string shown )
@@ -119,7 +124,7 @@ namespace UnityEngine
             if ( !Recording || string.IsNullOrEmpty( shown ) )
                 return;
             line.Append( shown ).Append( "  " );
-            if ( horizontal == 0 )
+            if ( groups.Count == 0 || !groups.Peek() )
                 Flush();
         }
 
@@ -193,6 +198,15 @@ namespace UnityEngine
             if ( !string.IsNullOrEmpty( content.text ) )
                 return content.text;
             return content.image != null ? "<" + content.image.name + ">" : "";
+        }
+
+        /// <summary>
+        /// A control without text or image shows the name of its style, such as a help button.
+        /// </summary>
+        internal static string Show( GUIContent content, GUIStyle style )
+        {
+            var shown = Show( content );
+            return shown.Length > 0 || style == null || style.name.Length == 0 ? shown : "<" + style.name + ">";
         }
 
         internal static string Show( Texture image )
@@ -396,8 +410,8 @@ namespace UnityEngine
         public static void Label( Rect position, GUIContent content, GUIStyle style ) { Controls.Label( Controls.Show( content ) ); }
 
         public static bool Button( Rect position, string text ) { return Controls.Clickable( text ); }
-        public static bool Button( Rect position, string text, GUIStyle style ) { return Controls.Clickable( text ); }
-        public static bool Button( Rect position, GUIContent content, GUIStyle style ) { return Controls.Clickable( Controls.Show( content ) ); }
+        public static bool Button( Rect position, string text, GUIStyle style ) { return Controls.Clickable( Controls.Show( new GUIContent( text ), style ) ); }
+        public static bool Button( Rect position, GUIContent content, GUIStyle style ) { return Controls.Clickable( Controls.Show( content, style ) ); }
 
         public static void Box( Rect position, string text ) { Controls.Label( text ); }
         public static void Box( Rect position, string text, GUIStyle style ) { Controls.Label( text ); }
@@ -457,8 +471,8 @@ namespace UnityEngine
         public static void Label( Texture image, GUIStyle style, params GUILayoutOption[] options ) { Controls.Label( Controls.Show( image ) ); }
 
         public static bool Button( string text, params GUILayoutOption[] options ) { return Controls.Clickable( text ); }
-        public static bool Button( string text, GUIStyle style, params GUILayoutOption[] options ) { return Controls.Clickable( text ); }
-        public static bool Button( GUIContent content, GUIStyle style, params GUILayoutOption[] options ) { return Controls.Clickable( Controls.Show( content ) ); }
+        public static bool Button( string text, GUIStyle style, params GUILayoutOption[] options ) { return Controls.Clickable( Controls.Show( new GUIContent( text ), style ) ); }
+        public static bool Button( GUIContent content, GUIStyle style, params GUILayoutOption[] options ) { return Controls.Clickable( Controls.Show( content, style ) ); }
         public static bool Button( Texture image, GUIStyle style, params GUILayoutOption[] options ) { return Controls.Clickable( Controls.Show( image ) ); }
 
         public static void Box( string text, params GUILayoutOption[] options ) { Controls.Label( text ); }
@@ -501,11 +515,11 @@ namespace UnityEngine
         public static int SelectionGrid( int selected, string[] texts, int xCount, params GUILayoutOption[] options )
         {
             var chosen = selected;
-            BeginHorizontal();
+            Controls.BeginGroup( true );
             for ( var i = 0; i < texts.Length; i++ )
                 if ( Controls.Clickable( texts[ i ], i == selected ? "*" : "" ) )
                     chosen = i;
-            EndHorizontal();
+            Controls.EndGroup();
             return chosen;
         }
 
@@ -532,15 +546,15 @@ namespace UnityEngine
         {
         }
 
-        public static void BeginHorizontal( params GUILayoutOption[] options ) { Controls.BeginHorizontal(); }
-        public static void BeginHorizontal( GUIStyle style, params GUILayoutOption[] options ) { Controls.BeginHorizontal(); }
-        public static void BeginHorizontal( GUIContent content, GUIStyle style, params GUILayoutOption[] options ) { Controls.BeginHorizontal(); }
-        public static void EndHorizontal() { Controls.EndHorizontal(); }
+        public static void BeginHorizontal( params GUILayoutOption[] options ) { Controls.BeginGroup( true ); }
+        public static void BeginHorizontal( GUIStyle style, params GUILayoutOption[] options ) { Controls.BeginGroup( true ); }
+        public static void BeginHorizontal( GUIContent content, GUIStyle style, params GUILayoutOption[] options ) { Controls.BeginGroup( true ); }
+        public static void EndHorizontal() { Controls.EndGroup(); }
 
-        public static void BeginVertical( params GUILayoutOption[] options ) { }
-        public static void BeginVertical( GUIStyle style, params GUILayoutOption[] options ) { }
-        public static void BeginVertical( GUIContent content, GUIStyle style, params GUILayoutOption[] options ) { }
-        public static void EndVertical() { }
+        public static void BeginVertical( params GUILayoutOption[] options ) { Controls.BeginGroup( false ); }
+        public static void BeginVertical( GUIStyle style, params GUILayoutOption[] options ) { Controls.BeginGroup( false ); }
+        public static void BeginVertical( GUIContent content, GUIStyle style, params GUILayoutOption[] options ) { Controls.BeginGroup( false ); }
+        public static void EndVertical() { Controls.EndGroup(); }
 
         public static Vector2 BeginScrollView( Vector2 scrollPosition, params GUILayoutOption[] options ) { return scrollPosition; }
         public static Vector2 BeginScrollView( Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options ) { return scrollPosition; }

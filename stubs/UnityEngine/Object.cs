@@ -138,10 +138,21 @@ namespace UnityEngine
             get { return (Transform)components[ 0 ]; }
         }
 
+        /// <summary>
+        /// Whether the object is active; scripts added while it was inactive wake when it becomes
+        /// active in the scene.
+        /// </summary>
         public bool active
         {
             get { return activeSelf; }
-            set { activeSelf = value; }
+            set
+            {
+                activeSelf = value;
+                if ( value && activeInHierarchy )
+                    foreach ( var child in transform.SelfAndDescendants().Where( child => child.gameObject.activeInHierarchy ) )
+                        foreach ( var behaviour in child.gameObject.components.OfType<MonoBehaviour>().Where( behaviour => !behaviour.awoken ).ToList() )
+                            Engine.Wake( behaviour );
+            }
         }
 
         internal bool activeInHierarchy
@@ -195,11 +206,8 @@ namespace UnityEngine
 
             var component = AddComponentInternal( type );
             var behaviour = component as MonoBehaviour;
-            if ( behaviour != null )
-            {
-                Engine.Send( behaviour, "Awake" );
-                Engine.ToStart.Add( behaviour );
-            }
+            if ( behaviour != null && activeInHierarchy )
+                Engine.Wake( behaviour );
             return component;
         }
 
@@ -301,6 +309,8 @@ namespace UnityEngine
     /// </summary>
     public class MonoBehaviour : Behaviour
     {
+        internal bool awoken;
+
         public Coroutine StartCoroutine( IEnumerator routine )
         {
             var coroutine = new Coroutine( this, routine );

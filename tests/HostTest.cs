@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
+using INVITE.Configuration;
+
 using NUnit.Framework;
 
 namespace UnityHost.UnitTests
@@ -36,6 +38,87 @@ namespace UnityHost.UnitTests
                 Assert.IsTrue( host.WaitForExit( 60000 ) );
                 return output;
             }
+        }
+
+        /// <summary>
+        /// Saves a configuration of a RandomAgent and a LoserAgent, each in a team of its own.
+        /// </summary>
+        static void SaveAgentsConfiguration( string name, int days )
+        {
+            var config = new GameConfiguration( 2, 1 );
+            config.NumberDaysUntilEruption = days;
+            config.PlayerTimePerDay = 2;
+            config.WoodRequiredForRaftCompletion = 2;
+            config.MaxWoodRaft = 10;
+            config.PrivateResourceName = "Gold";
+            config.TeamResourceName = "Wood";
+            var agents = new[] { "INVITE.Agents.RandomAgent", "INVITE.Agents.LoserAgent" };
+            for ( var team = 0; team < 2; team++ )
+            {
+                var player = config.GetTeam( team ).Players[ 0 ];
+                player.controlerType = ControlerType.AgentControler;
+                player.DLLPath = "INVITEAgents";
+                player.ControlerTypeName = agents[ team ];
+            }
+            config.Serialize( Path.Combine( InstallFolder, "GameConfigurations", name + ".xml" ) );
+        }
+
+        /// <summary>
+        /// Hosts the match of that name on a dedicated server, with the configuration of the same
+        /// name; gives what the program printed, then the match's log.
+        /// </summary>
+        static string HostMatch( string name, string lobby, string play )
+        {
+            var output = Run( "click Start Server\ntype 2=" + name + "\ntype 9=50100\ntype 11=50101\nclick 13\nclick " + name + ".xml\nclick Ok\nwait 0.5\n"
+                + lobby + "show\nclick LAUNCH\nwait 0.5\n" + play + "quit\n" );
+            File.Delete( Path.Combine( InstallFolder, "GameConfigurations", name + ".xml" ) );
+            foreach ( var folder in Directory.GetDirectories( Path.Combine( InstallFolder, "Logs" ), "Logs for Game " + name + "_*" ) )
+            {
+                foreach ( var file in Directory.GetFiles( folder, "*Event*" ) )
+                    output += File.ReadAllText( file );
+                Directory.Delete( folder, true );
+            }
+            return output;
+        }
+
+        [Test]
+        public void AgentsMatchIsHostedPlayedAndLogged()
+        {
+            SaveAgentsConfiguration( "HostTestMatch", 1 );
+
+            var output = HostMatch( "HostTestMatch", "", "wait 40\n" );
+
+            StringAssert.Contains( "2 out of 2 clients waiting.", output );
+            StringAssert.Contains( "Day: 0\nMatch 1", output );
+            StringAssert.Contains( "Day: 1\nMatch 1", output );
+            StringAssert.Contains( "EVENT_MINIGAME_ENDED-Team 2_Player_1", output );
+            StringAssert.Contains( "EVENT_MATCH_ENDED", output );
+        }
+
+        [Test]
+        public void RematchStartsByItself()
+        {
+            SaveAgentsConfiguration( "HostTestRematch", 1 );
+
+            var output = HostMatch( "HostTestRematch", "click 2\n", "wait 70\n" );
+
+            StringAssert.Contains( "Starting a Rematch...", output );
+            StringAssert.Contains( "Day: 0\nMatch 2", output );
+        }
+
+        [Test]
+        public void MatchResumesFromItsLog()
+        {
+            SaveAgentsConfiguration( "HostTestResume", 3 );
+            var folder = Directory.CreateDirectory( Path.Combine( InstallFolder, "Logs", "Logs for Game HostTestResume_x" ) );
+            File.WriteAllText( Path.Combine( folder.FullName, "MATCHLOG_HostTestResume_Config&EventLog.txt" ),
+                "EVENT_GAME_STARTED-HostTestResume\nEVENT_DAY_FORWARD-1-10.0\nSTATE_GAME\nDaysToEruption-1\nSTATE_TEAM\nTeamName-Team 1\n"
+                + "RaftProgress-3/2\nSTATE_PLAYER\nName-Team 1_Player_1\nWood-3\nGold-5\nTimeActions-2\n\n" );
+
+            var output = HostMatch( "HostTestResume", "", "show\nclick 9\nwait 1\nshow\n" );
+
+            StringAssert.Contains( "A log of a match with the same match ID has been found", output );
+            StringAssert.Contains( "Day: 2\nMatch 1", output );
         }
 
         [Test]

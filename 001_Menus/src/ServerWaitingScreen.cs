@@ -160,7 +160,7 @@ public class ServerWaitingScreen : CenteredWindow
         List<string> FilesInLogs = null;
 
         // A missing or unreadable Logs folder is treated as having no log files.
-        try { FilesInLogs = new List<string>(Directory.GetFiles("Logs", "*.txt", SearchOption.TopDirectoryOnly)); }
+        try { FilesInLogs = new List<string>(Directory.GetFiles("Logs", "*.txt", SearchOption.AllDirectories)); }
         catch (System.Exception) { FilesInLogs = new List<string>(); }
 
         foreach (string file in FilesInLogs)

@@ -460,12 +460,16 @@ namespace INVITE {
 
 		public void AutomatedRematch(){
 			Console.WriteLine("Automatically Rematching!");
-			// Counts down the remaining matches. With zero remaining, the unsigned value wraps
-			// around to a very large number, so the check below passes.
-			numberOfMatch--;
+			// Counts down the remaining rematches; each one left plays one more match.
 			if(numberOfMatch > 0){
+				numberOfMatch--;
 				LogManager.Instance.Rematch();
 				hasGameEnded = false;
+				// The day count and the time of day start again too, or the first day of the
+				// rematch would never end.
+				lastCompletedDay = 0;
+				(Island.Instance).DaysPassed.SetValue(0);
+				(Island.Instance).TimeOfTheDay.SetValue(TimeOfDay.BeginDay);
 				(Island.Instance).DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
 				// Same reset as in Initialize, so ranking restarts cleanly for the new match. The
 				// days left change only at the next update, so the new count is taken from the
@@ -484,10 +488,11 @@ namespace INVITE {
 						//Initial Resources
 						player.GoldCollected.SetValue((uint) initGold);
 						player.WoodCollected.SetValue((uint) initWoodRaft);
-						// Resets each player's time, day-done flag and score; the other avatar
+						// Resets each player's time, day-done and kicked flags and score; the other avatar
 						// state carries over between matches.
 						player.TimeLeftToday.SetValue(PlayerTimePerDay);
 						player.IsDayDone.SetValue(false);
+						player.WasKicked.SetValue(false);
 						player.Score = 0;
 					}
 				}
@@ -498,6 +503,9 @@ namespace INVITE {
 			Console.WriteLine("Manually Rematching!");
 			LogManager.Instance.Rematch();
 			hasGameEnded = false;
+			lastCompletedDay = 0;
+			(Island.Instance).DaysPassed.SetValue(0);
+			(Island.Instance).TimeOfTheDay.SetValue(TimeOfDay.BeginDay);
 			(Island.Instance).DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
 			lastRaftCompletedUpdateTime = (uint) gameConfiguration.NumberDaysUntilEruption + 1;
 			teamsRank = new LinkedList<LinkedList<ITeam>>();
@@ -513,6 +521,7 @@ namespace INVITE {
 					player.WoodCollected.SetValue((uint) initWoodRaft);
 					player.TimeLeftToday.SetValue(PlayerTimePerDay);
 					player.IsDayDone.SetValue(false);
+					player.WasKicked.SetValue(false);
 					player.Score = 0;
 				}
 			}

@@ -146,11 +146,20 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A box around its object. The engine tells a collider's scripts when a character controller
+    /// enters or leaves it (OnTriggerEnter, OnTriggerExit).
+    /// </summary>
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
 
-        public Bounds bounds { get { return new Bounds(); } }
+        /// <summary>
+        /// The size of the box, set by the host.
+        /// </summary>
+        public Vector3 size { get; set; }
+
+        public Bounds bounds { get { return new Bounds( transform.position, size ); } }
     }
 
     [Flags]

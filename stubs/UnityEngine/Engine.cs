@@ -113,6 +113,7 @@ namespace UnityEngine
 
             SendToAll( "FixedUpdate", true );
             SendToAll( "Update", true );
+            SendTriggers();
             StepCoroutines( false );
 
             Controls.BeginFrame();
@@ -201,6 +202,33 @@ namespace UnityEngine
                 methods[ key ] = method;
             }
             return method;
+        }
+
+        static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        /// <summary>
+        /// Tells the scripts of a collider when a character controller has come into it or left it.
+        /// </summary>
+        static void SendTriggers()
+        {
+            var active = Objects.Where( gameObject => gameObject.activeInHierarchy ).ToList();
+            var movers = active.SelectMany( gameObject => gameObject.components.OfType<CharacterController>() ).Where( mover => mover.enabled ).ToList();
+            var zones = active.SelectMany( gameObject => gameObject.components.OfType<Collider>() ).Where( zone => zone.enabled && !( zone is CharacterController ) ).ToList();
+            foreach ( var mover in movers )
+                foreach ( var zone in zones )
+                {
+                    var pair = new KeyValuePair<Collider, Collider>( mover, zone );
+                    var inside = zone.bounds.ContainsFlat( mover.transform.position );
+                    if ( inside == touching.Contains( pair ) )
+                        continue;
+                    if ( inside )
+                        touching.Add( pair );
+                    else
+                        touching.Remove( pair );
+                    foreach ( var behaviour in zone.gameObject.components.OfType<MonoBehaviour>().ToList() )
+                        Send( behaviour, inside ? "OnTriggerEnter" : "OnTriggerExit", mover );
+                }
+            touching.RemoveWhere( pair => pair.Key.destroyed || pair.Value.destroyed );
         }
 
         static void StepCoroutines( bool endOfFrame )

@@ -114,8 +114,23 @@ namespace UnityEngine
             return false;
         }
 
+        static System.Net.Sockets.TcpListener listener;
+
+        /// <summary>
+        /// Listens for clients on the port of this machine's loopback address.
+        /// </summary>
         public static NetworkConnectionError InitializeServer( int connections, int listenPort, bool useNat )
         {
+            try
+            {
+                listener = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, listenPort );
+                listener.Start();
+            }
+            catch ( System.Net.Sockets.SocketException )
+            {
+                listener = null;
+                return NetworkConnectionError.CreateSocketOrThreadFailure;
+            }
             isServer = true;
             player = new NetworkPlayer( 0 );
             return NetworkConnectionError.NoError;
@@ -128,6 +143,9 @@ namespace UnityEngine
 
         public static void Disconnect()
         {
+            if ( listener != null )
+                listener.Stop();
+            listener = null;
             isServer = false;
             isClient = false;
         }

@@ -378,6 +378,20 @@ namespace UnityEngine
         Vector3 minimum;
         Vector3 maximum;
 
+        public Bounds( Vector3 center, Vector3 size )
+        {
+            minimum = center - size / 2;
+            maximum = center + size / 2;
+        }
+
+        /// <summary>
+        /// Whether the point lies within the bounds, seen from above.
+        /// </summary>
+        internal bool ContainsFlat( Vector3 point )
+        {
+            return point.x >= minimum.x && point.x <= maximum.x && point.z >= minimum.z && point.z <= maximum.z;
+        }
+
         public Vector3 min { get { return minimum; } }
         public Vector3 max { get { return maximum; } }
         public Vector3 size { get { return maximum - minimum; } }

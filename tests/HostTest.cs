@@ -41,35 +41,58 @@ namespace UnityHost.UnitTests
         }
 
         /// <summary>
-        /// Saves a configuration of a RandomAgent and a LoserAgent, each in a team of its own.
+        /// Saves a configuration whose teams hold the named agents, null naming a human player;
+        /// each player has two hours a day, two wood complete a raft, and players may emote.
         /// </summary>
-        static void SaveAgentsConfiguration( string name, int days )
+        static GameConfiguration SaveConfiguration( string name, int days, Action<GameConfiguration> rules, params string[][] teams )
         {
-            var config = new GameConfiguration( 2, 1 );
+            var config = new GameConfiguration( teams.Length, teams[ 0 ].Length );
             config.NumberDaysUntilEruption = days;
             config.PlayerTimePerDay = 2;
             config.WoodRequiredForRaftCompletion = 2;
             config.MaxWoodRaft = 10;
             config.PrivateResourceName = "Gold";
             config.TeamResourceName = "Wood";
-            var agents = new[] { "INVITE.Agents.RandomAgent", "INVITE.Agents.LoserAgent" };
-            for ( var team = 0; team < 2; team++ )
+            config.AllowExpressingEmotions = true;
+            for ( var team = 0; team < teams.Length; team++ )
             {
-                var player = config.GetTeam( team ).Players[ 0 ];
-                player.controlerType = ControlerType.AgentControler;
-                player.DLLPath = "INVITEAgents";
-                player.ControlerTypeName = agents[ team ];
+                config.SetGoldPerWoodRatioForFinishingPlace( team, 10 );
+                for ( var member = 0; member < teams[ team ].Length; member++ )
+                {
+                    var player = config.GetTeam( team ).Players[ member ];
+                    player.Name = teams[ team ][ member ] == null ? "Ann" : "Bot" + team + member;
+                    if ( teams[ team ][ member ] == null )
+                        continue;
+                    player.controlerType = ControlerType.AgentControler;
+                    player.DLLPath = "INVITEAgents";
+                    player.ControlerTypeName = "INVITE.Agents." + teams[ team ][ member ];
+                }
             }
+            rules( config );
             config.Serialize( Path.Combine( InstallFolder, "GameConfigurations", name + ".xml" ) );
+            return config;
         }
+
+        static void SaveAgentsConfiguration( string name, int days )
+        {
+            SaveConfiguration( name, days, config => { }, new[] { "RandomAgent" }, new[] { "LoserAgent" } );
+        }
+
+        /// <summary>
+        /// The human's first day: to a resource site, the mini-game, back to camp.
+        /// </summary>
+        const string HUMAN_DAY = "wait 10 Welcome\nclick Ok\nwait 0.5\nsite ResourceSite1\nwait 15 You have 2 hours\nwait 3\n"
+            + "type 1=2\nclick OK\nclick Confirm\nwait 10 You feel tired\nclick Return To Camp\nwait 30 I'm ready for the next day\n"
+            + "click I'm ready for the next day\n";
 
         /// <summary>
         /// Hosts the match of that name on a dedicated server, with the configuration of the same
         /// name; gives what the program printed, then the match's log.
         /// </summary>
-        static string HostMatch( string name, string lobby, string play )
+        static string HostMatch( string name, string lobby, string play, bool dedicated = true )
         {
-            var output = Run( "click Start Server\ntype 2=" + name + "\ntype 9=50100\ntype 11=50101\nclick 13\nclick " + name + ".xml\nclick Ok\nwait 0.5\n"
+            var output = Run( "click Start Server\ntype 2=" + name + "\ntype 9=50100\ntype 11=50101\nclick 13\nclick " + name + ".xml\n"
+                + ( dedicated ? "" : "click No\n" ) + "click Ok\nwait 0.5\n"
                 + lobby + "show\nclick LAUNCH\nwait 0.5\n" + play + "quit\n" );
             File.Delete( Path.Combine( InstallFolder, "GameConfigurations", name + ".xml" ) );
             foreach ( var folder in Directory.GetDirectories( Path.Combine( InstallFolder, "Logs" ), "Logs for Game " + name + "_*" ) )
@@ -91,7 +114,7 @@ namespace UnityHost.UnitTests
             StringAssert.Contains( "2 out of 2 clients waiting.", output );
             StringAssert.Contains( "Day: 0\nMatch 1", output );
             StringAssert.Contains( "Day: 1\nMatch 1", output );
-            StringAssert.Contains( "EVENT_MINIGAME_ENDED-Team 2_Player_1", output );
+            StringAssert.Contains( "EVENT_MINIGAME_ENDED-Bot10", output );
             StringAssert.Contains( "EVENT_MATCH_ENDED", output );
         }
 
@@ -113,12 +136,59 @@ namespace UnityHost.UnitTests
             var folder = Directory.CreateDirectory( Path.Combine( InstallFolder, "Logs", "Logs for Game HostTestResume_x" ) );
             File.WriteAllText( Path.Combine( folder.FullName, "MATCHLOG_HostTestResume_Config&EventLog.txt" ),
                 "EVENT_GAME_STARTED-HostTestResume\nEVENT_DAY_FORWARD-1-10.0\nSTATE_GAME\nDaysToEruption-1\nSTATE_TEAM\nTeamName-Team 1\n"
-                + "RaftProgress-3/2\nSTATE_PLAYER\nName-Team 1_Player_1\nWood-3\nGold-5\nTimeActions-2\n\n" );
+                + "RaftProgress-3/2\nSTATE_PLAYER\nName-Bot00\nWood-3\nGold-5\nTimeActions-2\n\n" );
 
             var output = HostMatch( "HostTestResume", "", "show\nclick 9\nwait 1\nshow\n" );
 
             StringAssert.Contains( "A log of a match with the same match ID has been found", output );
             StringAssert.Contains( "Day: 2\nMatch 1", output );
+        }
+
+        [Test]
+        public void HumanPlaysADay()
+        {
+            SaveConfiguration( "HostTestHumanDay", 2, config => config.WoodRequiredForRaftCompletion = 10, new string[] { null } );
+
+            var output = HostMatch( "HostTestHumanDay", "", "wait 10 Welcome\nclick Ok\nwait 0.5\nclick 2\nsite ResourceSite1\nwait 15 You have 2 hours\nwait 3\n"
+                + "type 1=2\ntype 4=2\nclick OK\nwait 0.5\nclick Go Back and Change\ntype 4=0\nclick OK\nclick Confirm\nwait 10 You feel tired\n"
+                + "click Return To Camp\nwait 30 I'm ready for the next day\nclick I'm ready for the next day\nwait 5 Day 2\n", false );
+
+            StringAssert.Contains( "(sound: ManLaughing)", output );
+            StringAssert.Contains( "Attention: you still have 4294967294 hours", output );
+            StringAssert.Contains( "You feel tired.", output );
+            StringAssert.Contains( "I have collected 2 of Wood", output );
+            StringAssert.Contains( "Day 2\n", output );
+            StringAssert.DoesNotContain( "! no control", output );
+        }
+
+        [Test]
+        public void HumanVotesSharesTheBonusAndLeaves()
+        {
+            SaveConfiguration( "HostTestHumanRaft", 3, config => config.DistributionRule = RaftRewardDistributionRule.VoteForBonusLeader, new string[] { null } );
+
+            var output = HostMatch( "HostTestHumanRaft", "", HUMAN_DAY + "wait 10 CAST YOUR VOTE\nclick Ann\nclick CAST YOUR VOTE\nclick Yes.\n"
+                + "wait 10 You have been elected to distribute\ntype 4=10\nclick READY.\nwait 10 Score Board\nclick Exit\nwait 5\n", false );
+
+            StringAssert.Contains( "You have been selected to distribute the raft bonus.", output );
+            StringAssert.Contains( "Congratulations, you have fled the island!", output );
+            StringAssert.Contains( "ME  Team 1  10 (0 gold + 10 prize)", output );
+            StringAssert.DoesNotContain( "! no control", output );
+        }
+
+        [Test]
+        public void HumanLeavesATeammateBehind()
+        {
+            SaveConfiguration( "HostTestHumanAbandon", 3, config =>
+            {
+                config.UnitsOfWoodFitPlayer = 2;
+                config.AbandonmentRule = PlayerAbandonRule.VoteToAbandonHiarchyByWood;
+            }, new[] { null, "LoserAgent" } );
+
+            var output = HostMatch( "HostTestHumanAbandon", "", HUMAN_DAY + "wait 40 Choose 1 teammate(s) to be left behind.\nclick Bot01\nclick READY.\n"
+                + "wait 10 The following bans are proposed.\n", false );
+
+            StringAssert.Contains( "You have been elected to decide who to leave behind", output );
+            StringAssert.Contains( "The following bans are proposed.\nBot01", output );
         }
 
         [Test]

@@ -137,12 +137,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Plays its clip as a line of the next frame's text.
+    /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
 
         public void Play()
         {
+            if ( clip != null )
+                Controls.Sound( clip.name );
         }
     }
 
@@ -218,25 +223,32 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// No collider is ever hit.
+    /// The ground is the plane at height 0: a ray going down from above it hits it. The mouse
+    /// points at the collider that the host names, or at nothing.
     /// </summary>
     public static class Physics
     {
+        internal static Collider pointed;
+
         public static bool Raycast( Ray ray, out RaycastHit hitInfo )
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast( ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, ~0 );
         }
 
         public static bool Raycast( Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask )
         {
             hitInfo = new RaycastHit();
-            return false;
+            if ( direction.y >= 0 || origin.y < 0 || origin.y > distance )
+                return false;
+            hitInfo = new RaycastHit { point = new Vector3( origin.x, 0, origin.z ), normal = Vector3.up, distance = origin.y };
+            return true;
         }
 
         public static RaycastHit[] RaycastAll( Ray ray, float distance, int layerMask )
         {
-            return new RaycastHit[ 0 ];
+            if ( pointed == null || !pointed.enabled || !pointed.gameObject.activeInHierarchy )
+                return new RaycastHit[ 0 ];
+            return new[] { new RaycastHit { point = pointed.transform.position, normal = Vector3.up, distance = 1, collider = pointed } };
         }
     }
 }

@@ -89,6 +89,20 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Points the mouse at the collider of the object of that name, and clicks it in the next
+        /// frame; tells whether there is such an object.
+        /// </summary>
+        public static bool Click( string objectName )
+        {
+            var gameObject = GameObject.Find( objectName );
+            if ( gameObject == null || gameObject.GetComponent<Collider>() == null )
+                return false;
+            Physics.pointed = gameObject.GetComponent<Collider>();
+            PressKey( KeyCode.Mouse0 );
+            return true;
+        }
+
+        /// <summary>
         /// Presses a key for the next frame.
         /// </summary>
         public static void PressKey( KeyCode key )
@@ -365,7 +379,10 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 
-        public static Vector3 mousePosition { get; internal set; }
+        /// <summary>
+        /// The mouse stays in the middle of the screen, away from the GUI.
+        /// </summary>
+        public static Vector3 mousePosition { get; internal set; } = new Vector3( Screen.width / 2, Screen.height / 2, 0 );
 
         public static float GetAxis( string axisName )
         {

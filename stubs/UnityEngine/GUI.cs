@@ -76,9 +76,22 @@ namespace UnityEngine
             groups.Clear();
         }
 
+        static readonly List<string> sounds = new List<string>();
+
+        /// <summary>
+        /// A sound played since the last frame, shown in the next one.
+        /// </summary>
+        internal static void Sound( string name )
+        {
+            sounds.Add( "(sound: " + name + ")" );
+        }
+
         internal static void EndFrame()
         {
             Flush();
+            foreach ( var sound in sounds )
+                text.Append( sound ).Append( '\n' );
+            sounds.Clear();
             Frame = text.ToString();
             if ( pending != null )
                 Outcome = "no control answers \"" + pending + "\"";

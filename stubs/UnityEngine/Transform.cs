@@ -431,9 +431,12 @@ namespace UnityEngine
 
         public static implicit operator LayerMask( int value ) { return new LayerMask { mask = value }; }
 
+        /// <summary>
+        /// The scenes name no layers, so there is none of that name.
+        /// </summary>
         public static int NameToLayer( string layerName )
         {
-            return 0;
+            return -1;
         }
     }
 

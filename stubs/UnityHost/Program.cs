@@ -13,8 +13,13 @@ namespace UnityHost
     {
         const int FRAME_MILLISECONDS = 33;
 
+        /// <summary>
+        /// The text that the GUI is awaited to show, by a "wait seconds text" command.
+        /// </summary>
+        static string awaitedText;
+
         const string HELP = "commands: click N|text, type N|text=value, key Escape|O|PageUp|PageDown|Mouse0, "
-            + "wait seconds, show, help, quit";
+            + "site name (click it to walk there), wait seconds [text], show, help, quit";
 
         public static void Main( string[] args )
         {
@@ -50,6 +55,11 @@ namespace UnityHost
                         Console.WriteLine( "! " + Engine.CommandOutcome );
                 }
                 string command;
+                if ( awaitedText != null && printed.Contains( awaitedText ) )
+                {
+                    awaitedText = null;
+                    waitUntil = DateTime.MinValue;
+                }
                 if ( !awaiting && DateTime.Now >= waitUntil )
                 {
                     if ( commands.TryTake( out command ) )
@@ -95,9 +105,16 @@ namespace UnityHost
                     else
                         Console.WriteLine( "! no key " + argument );
                     return false;
+                case "site":
+                    if ( !Engine.Click( argument ) )
+                        Console.WriteLine( "! no site " + argument );
+                    return false;
                 case "wait":
+                    // "wait 5" waits 5 seconds; "wait 5 text" waits until the GUI shows the text, 5 seconds at most.
+                    var words = argument.Split( new[] { ' ' }, 2 );
                     float seconds;
-                    waitUntil = DateTime.Now.AddSeconds( float.TryParse( argument, out seconds ) ? seconds : 1 );
+                    waitUntil = DateTime.Now.AddSeconds( float.TryParse( words[ 0 ], out seconds ) ? seconds : 1 );
+                    awaitedText = words.Length > 1 ? words[ 1 ] : null;
                     return false;
                 case "show":
                     Show( frame );

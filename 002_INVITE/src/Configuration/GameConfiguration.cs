@@ -519,7 +519,7 @@ namespace INVITE.Configuration
             return Enum.GetNames(typeof(PlayerAbandonRule));
         }
         /// <summary>
-        /// returns the list of all dll's found in the subtree under MINIGAMES_FOLDER
+        /// returns the full paths of all dll's found in the subtree under MINIGAMES_FOLDER
         /// (an empty list if the folder can't be read)
         /// </summary>
         /// <returns></returns>
@@ -531,7 +531,7 @@ namespace INVITE.Configuration
             try
             {
                 // add the paths of the subtree begining at: MINIGAMES_FOLDER
-                files = Directory.GetFiles(MINIGAMES_FOLDER, "*.dll", SearchOption.AllDirectories);
+                files = Directory.GetFiles(Path.GetFullPath(MINIGAMES_FOLDER), "*.dll", SearchOption.AllDirectories);
                 list = new List<string>(files);
             }
             catch (Exception)

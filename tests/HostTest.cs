@@ -21,23 +21,46 @@ namespace UnityHost.UnitTests
         /// </summary>
         static string Run( string commands )
         {
-            var start = new ProcessStartInfo( "mono", Path.Combine( InstallFolder, "UnityHost.exe" ) )
+            return Output( Start( commands ) );
+        }
+
+        /// <summary>
+        /// Starts the program with the commands on its input; its log goes with what it prints.
+        /// </summary>
+        static Process Start( string commands )
+        {
+            var start = new ProcessStartInfo( "sh", "-c 'exec mono \"$0\" 2>&1' \"" + Path.Combine( InstallFolder, "UnityHost.exe" ) + "\"" )
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
+                RedirectStandardOutput = true
             };
-            using ( var host = Process.Start( start ) )
+            var host = Process.Start( start );
+            host.StandardInput.Write( commands );
+            host.StandardInput.Close();
+            return host;
+        }
+
+        /// <summary>
+        /// Waits for the started program to end and gives what it printed.
+        /// </summary>
+        static string Output( Process host )
+        {
+            using ( host )
             {
-                host.ErrorDataReceived += ( sender, line ) => { };
-                host.BeginErrorReadLine();
-                host.StandardInput.Write( commands );
-                host.StandardInput.Close();
                 var output = host.StandardOutput.ReadToEnd();
                 Assert.IsTrue( host.WaitForExit( 60000 ) );
                 return output;
             }
+        }
+
+        /// <summary>
+        /// Starts a second program that joins the test server as the client of that ID, then runs
+        /// the commands.
+        /// </summary>
+        static Process Join( string clientID, string commands )
+        {
+            return Start( "wait 3\ntype 3=50100\ntype 4=50101\ntype 5=" + clientID + "\nclick Join\n" + commands + "quit\n" );
         }
 
         /// <summary>
@@ -189,6 +212,36 @@ namespace UnityHost.UnitTests
 
             StringAssert.Contains( "You have been elected to decide who to leave behind", output );
             StringAssert.Contains( "The following bans are proposed.\nBot01", output );
+        }
+
+        [Test]
+        public void SecondProcessJoinsAsPlayerAndLeaves()
+        {
+            SaveConfiguration( "HostTestJoin", 2, config => { }, new[] { null, "RandomAgent" } );
+            var client = Join( "Ann", "wait 20 Welcome\nclick Ok\nwait 0.5\nsite ResourceSite1\nwait 15 You have 2 hours\nwait 3\n"
+                + "type 1=2\nclick OK\nclick Confirm\nwait 10 You feel tired\n" );
+
+            var output = HostMatch( "HostTestJoin", "wait 10 Change Name to\n", "wait 40 Player 1 disconnected.\n" );
+            var clientOutput = Output( client );
+
+            StringAssert.Contains( "Assigned Name:\nAnn\n", clientOutput );
+            StringAssert.Contains( "You feel tired.", clientOutput );
+            StringAssert.Contains( "[log] Ann logged in", output );
+            StringAssert.Contains( "[log] Player 1 disconnected.", output );
+        }
+
+        [Test]
+        public void SecondProcessJoinsAsSpectator()
+        {
+            SaveAgentsConfiguration( "HostTestSpectator", 2 );
+            var client = Join( "Spectator", "wait 30 Match 1\n" );
+
+            var output = HostMatch( "HostTestSpectator", "wait 10 Number of Spectators: 1\n", "wait 10\n" );
+            var clientOutput = Output( client );
+
+            StringAssert.Contains( "The game is starting.", clientOutput );
+            StringAssert.Contains( "Match 1", clientOutput );
+            StringAssert.Contains( "Number of Spectators: 1", output );
         }
 
         [Test]

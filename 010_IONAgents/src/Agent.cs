@@ -72,7 +72,7 @@ namespace ION.Agents
         /// </summary>
         public IEnumerable<IGroup> Groups
         {
-            get { return memberships.Select( membership => membership.Group ); }
+            get { return memberships.Select( membership => membership.Group ).ToArray(); }
         }
 
         /// <summary>

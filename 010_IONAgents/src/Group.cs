@@ -102,7 +102,7 @@ namespace ION.Agents
         /// </summary>
         public IEnumerable<IGroup> Descendants
         {
-            get { return children.SelectRecursive( child => child.Children ); }
+            get { return children.SelectRecursive( child => child.Children ).ToArray(); }
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace ION.Agents
         /// </summary>
         public IEnumerable<IAgent> Members
         {
-            get { return memberships.Select( membership => membership.Agent ); }
+            get { return memberships.Select( membership => membership.Agent ).ToArray(); }
         }
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace ION.Agents
             get
             {
                 var root = World.Instance.SocialSpace;
-                return new IGroup[] { root }.Concat( root.Descendants ).Where( group => group.Tasks.Contains( this ) );
+                return new IGroup[] { root }.Concat( root.Descendants ).Where( group => group.Tasks.Contains( this ) ).ToArray();
             }
         }
     }

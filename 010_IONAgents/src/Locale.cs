@@ -88,7 +88,7 @@ namespace ION.Agents
         /// </summary>
         public IEnumerable<ILocale> Descendants
         {
-            get { return children.SelectRecursive( child => child.Children ); }
+            get { return children.SelectRecursive( child => child.Children ).ToArray(); }
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace ION.Agents
         /// </summary>
         public IEnumerable<IAgent> Agents
         {
-            get { return World.Instance.Agents.Where( agent => agent.Locale.Value == this ); }
+            get { return World.Instance.Agents.Where( agent => agent.Locale.Value == this ).ToArray(); }
         }
 
         /// <summary>

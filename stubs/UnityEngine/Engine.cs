@@ -111,7 +111,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs one frame: starts, updates, coroutines, the GUI (a layout and a repaint pass),
+        /// Runs one frame: starts, network messages, updates, coroutines, the GUI (a layout and a repaint pass),
         /// late updates, end-of-frame coroutines, invocations, then the scene to load.
         /// </summary>
         public static void RunFrame()
@@ -124,6 +124,7 @@ namespace UnityEngine
                 if ( !behaviour.destroyed )
                     Send( behaviour, "Start" );
             }
+            Network.Poll();
 
             SendToAll( "FixedUpdate", true );
             SendToAll( "Update", true );
@@ -163,11 +164,19 @@ namespace UnityEngine
         /// <summary>
         /// Sends a message to every script that handles it.
         /// </summary>
-        public static void SendToAll( string message, bool enabledOnly )
+        public static void SendToAll( string message, bool enabledOnly, params object[] arguments )
         {
             foreach ( var behaviour in Behaviours().ToList() )
                 if ( !behaviour.destroyed && ( !enabledOnly || behaviour.enabled ) && behaviour.gameObject.activeInHierarchy && !ToStart.Contains( behaviour ) )
-                    Send( behaviour, message );
+                    Send( behaviour, message, arguments );
+        }
+
+        /// <summary>
+        /// Whether a scene is to be loaded at the end of this frame.
+        /// </summary>
+        internal static bool Loading
+        {
+            get { return levelToLoad != null; }
         }
 
         internal static IEnumerable<MonoBehaviour> Behaviours()
@@ -268,6 +277,7 @@ namespace UnityEngine
             }
             foreach ( var gameObject in Objects.Where( gameObject => !gameObject.keepOnLoad ).ToList() )
                 Destroy( gameObject );
+            Network.sceneViewID = 0;
             Application.loadedLevel = index;
             Application.loadedLevelName = scenes[ index ].Key;
             scenes[ index ].Value();

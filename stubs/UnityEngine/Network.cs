@@ -1,8 +1,16 @@
-// Stand-in for the Unity engine's UnityEngine library (see Object.cs): Unity's legacy networking.
+// Stand-in for the Unity engine's UnityEngine library (see Object.cs): Unity's legacy networking,
+// between processes over TCP on this machine's loopback address. The server relays what its
+// clients send to each other, and keeps the buffered calls and instantiations for later joiners.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -13,7 +21,7 @@ namespace UnityEngine
     public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
 
     /// <summary>
-    /// A peer: 0 is the server.
+    /// A peer: 0 is the server, its clients count from 1.
     /// </summary>
     public struct NetworkPlayer
     {
@@ -48,26 +56,33 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Sends remote procedure calls to the scripts of its object on the peers.
+    /// Calls the [RPC] methods of the scripts of its object, here and on the peers.
     /// </summary>
     public sealed class NetworkView : Behaviour
     {
         internal NetworkPlayer owner;
 
+        /// <summary>
+        /// The same on every peer: objects of a scene are numbered in the order the scene makes
+        /// them, instantiated ones by their owner.
+        /// </summary>
         public NetworkViewID viewID { get; internal set; }
+
+        public NetworkView()
+        {
+            viewID = new NetworkViewID { id = ++Network.sceneViewID };
+        }
 
         public bool isMine { get { return owner == Network.player; } }
 
         public void RPC( string name, RPCMode mode, params object[] args )
         {
-            if ( mode != RPCMode.Others && mode != RPCMode.OthersBuffered && ( mode != RPCMode.Server || Network.isServer ) )
-                Invoke( name, Network.player, args );
+            Network.Send( this, "M" + (int)mode, name, args );
         }
 
         public void RPC( string name, NetworkPlayer target, params object[] args )
         {
-            if ( target == Network.player )
-                Invoke( name, Network.player, args );
+            Network.Send( this, "P" + target.index, name, args );
         }
 
         /// <summary>
@@ -80,8 +95,7 @@ namespace UnityEngine
                 var method = Engine.Find( behaviour.GetType(), name );
                 if ( method == null || method.GetCustomAttributes( typeof( RPC ), true ).Length == 0 )
                     continue;
-                var parameters = method.GetParameters();
-                var values = parameters.Length > args.Length
+                var values = method.GetParameters().Length > args.Length
                     ? args.Concat( new object[] { new NetworkMessageInfo { sender = sender, networkView = this } } ).ToArray()
                     : args;
                 try
@@ -98,7 +112,23 @@ namespace UnityEngine
 
     public static class Network
     {
-        static int lastViewID;
+        /// <summary>
+        /// A connection to another process: the server's to a client, or a client's to its server.
+        /// </summary>
+        sealed class Peer
+        {
+            public int index;
+            public TcpClient client;
+            public StreamWriter writer;
+        }
+
+        static readonly List<Peer> peers = new List<Peer>();
+        static readonly ConcurrentQueue<string[]> inbox = new ConcurrentQueue<string[]>();
+        static readonly List<string[]> buffered = new List<string[]>();
+        static TcpListener listener;
+        static int nextPlayer;
+        static int instantiated;
+        internal static int sceneViewID;
 
         public static bool isServer { get; private set; }
         public static bool isClient { get; private set; }
@@ -106,15 +136,17 @@ namespace UnityEngine
 
         public static NetworkPlayer[] connections
         {
-            get { return new NetworkPlayer[ 0 ]; }
+            get
+            {
+                lock ( peers )
+                    return peers.Select( peer => new NetworkPlayer( peer.index ) ).ToArray();
+            }
         }
 
         public static bool HavePublicAddress()
         {
             return false;
         }
-
-        static System.Net.Sockets.TcpListener listener;
 
         /// <summary>
         /// Listens for clients on the port of this machine's loopback address.
@@ -123,22 +155,127 @@ namespace UnityEngine
         {
             try
             {
-                listener = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, listenPort );
+                listener = new TcpListener( IPAddress.Loopback, listenPort );
                 listener.Start();
             }
-            catch ( System.Net.Sockets.SocketException )
+            catch ( SocketException )
             {
                 listener = null;
                 return NetworkConnectionError.CreateSocketOrThreadFailure;
             }
             isServer = true;
             player = new NetworkPlayer( 0 );
+            nextPlayer = 1;
+            var server = listener;
+            new Thread( () => Accept( server ) ) { IsBackground = true }.Start();
             return NetworkConnectionError.NoError;
         }
 
+        static void Accept( TcpListener server )
+        {
+            try
+            {
+                while ( true )
+                {
+                    var client = server.AcceptTcpClient();
+                    inbox.Enqueue( new[] { "CONNECTED" } );
+                    lock ( peers )
+                    {
+                        var peer = new Peer { index = nextPlayer++, client = client, writer = new StreamWriter( client.GetStream(), new UTF8Encoding( false ) ) };
+                        peers.Add( peer );
+                        Write( peer, new[] { "HELLO", peer.index.ToString() } );
+                        foreach ( var message in buffered )
+                            Write( peer, message );
+                        inbox.Enqueue( new[] { "JOINED", peer.index.ToString() } );
+                        var reader = new StreamReader( client.GetStream(), Encoding.UTF8 );
+                        new Thread( () => Read( peer, reader ) ) { IsBackground = true }.Start();
+                    }
+                }
+            }
+            catch ( Exception )
+            {
+                // the listener has been stopped
+            }
+        }
+
+        /// <summary>
+        /// Connects to a server on this machine; other addresses are refused.
+        /// </summary>
         public static NetworkConnectionError Connect( string IP, int remotePort )
         {
-            return NetworkConnectionError.ConnectionFailed;
+            IPAddress address;
+            if ( !IPAddress.TryParse( IP == "localhost" ? "127.0.0.1" : IP, out address ) || !IPAddress.IsLoopback( address ) )
+                return NetworkConnectionError.ConnectionFailed;
+            try
+            {
+                var client = new TcpClient();
+                client.Connect( address, remotePort );
+                var reader = new StreamReader( client.GetStream(), Encoding.UTF8 );
+                var hello = reader.ReadLine().Split( '\t' );
+                var peer = new Peer { index = 0, client = client, writer = new StreamWriter( client.GetStream(), new UTF8Encoding( false ) ) };
+                lock ( peers )
+                    peers.Add( peer );
+                player = new NetworkPlayer( int.Parse( hello[ 1 ] ) );
+                isClient = true;
+                new Thread( () => Read( peer, reader ) ) { IsBackground = true }.Start();
+                inbox.Enqueue( new[] { "CONNECTED" } );
+                return NetworkConnectionError.NoError;
+            }
+            catch ( Exception )
+            {
+                return NetworkConnectionError.ConnectionFailed;
+            }
+        }
+
+        static void Read( Peer peer, StreamReader reader )
+        {
+            try
+            {
+                string line;
+                while ( ( line = reader.ReadLine() ) != null )
+                    inbox.Enqueue( line.Split( '\t' ) );
+            }
+            catch ( Exception )
+            {
+            }
+            inbox.Enqueue( new[] { "LEFT", peer.index.ToString() } );
+        }
+
+        static void Write( Peer peer, string[] message )
+        {
+            try
+            {
+                lock ( peer )
+                {
+                    peer.writer.WriteLine( string.Join( "\t", message ) );
+                    peer.writer.Flush();
+                }
+            }
+            catch ( Exception )
+            {
+                // the reader sees the connection go
+            }
+        }
+
+        static void SendTo( int index, string[] message )
+        {
+            Peer[] targets;
+            lock ( peers )
+                targets = peers.Where( peer => index < 0 || peer.index == index ).ToArray();
+            foreach ( var peer in targets )
+                Write( peer, message );
+        }
+
+        /// <summary>
+        /// The server sends to every client but one.
+        /// </summary>
+        static void SendToOthers( int except, string[] message )
+        {
+            Peer[] targets;
+            lock ( peers )
+                targets = peers.Where( peer => peer.index != except ).ToArray();
+            foreach ( var peer in targets )
+                Write( peer, message );
         }
 
         public static void Disconnect()
@@ -146,38 +283,227 @@ namespace UnityEngine
             if ( listener != null )
                 listener.Stop();
             listener = null;
+            lock ( peers )
+            {
+                foreach ( var peer in peers )
+                    peer.client.Close();
+                peers.Clear();
+            }
+            buffered.Clear();
             isServer = false;
             isClient = false;
         }
 
         public static void CloseConnection( NetworkPlayer target, bool sendDisconnectionNotification )
         {
-        }
-
-        public static void RemoveRPCs( NetworkPlayer playerToRemove )
-        {
-        }
-
-        public static void DestroyPlayerObjects( NetworkPlayer playerToDestroy )
-        {
+            lock ( peers )
+                foreach ( var peer in peers.Where( peer => peer.index == target.index ) )
+                    peer.client.Close();
         }
 
         /// <summary>
-        /// Builds the prefab's object and tells its scripts at once.
+        /// Forgets the buffered calls that the player sent.
+        /// </summary>
+        public static void RemoveRPCs( NetworkPlayer playerToRemove )
+        {
+            buffered.RemoveAll( message => message[ 0 ] == "RPC" && message[ 1 ] == playerToRemove.index.ToString() );
+        }
+
+        /// <summary>
+        /// Destroys here the objects that the player instantiated.
+        /// </summary>
+        public static void DestroyPlayerObjects( NetworkPlayer playerToDestroy )
+        {
+            foreach ( var view in Engine.Objects.SelectMany( gameObject => gameObject.components.OfType<NetworkView>() ).Where( view => view.owner == playerToDestroy && view.viewID.id > 100000 ).ToList() )
+                Object.Destroy( view.gameObject );
+            buffered.RemoveAll( message => message[ 0 ] == "INST" && message[ 1 ] == playerToDestroy.index.ToString() );
+        }
+
+        /// <summary>
+        /// Builds the prefab's object, tells its scripts at once, and has the peers build it too.
         /// </summary>
         public static Object Instantiate( Object prefab, Vector3 position, Quaternion rotation, int group )
         {
-            var gameObject = (GameObject)Object.Instantiate( prefab, position, rotation );
+            var id = ( player.index + 1 ) * 100000 + ++instantiated;
+            var message = new[] { "INST", player.index.ToString(), prefab.name, id.ToString(), Number( position.x ), Number( position.y ), Number( position.z ) };
+            var gameObject = Build( message );
+            if ( isServer )
+            {
+                buffered.Add( message );
+                SendTo( -1, message );
+            }
+            else if ( isClient )
+                SendTo( 0, message );
+            return gameObject;
+        }
+
+        static string Number( float value )
+        {
+            return value.ToString( "R", System.Globalization.CultureInfo.InvariantCulture );
+        }
+
+        static GameObject Build( string[] message )
+        {
+            var position = new Vector3( float.Parse( message[ 4 ], System.Globalization.CultureInfo.InvariantCulture ),
+                float.Parse( message[ 5 ], System.Globalization.CultureInfo.InvariantCulture ), float.Parse( message[ 6 ], System.Globalization.CultureInfo.InvariantCulture ) );
+            var counter = sceneViewID;
+            var gameObject = (GameObject)Object.Instantiate( Resources.Load( message[ 2 ] ), position, Quaternion.identity );
+            sceneViewID = counter;
+            var sender = new NetworkPlayer( int.Parse( message[ 1 ] ) );
             var view = gameObject.GetComponent<NetworkView>();
             if ( view != null )
             {
-                view.owner = player;
-                view.viewID = new NetworkViewID { id = ++lastViewID };
+                view.owner = sender;
+                view.viewID = new NetworkViewID { id = int.Parse( message[ 3 ] ) };
             }
-            var info = new NetworkMessageInfo { sender = player, networkView = view };
+            var info = new NetworkMessageInfo { sender = sender, networkView = view };
             foreach ( var behaviour in gameObject.components.OfType<MonoBehaviour>().ToList() )
                 Engine.Send( behaviour, "OnNetworkInstantiate", info );
             return gameObject;
+        }
+
+        /// <summary>
+        /// Sends a call: here, and to the peers it is for.
+        /// </summary>
+        internal static void Send( NetworkView view, string target, string name, object[] args )
+        {
+            var message = new[] { "RPC", player.index.ToString(), view.viewID.id.ToString(), target, name }.Concat( args.Select( Encode ) ).ToArray();
+            if ( !isServer && !isClient )
+            {
+                if ( ForHere( target, player.index ) )
+                    view.Invoke( name, player, args );
+                return;
+            }
+            if ( isClient )
+            {
+                if ( ForHere( target, player.index ) )
+                    view.Invoke( name, player, args );
+                if ( target != "P" + player.index )
+                    SendTo( 0, message );
+                return;
+            }
+            Relay( message, view, args );
+        }
+
+        /// <summary>
+        /// Whether a call of that target runs on the peer that sends it.
+        /// </summary>
+        static bool ForHere( string target, int sender )
+        {
+            if ( target[ 0 ] == 'P' )
+                return int.Parse( target.Substring( 1 ) ) == player.index;
+            var mode = (RPCMode)int.Parse( target.Substring( 1 ) );
+            return mode == RPCMode.All || mode == RPCMode.AllBuffered || ( mode == RPCMode.Server && isServer );
+        }
+
+        /// <summary>
+        /// The server runs a call meant for it and passes it on to the clients it is meant for.
+        /// </summary>
+        static void Relay( string[] message, NetworkView view, object[] args )
+        {
+            var sender = int.Parse( message[ 1 ] );
+            var target = message[ 3 ];
+            var runHere = target[ 0 ] == 'P' ? target == "P0" : ( sender != 0 || ForHere( target, 0 ) );
+            if ( runHere && view != null )
+                view.Invoke( message[ 4 ], new NetworkPlayer( sender ), args );
+            if ( target[ 0 ] == 'P' )
+            {
+                if ( target != "P0" )
+                    SendTo( int.Parse( target.Substring( 1 ) ), message );
+                return;
+            }
+            var mode = (RPCMode)int.Parse( target.Substring( 1 ) );
+            if ( mode == RPCMode.Server )
+                return;
+            if ( mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered )
+                buffered.Add( message );
+            SendToOthers( sender, message );
+        }
+
+        static string Encode( object arg )
+        {
+            if ( arg is NetworkPlayer )
+                return "p" + ( (NetworkPlayer)arg ).index;
+            if ( arg is int )
+                return "i" + arg;
+            if ( arg is bool )
+                return (bool)arg ? "b1" : "b0";
+            return "s" + Convert.ToBase64String( Encoding.UTF8.GetBytes( (string)arg ) );
+        }
+
+        static object Decode( string arg )
+        {
+            switch ( arg[ 0 ] )
+            {
+                case 'p': return new NetworkPlayer( int.Parse( arg.Substring( 1 ) ) );
+                case 'i': return int.Parse( arg.Substring( 1 ) );
+                case 'b': return arg == "b1";
+                default: return Encoding.UTF8.GetString( Convert.FromBase64String( arg.Substring( 1 ) ) );
+            }
+        }
+
+        static NetworkView View( int id )
+        {
+            return Engine.Objects.SelectMany( gameObject => gameObject.components.OfType<NetworkView>() ).FirstOrDefault( view => view.viewID.id == id && !view.destroyed );
+        }
+
+        /// <summary>
+        /// Handles what the peers sent, until a scene is to load.
+        /// </summary>
+        internal static void Poll()
+        {
+            string[] message;
+            while ( !Engine.Loading && inbox.TryDequeue( out message ) )
+            {
+                switch ( message[ 0 ] )
+                {
+                    case "CONNECTED":
+                        if ( isClient )
+                            Engine.SendToAll( "OnConnectedToServer", false );
+                        break;
+                    case "JOINED":
+                        Engine.SendToAll( "OnPlayerConnected", false, new NetworkPlayer( int.Parse( message[ 1 ] ) ) );
+                        break;
+                    case "LEFT":
+                        Left( int.Parse( message[ 1 ] ) );
+                        break;
+                    case "INST":
+                        Build( message );
+                        if ( isServer )
+                        {
+                            buffered.Add( message );
+                            SendToOthers( int.Parse( message[ 1 ] ), message );
+                        }
+                        break;
+                    case "RPC":
+                        var view = View( int.Parse( message[ 2 ] ) );
+                        var args = message.Skip( 5 ).Select( Decode ).ToArray();
+                        if ( isServer )
+                            Relay( message, view, args );
+                        else if ( view != null )
+                            view.Invoke( message[ 4 ], new NetworkPlayer( int.Parse( message[ 1 ] ) ), args );
+                        if ( view == null )
+                            Debug.LogWarning( "View ID " + message[ 2 ] + " not found for " + message[ 4 ] );
+                        break;
+                }
+            }
+        }
+
+        static void Left( int index )
+        {
+            lock ( peers )
+            {
+                if ( !peers.Any( peer => peer.index == index ) )
+                    return;
+                peers.RemoveAll( peer => peer.index == index );
+            }
+            if ( isServer )
+                Engine.SendToAll( "OnPlayerDisconnected", false, new NetworkPlayer( index ) );
+            else if ( isClient )
+            {
+                isClient = false;
+                Engine.SendToAll( "OnDisconnectedFromServer", false, NetworkDisconnection.LostConnection );
+            }
         }
     }
 }

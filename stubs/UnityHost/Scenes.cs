@@ -208,6 +208,7 @@ namespace UnityHost
             var unityPlayer = player.AddComponent<UnityPlayer>();
             unityPlayer.NameToInstantiate = (GameObject)Resources.Load( "Prefabs/NameTag" );
             var pathFinding = player.AddComponent<PathFindingFollow>();
+            unityPlayer.pathFinding = pathFinding;
             pathFinding.seeker = seeker;
             pathFinding.idleAnimation = new AnimationClip { name = "idle" };
             pathFinding.walkAnimation = new AnimationClip { name = "walk" };

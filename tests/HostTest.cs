@@ -231,6 +231,20 @@ namespace UnityHost.UnitTests
         }
 
         [Test]
+        public void SecondProcessPlaysASimulatedPlayer()
+        {
+            SaveConfiguration( "HostTestSimulated", 2, config => config.GetTeam( 0 ).Players[ 0 ].controlerType = ControlerType.SimulatedControler,
+                new[] { null, "RandomAgent" } );
+            var client = Join( "Ann", "wait 40 Wait for others\n" );
+
+            HostMatch( "HostTestSimulated", "wait 10 Change Name to\n", "wait 30\n" );
+            var clientOutput = Output( client );
+
+            StringAssert.Contains( "Assigned Name:\nAnn\n", clientOutput );
+            StringAssert.Contains( "Wait for others", clientOutput );
+        }
+
+        [Test]
         public void SecondProcessJoinsAsSpectator()
         {
             SaveAgentsConfiguration( "HostTestSpectator", 2 );

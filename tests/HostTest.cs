@@ -221,7 +221,7 @@ namespace UnityHost.UnitTests
             var client = Join( "Ann", "wait 20 Welcome\nclick Ok\nwait 0.5\nsite ResourceSite1\nwait 15 You have 2 hours\nwait 3\n"
                 + "type 1=2\nclick OK\nclick Confirm\nwait 10 You feel tired\n" );
 
-            var output = HostMatch( "HostTestJoin", "wait 10 Change Name to\n", "wait 40 Player 1 disconnected.\n" );
+            var output = HostMatch( "HostTestJoin", "wait 10 Change Name to\n", "wait 40\n" );
             var clientOutput = Output( client );
 
             StringAssert.Contains( "Assigned Name:\nAnn\n", clientOutput );

@@ -111,8 +111,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs one frame: starts, network messages, updates, coroutines, the GUI (a layout and a repaint pass),
-        /// late updates, end-of-frame coroutines, invocations, then the scene to load.
+        /// Runs one frame: starts, network messages, updates, coroutines, the GUI (a layout and a
+        /// repaint pass), late updates, end-of-frame coroutines, invocations, then the scene to load.
         /// </summary>
         public static void RunFrame()
         {

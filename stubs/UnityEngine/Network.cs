@@ -178,7 +178,6 @@ namespace UnityEngine
                 while ( true )
                 {
                     var client = server.AcceptTcpClient();
-                    inbox.Enqueue( new[] { "CONNECTED" } );
                     lock ( peers )
                     {
                         var peer = new Peer { index = nextPlayer++, client = client, writer = new StreamWriter( client.GetStream(), new UTF8Encoding( false ) ) };
@@ -257,25 +256,24 @@ namespace UnityEngine
             }
         }
 
-        static void SendTo( int index, string[] message )
+        /// <summary>
+        /// Sends to the connected peers that the filter lets through.
+        /// </summary>
+        static void SendTo( Func<int, bool> filter, string[] message )
         {
             Peer[] targets;
             lock ( peers )
-                targets = peers.Where( peer => index < 0 || peer.index == index ).ToArray();
+                targets = peers.Where( peer => filter( peer.index ) ).ToArray();
             foreach ( var peer in targets )
                 Write( peer, message );
         }
 
         /// <summary>
-        /// The server sends to every client but one.
+        /// Sends to every connected peer but one: a client's only peer is its server.
         /// </summary>
         static void SendToOthers( int except, string[] message )
         {
-            Peer[] targets;
-            lock ( peers )
-                targets = peers.Where( peer => peer.index != except ).ToArray();
-            foreach ( var peer in targets )
-                Write( peer, message );
+            SendTo( index => index != except, message );
         }
 
         public static void Disconnect()
@@ -328,12 +326,8 @@ namespace UnityEngine
             var message = new[] { "INST", player.index.ToString(), prefab.name, id.ToString(), Number( position.x ), Number( position.y ), Number( position.z ) };
             var gameObject = Build( message );
             if ( isServer )
-            {
                 buffered.Add( message );
-                SendTo( -1, message );
-            }
-            else if ( isClient )
-                SendTo( 0, message );
+            SendToOthers( player.index, message );
             return gameObject;
         }
 
@@ -368,27 +362,21 @@ namespace UnityEngine
         internal static void Send( NetworkView view, string target, string name, object[] args )
         {
             var message = new[] { "RPC", player.index.ToString(), view.viewID.id.ToString(), target, name }.Concat( args.Select( Encode ) ).ToArray();
-            if ( !isServer && !isClient )
+            if ( isServer )
             {
-                if ( ForHere( target, player.index ) )
-                    view.Invoke( name, player, args );
+                Relay( message, view, args );
                 return;
             }
-            if ( isClient )
-            {
-                if ( ForHere( target, player.index ) )
-                    view.Invoke( name, player, args );
-                if ( target != "P" + player.index )
-                    SendTo( 0, message );
-                return;
-            }
-            Relay( message, view, args );
+            if ( ForHere( target ) )
+                view.Invoke( name, player, args );
+            if ( target != "P" + player.index )
+                SendToOthers( player.index, message );
         }
 
         /// <summary>
         /// Whether a call of that target runs on the peer that sends it.
         /// </summary>
-        static bool ForHere( string target, int sender )
+        static bool ForHere( string target )
         {
             if ( target[ 0 ] == 'P' )
                 return int.Parse( target.Substring( 1 ) ) == player.index;
@@ -403,13 +391,14 @@ namespace UnityEngine
         {
             var sender = int.Parse( message[ 1 ] );
             var target = message[ 3 ];
-            var runHere = target[ 0 ] == 'P' ? target == "P0" : ( sender != 0 || ForHere( target, 0 ) );
+            var runHere = target[ 0 ] == 'P' ? target == "P0" : ( sender != 0 || ForHere( target ) );
             if ( runHere && view != null )
                 view.Invoke( message[ 4 ], new NetworkPlayer( sender ), args );
             if ( target[ 0 ] == 'P' )
             {
-                if ( target != "P0" )
-                    SendTo( int.Parse( target.Substring( 1 ) ), message );
+                var to = int.Parse( target.Substring( 1 ) );
+                if ( to != 0 )
+                    SendTo( index => index == to, message );
                 return;
             }
             var mode = (RPCMode)int.Parse( target.Substring( 1 ) );
@@ -458,8 +447,7 @@ namespace UnityEngine
                 switch ( message[ 0 ] )
                 {
                     case "CONNECTED":
-                        if ( isClient )
-                            Engine.SendToAll( "OnConnectedToServer", false );
+                        Engine.SendToAll( "OnConnectedToServer", false );
                         break;
                     case "JOINED":
                         Engine.SendToAll( "OnPlayerConnected", false, new NetworkPlayer( int.Parse( message[ 1 ] ) ) );

@@ -199,6 +199,19 @@ namespace UnityHost.UnitTests
         }
 
         [Test]
+        public void MatchEndsAtTheEruptionAfterATeamLeaves()
+        {
+            SaveConfiguration( "HostTestEarlyEscape", 3, config => { }, new string[] { null }, new[] { "LoserAgent" } );
+
+            var output = HostMatch( "HostTestEarlyEscape", "", HUMAN_DAY + "wait 120 Score Board\n", false );
+
+            StringAssert.Contains( "Congratulations, you have fled the island!", output );
+            StringAssert.Contains( "EVENT_DAY_FORWARD-1", output );
+            StringAssert.Contains( "EVENT_MATCH_ENDED", output );
+            StringAssert.Contains( "Score Board", output );
+        }
+
+        [Test]
         public void HumanLeavesATeammateBehind()
         {
             SaveConfiguration( "HostTestHumanAbandon", 3, config =>

@@ -438,6 +438,13 @@ namespace INVITE {
 
 		public void OnTeamLeavingIsland(IValueChangedEvent<uint> evt) {
 			var team = ((Team) evt.Property.Owner);
+			// A team that has left plays no more days, so its players' days are done and the
+			// day-end barrier waits only for the teams still on the island.
+			if(evt.Property.Value > 1) {
+				foreach (IPlayer player in team.Members.OfType<IPlayer>()) {
+					player.IsDayDone.SetValue(true);
+				}
+			}
 			// A LeftIsland value above 1 counts as having left; the match ends only when all teams
 			// have.
 			if(evt.Property.Value > 1 && Teams.All(teamu => teamu.LeftIsland.Value > 1)) {

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal bool destroyed;
         internal bool keepOnLoad;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool( Object obj )
         {
@@ -215,7 +215,6 @@ namespace UnityEngine
         {
             var component = (Component)Activator.CreateInstance( type, true );
             component.gameObject = this;
-            component.name = name;
             components.Add( component );
             return component;
         }
@@ -253,6 +252,15 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+
+        /// <summary>
+        /// The name of its game object, at all times.
+        /// </summary>
+        public override string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
 
         public Transform transform { get { return gameObject.transform; } }
 

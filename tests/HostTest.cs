@@ -173,13 +173,14 @@ namespace UnityHost.UnitTests
             SaveConfiguration( "HostTestHumanDay", 2, config => config.WoodRequiredForRaftCompletion = 10, new string[] { null } );
 
             var output = HostMatch( "HostTestHumanDay", "", "wait 10 Welcome\nclick Ok\nwait 0.5\nclick 2\nsite ResourceSite1\nwait 15 You have 2 hours\nwait 3\n"
-                + "type 1=2\ntype 4=2\nclick OK\nwait 0.5\nclick Go Back and Change\ntype 4=0\nclick OK\nclick Confirm\nwait 10 You feel tired\n"
+                + "type 1=1\nclick OK\nwait 0.5\nclick Go Back and Change\ntype 1=2\ntype 4=2\nclick OK\nclick Confirm\nwait 10 You feel tired\n"
                 + "click Return To Camp\nwait 30 I'm ready for the next day\nclick I'm ready for the next day\nwait 5 Day 2\n", false );
 
             StringAssert.Contains( "(sound: ManLaughing)", output );
-            StringAssert.Contains( "Attention: you still have 4294967294 hours", output );
+            StringAssert.Contains( "Attention: you still have 1 hours", output );
             StringAssert.Contains( "You feel tired.", output );
             StringAssert.Contains( "I have collected 2 of Wood", output );
+            StringAssert.Contains( "I have collected 0 of Gold", output );
             StringAssert.Contains( "Day 2\n", output );
             StringAssert.DoesNotContain( "! no control", output );
         }
@@ -195,6 +196,22 @@ namespace UnityHost.UnitTests
             StringAssert.Contains( "You have been selected to distribute the raft bonus.", output );
             StringAssert.Contains( "Congratulations, you have fled the island!", output );
             StringAssert.Contains( "ME  Team 1  10 (0 gold + 10 prize)", output );
+            StringAssert.DoesNotContain( "! no control", output );
+            StringAssert.DoesNotContain( "> quit", output, "Exit on the score board ends the program" );
+        }
+
+        [Test]
+        public void HumanPlaysTheRematch()
+        {
+            SaveConfiguration( "HostTestHumanRematch", 1, config => config.WoodRequiredForRaftCompletion = 10, new string[] { null } );
+
+            var output = HostMatch( "HostTestHumanRematch", "click 2\n", HUMAN_DAY + "wait 10 Score Board\nwait 90 Welcome\n" + HUMAN_DAY
+                + "wait 10 Score Board\n", false );
+            var rematch = output.Substring( output.IndexOf( "Automatically Rematching!" ) );
+
+            StringAssert.Contains( "Welcome", rematch );
+            StringAssert.Contains( "You feel tired.", rematch );
+            StringAssert.Contains( "Score Board", rematch );
             StringAssert.DoesNotContain( "! no control", output );
         }
 

@@ -217,13 +217,19 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
     }
 
     /// <summary>
-    /// Starts the next match of a rematch: the score screen gives way to play again.
+    /// Starts the next match of a rematch as the first one started: the HUD reads the players'
+    /// values again and the welcome window opens, whose OK starts play.
     /// </summary>
     protected override void Reset()
     {
+        GUIDisplay.Instance.loadPlayersInfo();
+        GUIDisplay.Instance.changeCurrentTask("Gather Resources");
         GUIDisplay.Instance.IsHidden = false;
-        EnableClicker();
-        ChangeLoadingStage(GameState.StartPlay);
+        GUIPrimingMessage.Instance.OkClicked -= new System.Action(CloseObjectiveWindow);
+        GUIPrimingMessage.Instance.OkClicked += new System.Action(PrimingDone);
+        GUIPrimingMessage.Instance.TopLabel = "Welcome";
+        GUIPrimingMessage.Instance.WindowOffset = new RectOffset(0, 0, 0, 40);
+        ChangeLoadingStage(GameState.Priming);
     }
 
     protected override void Destroied()

@@ -12,13 +12,14 @@ public class StandardMiniGame : IMiniGame
     }
 
     /// <summary>
-    /// Starts a play with the hours left today; the shares chosen before are kept, within them.
+    /// Starts a play with the hours left today; the shares chosen before are kept, together
+    /// within them.
     /// </summary>
     public override void PlayMinigame(uint hoursleft)
     {
         hoursLeft = hoursleft;
         hoursSpendWood = System.Math.Min(hoursSpendWood, hoursleft);
-        hoursSpendGold = System.Math.Min(hoursSpendGold, hoursleft);
+        hoursSpendGold = System.Math.Min(hoursSpendGold, hoursleft - hoursSpendWood);
     }
 
     public override void Draw()
@@ -34,17 +35,17 @@ public class StandardMiniGame : IMiniGame
         GUILayout.Label(GUITextLabels.MiniGameText3, GUIStyles.simpleLabelStyle);
         GUILayout.Label(GUITextLabels.MiniGameText9, GUIStyles.simpleLabelStyle);
 
-        // Each share is at most the hours left; together they may ask for more, which the
-        // confirmation screen then refuses.
+        // Together the two shares stay within the hours left: each is at most what the other
+        // leaves.
         GUILayout.BeginHorizontal();
         GUILayout.Label(GUITextLabels.MiniGameText4 + ":", GUIStyles.simpleLabelStyle);
-        hoursSpendWood = (uint)MenuAuxiliaryFunctions.DoNumberSelecterControl((int)hoursSpendWood, 0, (int)hoursLeft);
+        hoursSpendWood = (uint)MenuAuxiliaryFunctions.DoNumberSelecterControl((int)hoursSpendWood, 0, (int)(hoursLeft - hoursSpendGold));
         GUILayout.Label(GUITextLabels.MiniGameText6, GUIStyles.simpleLabelStyle);
         GUILayout.EndHorizontal();
 
         GUILayout.BeginHorizontal();
         GUILayout.Label(GUITextLabels.MiniGameText5 + ":", GUIStyles.simpleLabelStyle);
-        hoursSpendGold = (uint)MenuAuxiliaryFunctions.DoNumberSelecterControl((int)hoursSpendGold, 0, (int)hoursLeft);
+        hoursSpendGold = (uint)MenuAuxiliaryFunctions.DoNumberSelecterControl((int)hoursSpendGold, 0, (int)(hoursLeft - hoursSpendWood));
         GUILayout.Label(GUITextLabels.MiniGameText6, GUIStyles.simpleLabelStyle);
         GUILayout.EndHorizontal();
 

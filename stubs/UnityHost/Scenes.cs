@@ -83,7 +83,8 @@ namespace UnityHost
 
         /// <summary>
         /// The island: a camp for each team (up to four) around it, two resource sites, the
-        /// volcano, the water, the server's simulation and the loader of the players.
+        /// volcano, the water, the server's simulation, the loader of the players and the script
+        /// that quits the application.
         /// </summary>
         static void GameLevel()
         {
@@ -128,6 +129,7 @@ namespace UnityHost
             server.AddComponent<NetworkView>();
             server.AddComponent<ServerSimulationUpdate>();
             new GameObject( "Loader" ).AddComponent<Loader>();
+            new GameObject( "Application Quit" ).AddComponent<OnApplicationQuitScript>();
         }
 
         static GameObject Child( GameObject parent, string name )

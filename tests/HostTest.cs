@@ -55,12 +55,12 @@ namespace UnityHost.UnitTests
         }
 
         /// <summary>
-        /// Starts a second program that joins the test server as the client of that ID, then runs
-        /// the commands.
+        /// Starts a second program that joins the test server as the client of that ID, after
+        /// that many seconds, then runs the commands.
         /// </summary>
-        static Process Join( string clientID, string commands )
+        static Process Join( string clientID, string commands, int delay = 3 )
         {
-            return Start( "wait 3\ntype 3=50100\ntype 4=50101\ntype 5=" + clientID + "\nclick Join\n" + commands + "quit\n" );
+            return Start( "wait " + delay + "\ntype 3=50100\ntype 4=50101\ntype 5=" + clientID + "\nclick Join\n" + commands + "quit\n" );
         }
 
         /// <summary>
@@ -156,15 +156,34 @@ namespace UnityHost.UnitTests
         public void MatchResumesFromItsLog()
         {
             SaveAgentsConfiguration( "HostTestResume", 3 );
-            var folder = Directory.CreateDirectory( Path.Combine( InstallFolder, "Logs", "Logs for Game HostTestResume_x" ) );
+            var folder = Directory.CreateDirectory( Path.Combine( InstallFolder, "Logs", "Logs for Game HostTestResume_" + DateTime.Now.ToString( "yyyy-MM-dd" ) ) );
             File.WriteAllText( Path.Combine( folder.FullName, "MATCHLOG_HostTestResume_Config&EventLog.txt" ),
-                "EVENT_GAME_STARTED-HostTestResume\nEVENT_DAY_FORWARD-1-10.0\nSTATE_GAME\nDaysToEruption-1\nSTATE_TEAM\nTeamName-Team 1\n"
+                "EVENT_GAME_STARTED-HostTestResume\nEVENT_DAY_FORWARD-2-10.0\nSTATE_GAME\nDaysToEruption-2\nSTATE_TEAM\nTeamName-Team 1\n"
                 + "RaftProgress-3/2\nSTATE_PLAYER\nName-Bot00\nWood-3\nGold-5\nTimeActions-2\n\n" );
 
-            var output = HostMatch( "HostTestResume", "", "show\nclick 9\nwait 1\nshow\n" );
+            var output = HostMatch( "HostTestResume", "", "show\nclick 9\nwait 1\nshow\nwait 90 Start a Rematch\n" );
 
             StringAssert.Contains( "A log of a match with the same match ID has been found", output );
-            StringAssert.Contains( "Day: 2\nMatch 1", output );
+            StringAssert.Contains( "Day: 1\nMatch 1", output );
+            StringAssert.DoesNotContain( "Day: 0\nMatch 1", output, "the match resumes on its second day" );
+            StringAssert.Contains( "EVENT_DAY_FORWARD-2-10.0", output, "the log keeps the first part of the match" );
+            var log = output.Substring( output.IndexOf( "EVENT_DAY_FORWARD-2-10.0" ) );
+            StringAssert.Contains( "EVENT_MATCH_ENDED", log, "the resumed match goes on in its log" );
+            Assert.AreEqual( 1, log.Split( new[] { "EVENT_DAY_FORWARD-1" }, StringSplitOptions.None ).Length - 1 );
+        }
+
+        [Test]
+        public void PlayerWhoLeavesTheLobbyFreesTheSlot()
+        {
+            SaveConfiguration( "HostTestLobby", 1, config => { }, new[] { null, "RandomAgent" } );
+            var leaving = Join( "Ann", "wait 10 Assigned Name\nclick QUIT\nwait 1\n" );
+            var staying = Join( "Ann", "wait 30 Welcome\n", 8 );
+
+            var output = HostMatch( "HostTestLobby", "wait 10 1 out of 1\nwait 10 0 out of 1\nwait 15 1 out of 1\n", "wait 10\n" );
+            Output( leaving );
+
+            StringAssert.Contains( "Welcome", Output( staying ) );
+            StringAssert.DoesNotContain( "KeyNotFoundException", output );
         }
 
         [Test]

@@ -274,7 +274,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
     /// <param name="player">Selected player</param>
     public bool IsSpectator(NetworkPlayer player)
     {
-        return m_spectatorSet.Contains(player) || Network.isServer && !m_playersData.ContainsKey(Network.player);
+        return m_spectatorSet.Contains(player) || Network.isServer && !m_playersData.ContainsKey(player);
     }
 
     /// <summary>
@@ -723,7 +723,8 @@ public class GlobalGameNetworkServices : MonoBehaviour
 
     private void LoadFromLog(string logPath)
     {
-
+        // The match goes on in the log it resumes from.
+        INVITE.Log.LogManager.Instance.LoadLOg();
         StreamReader fileInput = File.OpenText(logPath);
         String nextLine = fileInput.ReadLine();
         String[] splitLine;

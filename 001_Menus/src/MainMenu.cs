@@ -75,7 +75,7 @@ public class MainMenu : CenteredWindow
         {
             GlobalInformation.StartClient(serverIP, int.Parse(unityServPort), int.Parse(ionServPort), clientID);
 
-            this.CloseWindow();
+            Manager.PushWindows();
             Manager.AddWindow(new ClientWaitingScreen());
         }
         catch (System.Exception e)

@@ -49,9 +49,6 @@ namespace NetworkManagerClient
             //Construct the TCP channel to be used to comunicate with the server 
             IDictionary TCPProps = new Hashtable();
             TCPProps["port"] = ClientPort;
-            //Only the loopback address is listened on and handed out in object references
-            TCPProps["bindTo"] = "127.0.0.1";
-            TCPProps["machineName"] = "127.0.0.1";
             NetworkManagerAux.TestConnection myCliTest = null;
             try {
 

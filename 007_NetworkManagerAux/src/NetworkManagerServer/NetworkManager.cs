@@ -41,9 +41,6 @@ namespace NetworkManagerServer
             //properties for the channel
             IDictionary TCPProps = new Hashtable();
             TCPProps["port"] = IONServerPort;
-            //Only the loopback address is listened on and handed out in object references
-            TCPProps["bindTo"] = "127.0.0.1";
-            TCPProps["machineName"] = "127.0.0.1";
 
             tcpChannel = new TcpChannel(TCPProps, null, binServerStack); //Sets the port!!!!
 

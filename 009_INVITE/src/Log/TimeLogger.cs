@@ -807,6 +807,9 @@ namespace INVITE.Log
             //Close the file
             sw.Close();
             sw2.Close();
+            // Appended lines are not written again by the next append.
+            if (loadedLog)
+                loglines.Clear();
 
         }
     }

@@ -324,16 +324,18 @@ namespace UnityHost.UnitTests
             File.Delete( file );
 
             var output = Run( "click Configure Game\nclick Create from Template\nclick 2 Players x 2 Strategies Games\n"
-                + "click 2x2 Prisoner's Dilemma\nclick Edit players\nclick 21\nclick RandomAgent\n"
+                + "click 2x2 Prisoner's Dilemma\nclick Edit players\nclick 21\nclick RandomAgent\nclick Rules\n"
                 + "click Save Configuration\nwait 0.3\nshow\ntype 1=hosttest\nclick Save\nclick OK\n"
                 + "click Save Configuration\ntype 1=hosttest\nclick Save\nwait 0.3\nclick Yes\nclick OK\nclick Cancel\n"
-                + "click Edit Configuration\nclick Load\nclick Edit players\nwait 0.3\nshow\nclick Cancel\nclick Back\nwait 0.3\nshow\nquit\n" );
+                + "click Edit Configuration\nclick 1\nclick hosttest.xml\nclick Load\nclick Rules\nclick 1\nclick Edit players\nwait 0.3\nshow\n"
+                + "click Cancel\nclick Back\nwait 0.3\nshow\nquit\n" );
             File.Delete( file );
 
             StringAssert.Contains( "You must specify a name for the file.", output );
             StringAssert.Contains( "The file \"hosttest.xml\" already exists.", output );
             var loaded = output.Substring( output.LastIndexOf( "Load Configuration" ) );
             StringAssert.Contains( "Type:  [21:RandomAgent]", loaded );
+            StringAssert.Contains( "Type:   [15:Sea Shells]", loaded );
             StringAssert.Contains( "[1:Start Server]", loaded );
             StringAssert.DoesNotContain( "! no control", output );
         }

@@ -31,10 +31,7 @@ public class ToolbarRulesConfigurationPage : GUIExtention.ToolbarPage
     {
         m_game = game;
         
-        // The combo box is built from the stored name, but the selection is then forced to "Gold",
-        // so an earlier choice is not what shows first.
         m_comboBoxPrivateResources = new GUIExtention.StringComboBox(Manager, m_game.PrivateResourceName, new string[] { "Gold", "Sea Shells", "Coral" } );
-        m_comboBoxPrivateResources.SelectedOption = "Gold";
 
         // Only one team resource exists, so this box never offers a different value.
         m_comboBoxTeamResources = new GUIExtention.StringComboBox(Manager, m_game.TeamResourceName, new string[] { "Wood" } );

@@ -49,9 +49,9 @@ namespace INVITE
 			hairColor = new Property<HairColors, IPlayer>("HairColor", this, HairColors.Black);
 			skinColor = new Property<SkinColors, IPlayer>("SkinColor", this, SkinColors.White);
 			uniformColor = new Property<UniformColors, IPlayer>("UniformColor", this, UniformColors.Red);
-			tagnameColor = new Property<TagNameColors, IPlayer>("TagnameColor", this, TagNameColors.White);
-			hairStyle = new Property<HairStyles, IPlayer>("HairStyle", this, HairStyles.HardHat);
-			avatarType = new Property<AvatarTypes, IPlayer>("AvatarType", this, AvatarTypes.Morph);
+			tagnameColor = new Property<TagNameColors, IPlayer>("TagnameColor", this, TagNameColors.Green);
+			hairStyle = new Property<HairStyles, IPlayer>("HairStyle", this, HairStyles.Bald);
+			avatarType = new Property<AvatarTypes, IPlayer>("AvatarType", this, AvatarTypes.MaleAvatar1);
 			// The membership links the player to the team; Team later looks the team up through
 			// Groups, not a stored field.
 			Membership playerTeamRelation = new Membership(this, team);

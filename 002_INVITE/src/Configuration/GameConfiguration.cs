@@ -42,7 +42,7 @@ namespace INVITE.Configuration
     public enum ControlerType {  HumanControler, SimulatedControler, AgentControler, XBOX360 }
 
     public enum SkinColors { White, PinkishWhite, Yellow, DarkWhite, SunburntWhite, Black, PitchBlack }
-    public enum TagNameColors{ Green, Red, Blue, Yellow, White }
+    public enum TagNameColors{ Green, Red, Blue, Yellow }
     public enum UniformColors
     {
         Blue,
@@ -63,8 +63,8 @@ namespace INVITE.Configuration
 	    Purple_Yellow
     }
     public enum HairColors { Blonde, Brown, Gray, Black, Redhead }
-    public enum HairStyles { Bald, Hair1, Hair2, Hair3, HardHat }    
-    public enum AvatarTypes {MaleAvatar1, FemaleAvatar1, AndrogenousAvatar1, Morph}
+    public enum HairStyles { Bald, Hair1, Hair2, Hair3 }    
+    public enum AvatarTypes {MaleAvatar1, FemaleAvatar1, AndrogenousAvatar1}
     #endregion
 
     [Serializable]

@@ -343,9 +343,10 @@ namespace UnityHost.UnitTests
         [Test]
         public void HelpButtonShowsItsText()
         {
-            var output = Run( "click Configure Game\nclick New Configuration\nclick 8\nwait 0.3\nquit\n" );
+            var output = Run( "click Configure Game\nclick New Configuration\nclick 8\nwait 0.3\nclick Rules\nwait 0.3\nquit\n" );
 
             StringAssert.Contains( "How many teams play the match.", output );
+            StringAssert.Contains( "Type:   [15:Gold]", output );
         }
     }
 }

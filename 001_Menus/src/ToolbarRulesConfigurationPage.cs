@@ -31,7 +31,7 @@ public class ToolbarRulesConfigurationPage : GUIExtention.ToolbarPage
     {
         m_game = game;
         
-        m_comboBoxPrivateResources = new GUIExtention.StringComboBox(Manager, m_game.PrivateResourceName, new string[] { "Gold", "Sea Shells", "Coral" } );
+        m_comboBoxPrivateResources = new GUIExtention.StringComboBox(Manager, m_game.PrivateResourceName ?? "Gold", new string[] { "Gold", "Sea Shells", "Coral" } );
 
         // Only one team resource exists, so this box never offers a different value.
         m_comboBoxTeamResources = new GUIExtention.StringComboBox(Manager, m_game.TeamResourceName, new string[] { "Wood" } );

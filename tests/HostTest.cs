@@ -222,15 +222,17 @@ namespace UnityHost.UnitTests
         [Test]
         public void HumanPlaysTheRematch()
         {
-            SaveConfiguration( "HostTestHumanRematch", 1, config => config.WoodRequiredForRaftCompletion = 10, new string[] { null } );
+            SaveConfiguration( "HostTestHumanRematch", 1, config => { }, new string[] { null } );
 
-            var output = HostMatch( "HostTestHumanRematch", "click 2\n", HUMAN_DAY + "wait 10 Score Board\nwait 90 Welcome\n" + HUMAN_DAY
-                + "wait 10 Score Board\n", false );
+            var output = HostMatch( "HostTestHumanRematch", "click 2\n", HUMAN_DAY + "wait 10 Score Board\nwait 90 Welcome\n"
+                + HUMAN_DAY.Replace( "type 1=2", "type 4=2" ) + "wait 10 Score Board\n", false );
             var rematch = output.Substring( output.IndexOf( "Automatically Rematching!" ) );
+            var rematchEnd = rematch.Substring( rematch.IndexOf( "You feel tired." ) );
 
+            StringAssert.Contains( "Congratulations, you have fled the island!", output.Remove( output.IndexOf( "Automatically Rematching!" ) ) );
             StringAssert.Contains( "Welcome", rematch );
-            StringAssert.Contains( "You feel tired.", rematch );
-            StringAssert.Contains( "Score Board", rematch );
+            StringAssert.Contains( "The volcano exploded! You were unable to flee the island.", rematchEnd );
+            StringAssert.DoesNotContain( "you have fled", rematchEnd );
             StringAssert.DoesNotContain( "! no control", output );
         }
 

@@ -218,13 +218,16 @@ public class HumanPlayerGUIDrawer : PlayerGUIDrawer
 
     /// <summary>
     /// Starts the next match of a rematch as the first one started: the HUD reads the players'
-    /// values again and the welcome window opens, whose OK starts play.
+    /// values again, the score board forgets why the last match ended, and the welcome window
+    /// opens, whose OK starts play.
     /// </summary>
     protected override void Reset()
     {
         GUIDisplay.Instance.loadPlayersInfo();
         GUIDisplay.Instance.changeCurrentTask("Gather Resources");
         GUIDisplay.Instance.IsHidden = false;
+        GUIScore.Instance.Abandoned = false;
+        GUIScore.Instance.LeftIsland = false;
         GUIPrimingMessage.Instance.OkClicked -= new System.Action(CloseObjectiveWindow);
         GUIPrimingMessage.Instance.OkClicked += new System.Action(PrimingDone);
         GUIPrimingMessage.Instance.TopLabel = "Welcome";

@@ -226,10 +226,11 @@ namespace UnityHost.UnitTests
 
             var output = HostMatch( "HostTestHumanRematch", "click 2\n", HUMAN_DAY + "wait 10 Score Board\nwait 90 Welcome\n"
                 + HUMAN_DAY.Replace( "type 1=2", "type 4=2" ) + "wait 10 Score Board\n", false );
-            var rematch = output.Substring( output.IndexOf( "Automatically Rematching!" ) );
+            var rematchStart = output.IndexOf( "Automatically Rematching!" );
+            var rematch = output.Substring( rematchStart );
             var rematchEnd = rematch.Substring( rematch.IndexOf( "You feel tired." ) );
 
-            StringAssert.Contains( "Congratulations, you have fled the island!", output.Remove( output.IndexOf( "Automatically Rematching!" ) ) );
+            StringAssert.Contains( "Congratulations, you have fled the island!", output.Remove( rematchStart ) );
             StringAssert.Contains( "Welcome", rematch );
             StringAssert.Contains( "The volcano exploded! You were unable to flee the island.", rematchEnd );
             StringAssert.DoesNotContain( "you have fled", rematchEnd );

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -333,13 +334,13 @@ namespace UnityEngine
 
         static string Number( float value )
         {
-            return value.ToString( "R", System.Globalization.CultureInfo.InvariantCulture );
+            return value.ToString( "R", CultureInfo.InvariantCulture );
         }
 
         static GameObject Build( string[] message )
         {
-            var position = new Vector3( float.Parse( message[ 4 ], System.Globalization.CultureInfo.InvariantCulture ),
-                float.Parse( message[ 5 ], System.Globalization.CultureInfo.InvariantCulture ), float.Parse( message[ 6 ], System.Globalization.CultureInfo.InvariantCulture ) );
+            var position = new Vector3( float.Parse( message[ 4 ], CultureInfo.InvariantCulture ), float.Parse( message[ 5 ], CultureInfo.InvariantCulture ),
+                float.Parse( message[ 6 ], CultureInfo.InvariantCulture ) );
             var counter = sceneViewID;
             var gameObject = (GameObject)Object.Instantiate( Resources.Load( message[ 2 ] ), position, Quaternion.identity );
             sceneViewID = counter;

@@ -83,8 +83,8 @@ namespace INVITE.UnitTests
 
                 Play( player, 3, 0 );
                 Assert.AreEqual( 2, player.TimeLeftToday.Value, "more hours than are left" );
-                player.MiniGamePlayer.Stop();
-                Update();
+                Assert.IsNull( player.MiniGamePlayer.ExecutingAction, "a play past the time left ends" );
+                Assert.AreEqual( 0, player.MiniGamePlayer.GetLastPlayedWood() );
 
                 Play( player, 2, 0 );
                 Assert.AreEqual( 3, player.WoodCollected.Value );
@@ -229,12 +229,12 @@ namespace INVITE.UnitTests
                 Assert.IsNull( voter.BonusDistributer.bonusdistribution, "a distribution short of the bonus" );
 
                 vote.ApplyVote( "Yes" );
-                bonus.ApplyDistribution( new Dictionary<string, float> { { voter.Name, 8 }, { chooser.Name, 2 } } );
+                bonus.ApplyDistribution( new Dictionary<string, float> { { voter.Name, 7.5f }, { chooser.Name, 2.5f } } );
                 Update( 3 );
                 Assert.AreEqual( "Yes", voter.Voter.latestchoice );
                 Assert.AreEqual( Voter.VotingReason.LeaveIsland, voter.Voter.motive );
                 CollectionAssert.AreEqual( new[] { voter.Name }, chooser.PlayerChooser.latestchosenplayers );
-                Assert.AreEqual( 8, (int)voter.BonusDistributer.bonusdistribution[ voter.Name ] );
+                Assert.AreEqual( 7.5f, voter.BonusDistributer.bonusdistribution[ voter.Name ] );
                 Assert.IsNull( voter.Voter.ExecutingAction );
 
                 ( (Team)voter.Team ).KickPlayer( voter.Name );

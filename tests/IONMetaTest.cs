@@ -18,6 +18,17 @@ namespace ION.Meta.UnitTests
 
         sealed class DummyEvent : Event { }
 
+        sealed class FailingElement : Element
+        {
+            public int creations;
+
+            protected override void OnCreated()
+            {
+                creations++;
+                throw new InvalidOperationException( "creation fails" );
+            }
+        }
+
         int addedCount;
 
         void OnAdded( IAddedEvent<string> evt )
@@ -83,16 +94,30 @@ namespace ION.Meta.UnitTests
         }
 
         [Test]
-        public void DictionaryCopyTo()
+        public void RequestsOfAFailedStepAreNotExecutedAgain()
+        {
+            var element = new FailingElement();
+            Simulation.Instance.Update();
+            Simulation.Instance.Update();
+
+            Assert.AreEqual( 1, element.creations );
+        }
+
+        [Test]
+        public void DictionaryCopyToAndRemoveOfAPair()
         {
             var dictionary = new ION.Collections.Dictionary<string, int>();
             dictionary.Add( "key", 1 );
             Simulation.Instance.Update();
+            var pairs = (ION.Collections.ICollection<KeyValuePair<string, int>>)dictionary;
 
             var array = new KeyValuePair<string, int>[ 1 ];
-            ( (ION.Collections.ICollection<KeyValuePair<string, int>>)dictionary ).CopyTo( array, 0 );
-
+            pairs.CopyTo( array, 0 );
             Assert.AreEqual( new KeyValuePair<string, int>( "key", 1 ), array[ 0 ] );
+
+            Assert.AreSame( Request.InvalidRequest, pairs.Remove( new KeyValuePair<string, int>( "key", 2 ) ) );
+            Simulation.Instance.Update();
+            Assert.IsTrue( dictionary.ContainsKey( "key" ) );
         }
     }
 }

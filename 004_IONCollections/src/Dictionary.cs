@@ -285,7 +285,10 @@ namespace ION.Collections
 
     Request ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey,TValue> item)
     {
-      return Remove(item.Key);
+      // Only a key that holds the given value is removed, as Contains tells.
+      if (((ICollection<KeyValuePair<TKey, TValue>>)this).Contains(item))
+        return Remove(item.Key);
+      return Request.InvalidRequest;
     }
 
     bool ICollection<KeyValuePair<TKey, TValue>>.Contains(KeyValuePair<TKey,TValue> item)

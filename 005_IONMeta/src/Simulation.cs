@@ -19,8 +19,8 @@ namespace ION.Meta
         /// </summary>
         private void SetupRequests()
         {
-            // Requests for every step share this single list, which is emptied after each
-            // execution phase.
+            // Requests for every step share this single list; each execution phase removes the
+            // requests of its step.
             requestsQueue = new LinkedList<SubmitInfo>();
         }
 
@@ -83,27 +83,34 @@ namespace ION.Meta
         {
             lock ( _locker )
             {
-                // Acceptance or rejection is announced for every queued entry, including those
-                // scheduled for later steps.
-                foreach ( var submissionInfo in requestsQueue )
+                // Only the requests scheduled for this step are announced and executed; those of
+                // later steps stay queued.
+                var dueRequests = requestsQueue.Where( info => info.Step == Time.Step ).ToList();
+                try
                 {
-                    // HasBeenAccepted takes the shared context into account, so joined requests
-                    // are all reported as accepted or all as rejected.
-                    if ( submissionInfo.Request.HasBeenAccepted )
-                        submissionInfo.Element.Raise( new RequestAcceptedEvent( submissionInfo.Request, submissionInfo.Element ) );
-                    else
-                        submissionInfo.Element.Raise( new RequestRejectedEvent( submissionInfo.Request, submissionInfo.Element ) );
+                    foreach ( var submissionInfo in dueRequests )
+                    {
+                        // HasBeenAccepted takes the shared context into account, so joined requests
+                        // are all reported as accepted or all as rejected.
+                        if ( submissionInfo.Request.HasBeenAccepted )
+                            submissionInfo.Element.Raise( new RequestAcceptedEvent( submissionInfo.Request, submissionInfo.Element ) );
+                        else
+                            submissionInfo.Element.Raise( new RequestRejectedEvent( submissionInfo.Request, submissionInfo.Element ) );
+                    }
+
+                    // group requests by targeted elements, so that all mediators targeted to one element can work together
+                    var groupedRequests = dueRequests.ToLookup( entry => entry.Element, entry => entry.Request );
+
+                    // handle all requests targeted to elements
+                    foreach ( var elementRequests in groupedRequests )
+                        elementRequests.Key.ExecuteRequests( elementRequests );
                 }
-
-                // group requests by targeted elements, so that all mediators targeted to one element can work together
-                var groupedRequests = requestsQueue.ToLookup( entry => entry.Element, entry => entry.Request );
-
-                // handle all requests targeted to elements
-                foreach ( var elementRequests in groupedRequests )
-                    elementRequests.Key.ExecuteRequests( elementRequests );
-
-                // remove all requests because they have been executed
-                requestsQueue.Clear();
+                finally
+                {
+                    // remove the requests of this step, even when an element failed to execute
+                    // them, so that they are not executed again
+                    requestsQueue = new LinkedList<SubmitInfo>( requestsQueue.Where( info => info.Step != Time.Step ) );
+                }
             }
         }
 
@@ -269,7 +276,7 @@ namespace ION.Meta
                 while ( events.Count > 0 )
                 {
                     // group events by targeted elements
-                    var groupedEvents = events.Where( info => info.Event.TimeStamp.Step == Time.Step ).ToLookup( entry => entry.Element, entry => entry.Event );
+                    var groupedEvents = events.ToLookup( entry => entry.Element, entry => entry.Event );
 
                     // handled events are removed from the queue
                     events.Clear();

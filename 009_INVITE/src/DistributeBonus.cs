@@ -55,13 +55,9 @@ namespace INVITE
         {
             this.bonusByPlayers = bonusByPlayers;
             this.distributedBonus = 0;
-            uint convPlayerBonus;
             foreach (float playerBonus in bonusByPlayers.Values)
             {
-                // Each share is truncated before it is added. For example, 2.7 + 3.3 counts as 2 +
-                // 3 = 5, so fractional shares can make the total miss Bonus.
-                convPlayerBonus = (uint)playerBonus;
-                this.distributedBonus += convPlayerBonus;
+                this.distributedBonus += playerBonus;
             }
         }
 

@@ -52,7 +52,8 @@ namespace INVITE
             uint timeleft = player.TimeLeftToday.Value;
 
             // Resources are granted only after the delay has elapsed, once per run, and never for
-            // a zero total or one exceeding the time left.
+            // a zero total or one exceeding the time left. A zero total waits, as a human's play
+            // does until its amounts are applied.
             if (timeSpent.TotalSeconds >= base.ExecutingAction.Delay && !miniGamePlayed && totalminigametimespent > 0 && totalminigametimespent <= timeleft)
             {
                 player.WoodCutter.Execute(new GatherWood(base.ExecutingAction.Wood));
@@ -65,6 +66,13 @@ namespace INVITE
                 // stops, so the getters reflect the last completed play.
                 this.lastwood = base.ExecutingAction.Wood;
                 this.lastgold = base.ExecutingAction.Gold;
+                this.Stop();
+            }
+            else if (timeSpent.TotalSeconds >= base.ExecutingAction.Delay && totalminigametimespent > timeleft)
+            {
+                // A play longer than the time left ends with nothing gathered.
+                this.lastwood = 0;
+                this.lastgold = 0;
                 this.Stop();
             }
         }

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Xml.Serialization;
 
 using INVITE.Configuration;
 using INVITE.Log;
+using INVITE.Serialization;
 using ION.Agents;
 using ION.Meta;
 
@@ -20,6 +24,40 @@ namespace INVITE.UnitTests
     [TestFixture]
     public class GameTest
     {
+        [Serializable, XmlInclude( typeof( Square ) )]
+        public class Shape
+        {
+            public int Sides;
+        }
+
+        [Serializable]
+        public class Square : Shape { }
+
+        public class BaseSettings : ImprovedXMLSerializable
+        {
+            [SerializeField]
+            private int m_level;
+
+            public int Level { get { return m_level; } set { m_level = value; } }
+        }
+
+        public class Settings : BaseSettings
+        {
+            public int? Limit;
+            public float a_rate;
+            public float b_rate;
+            public Shape Shape;
+        }
+
+        /// <summary>
+        /// An ordinary serialized class with a member that serializes itself, and one after it.
+        /// </summary>
+        public class Holder
+        {
+            public Settings Settings;
+            public string After;
+        }
+
         [Test]
         public void SetUpMakesTeamsPlayersCampsAndSites()
         {
@@ -349,6 +387,33 @@ namespace INVITE.UnitTests
             Assert.AreEqual( IslandLeaveTime.ByVote, loaded.LeavingIslandTime );
             Assert.AreEqual( ControlerType.AgentControler, loaded.GetTeam( 1 ).Players[ 2 ].controlerType );
             Assert.AreEqual( 9f, loaded.GetGoldPerWoodRatioForFinishingPlace( 1 ) );
+        }
+
+        [Test]
+        public void SelfSerializingMemberKeepsEveryFieldAndItsNeighbours()
+        {
+            var settings = new Settings { Limit = 5, a_rate = 0.1f + 0.2f, b_rate = 2.5f, Shape = new Square { Sides = 4 }, Level = 3 };
+            var serializer = new XmlSerializer( typeof( Holder ) );
+            var text = new StringWriter();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo( "de-DE" );
+            try
+            {
+                serializer.Serialize( text, new Holder { Settings = settings, After = "after" } );
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            var loaded = (Holder)serializer.Deserialize( new StringReader( text.ToString() ) );
+
+            Assert.AreEqual( "after", loaded.After );
+            Assert.AreEqual( 5, loaded.Settings.Limit );
+            Assert.AreEqual( 0.1f + 0.2f, loaded.Settings.a_rate );
+            Assert.AreEqual( 2.5f, loaded.Settings.b_rate );
+            Assert.AreEqual( 3, loaded.Settings.Level, "a private field of the base class" );
+            Assert.AreEqual( 4, ( (Square)loaded.Settings.Shape ).Sides );
         }
     }
 }

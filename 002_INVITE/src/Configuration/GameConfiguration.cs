@@ -545,8 +545,7 @@ namespace INVITE.Configuration
         #region Serialization
         public static GameConfiguration FromXMLFile(string fileName)
         {
-            // A missing file or invalid XML throws. The stream is closed only on success, so an
-            // exception leaves the file handle open.
+            // A missing file or invalid XML throws; the stream is closed either way.
             Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             // XmlSerializer uses only public read/write properties and the parameterless
@@ -554,11 +553,14 @@ namespace INVITE.Configuration
             // the clamping setters run again on load.
             XmlSerializer serializer = new XmlSerializer(typeof(GameConfiguration));
 
-            GameConfiguration config = (GameConfiguration)serializer.Deserialize(stream);
-
-            stream.Close();
-
-            return config;
+            try
+            {
+                return (GameConfiguration)serializer.Deserialize(stream);
+            }
+            finally
+            {
+                stream.Close();
+            }
         }
 
         public void Serialize(string fileName)

@@ -4,6 +4,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Linq;
@@ -58,10 +59,12 @@ namespace INVITE.Serialization
 			{
 				this.m_serializationMap = new Dictionary<FieldInfo, string>();
 				this.m_deserializationMap = new Dictionary<string, FieldInfo>();
-				// if type is mark as serializable, then we serialize all its declared serializable field either because they are public or because they are marked as serializable.
+				// if type is mark as serializable, then we serialize all its serializable fields, its base classes' included, either because they are public or because they are marked as serializable.
 				//Assign fields
-				IEnumerable<FieldInfo> serializableFields = type.GetFields( BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance )
-													 .Where( (FieldInfo f) => !f.IsNotSerialized );
+				IEnumerable<FieldInfo> serializableFields = Enumerable.Empty<FieldInfo>();
+				for ( Type declaringType = type; declaringType != null; declaringType = declaringType.BaseType )
+					serializableFields = serializableFields.Concat( declaringType.GetFields( BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly ) );
+				serializableFields = serializableFields.Where( (FieldInfo f) => !f.IsNotSerialized );
 				
 				PropertyInfo[] myProp = type.GetProperties( BindingFlags.Public | BindingFlags.Instance );
 				// Backing fields of public auto-properties have names like
@@ -115,10 +118,12 @@ namespace INVITE.Serialization
 					}
 					
 					string name = getValidName( field.Name );
+					// A field whose short name is already taken keeps its whole name, so that two
+					// fields never share an element.
+					if ( this.m_deserializationMap.ContainsKey( name ) )
+						name = XmlConvert.EncodeLocalName( field.Name );
 					
 					this.m_serializationMap[field] = name;
-					// Two fields reducing to the same element name overwrite each other here, and
-					// only the last is found on read.
 					this.m_deserializationMap[name] = field;
 				}
 			}
@@ -135,13 +140,13 @@ namespace INVITE.Serialization
 					if ( f_value != null )
 					{
 						writer.WriteStartElement( kv.Value );
-						writeField( writer, f_value );
+						writeField( writer, f_value, kv.Key.FieldType );
 						writer.WriteEndElement();
 					}
 				}
 			}
 			
-			private static void writeField( XmlWriter writer, object value )
+			private static void writeField( XmlWriter writer, object value, Type fieldType )
 			{
 				var valueType = value.GetType();
 				switch ( getSerializationType( valueType ) )
@@ -151,15 +156,17 @@ namespace INVITE.Serialization
 				case SerializationType.Unsupported:
 					return;
 				case SerializationType.Primitive:
-					// Enums are written by name via ToString, which matches the Enum.Parse used on
-					// read.
-					writer.WriteValue( value.ToString() );
+					// Enums are written by name, which matches the Enum.Parse used on read; numbers
+					// in the invariant culture, and floating point ones in their round-trip form.
+					writer.WriteValue( value is float || value is double ? ( (IFormattable)value ).ToString( "R", CultureInfo.InvariantCulture ) : Convert.ToString( value, CultureInfo.InvariantCulture ) );
 					return;
 				case SerializationType.Collection:
 					writeCollection( writer, value );
 					return;
 				case SerializationType.Object:
-					var ojectSerializer = s_objectSerializers[valueType];
+					// The serializer of the declared type is the one built for the field, and the
+					// one that reads it back.
+					var ojectSerializer = s_objectSerializers[fieldType];
 					ojectSerializer.Serialize( writer, value, default_xml_namespace );
 					return;
 				}
@@ -193,11 +200,13 @@ namespace INVITE.Serialization
 			}
 			
 			/// <summary>
-			/// Consumes the reader to its end and closes it; every start element must name a mapped
-			/// field or the read fails.
+			/// Reads the element the parent reader stands on and leaves the parent past its end;
+			/// every start element inside must name a mapped field or the read fails.
 			/// </summary>
-			public void Read( XmlReader reader, object obj )
+			public void Read( XmlReader parent, object obj )
 			{
+				var reader = parent.ReadSubtree();
+				reader.MoveToContent();
 				while ( reader.Read() )
 				{
 					if ( !reader.IsStartElement() )
@@ -212,6 +221,7 @@ namespace INVITE.Serialization
 				}
 				
 				reader.Close();
+				parent.Read();
 			}
 			
 			private static void readField( XmlReader reader, FieldInfo fieldInfo, object obj )
@@ -227,14 +237,16 @@ namespace INVITE.Serialization
 				case SerializationType.Primitive:
 					reader.Read();
 					object value = reader.Value;
+					// A nullable field holding a value is read as its underlying type.
+					var valueType = Nullable.GetUnderlyingType( fieldType ) ?? fieldType;
 					
-					if ( fieldType.IsEnum )
+					if ( valueType.IsEnum )
 					{
-						value = Enum.Parse( fieldType, value as string );
+						value = Enum.Parse( valueType, value as string );
 					}
-					else if ( !fieldType.IsAssignableFrom( typeof(string) ) )
+					else if ( !valueType.IsAssignableFrom( typeof(string) ) )
 					{
-						value = Convert.ChangeType( value, fieldType );
+						value = Convert.ChangeType( value, valueType, CultureInfo.InvariantCulture );
 					}
 					
 					fieldInfo.SetValue( obj, value );
@@ -340,6 +352,8 @@ namespace INVITE.Serialization
 		
 		static SerializationType getSerializationType( Type type )
 		{
+			// A nullable value type is handled as its underlying type.
+			type = Nullable.GetUnderlyingType( type ) ?? type;
 			// string counts as primitive; the IsAssignableFrom test also matches object, which is
 			// read back as a string.
 			if ( type.IsPrimitive || type.IsEnum || type.IsAssignableFrom( typeof(string) ) )

@@ -240,10 +240,11 @@ namespace UnityHost.UnitTests
         [Test]
         public void MatchEndsAtTheEruptionAfterATeamLeaves()
         {
-            SaveConfiguration( "HostTestEarlyEscape", 3, config => { }, new string[] { null }, new[] { "LoserAgent" } );
+            SaveConfiguration( "HostTestEarlyEscape", 3, config => config.OtherTeamsRaftFeedback = true, new string[] { null }, new[] { "LoserAgent" } );
 
             var output = HostMatch( "HostTestEarlyEscape", "", HUMAN_DAY + "wait 120 Score Board\n", false );
 
+            StringAssert.IsMatch( @"Team Team 2 - 0/2\n\[\d+:Bot10\]  \[\d+:\?\?\]  \[\d+:\?\?\]", output, "only the rivals' raft is shown" );
             StringAssert.Contains( "Congratulations, you have fled the island!", output );
             StringAssert.Contains( "EVENT_DAY_FORWARD-1", output );
             StringAssert.Contains( "EVENT_MATCH_ENDED", output );
@@ -280,6 +281,20 @@ namespace UnityHost.UnitTests
             StringAssert.Contains( "You feel tired.", clientOutput );
             StringAssert.Contains( "[log] Ann logged in", output );
             StringAssert.Contains( "[log] Player 1 disconnected.", output );
+        }
+
+        [Test]
+        public void ServerPlayerKeepsItsNameWhenNamesAreRandomized()
+        {
+            SaveConfiguration( "HostTestNames", 1, config => config.GetTeam( 0 ).Players[ 1 ].Name = "Bob", new string[] { null, null } );
+            var client = Join( "Cli", "wait 10 Assigned Name\nwait 5\n" );
+
+            var output = HostMatch( "HostTestNames", "wait 10 Change Name to\nclick Randomize Assigned Names\nwait 0.5\n", "", false );
+            Output( client );
+            var lobby = output.Substring( output.IndexOf( "> click Randomize Assigned Names" ) );
+
+            StringAssert.DoesNotContain( "Exception", output );
+            StringAssert.Contains( "Server Player - Ann\nClient (127.0.0.1)\nChange Name to:  [5:*Bob]", lobby.Remove( lobby.IndexOf( "> click LAUNCH" ) ) );
         }
 
         [Test]
@@ -341,6 +356,33 @@ namespace UnityHost.UnitTests
             StringAssert.Contains( "Type:   [15:Sea Shells]", loaded );
             StringAssert.Contains( "[1:Start Server]", loaded );
             StringAssert.DoesNotContain( "! no control", output );
+        }
+
+        [Test]
+        public void LoadedConfigurationKeepsItsRulesWhenSaved()
+        {
+            SaveConfiguration( "hosttestrules", 1, config =>
+            {
+                config.UnitsOfWoodFitPlayer = 2;
+                config.DistributionRule = RaftRewardDistributionRule.VoteForBonusLeader;
+            }, new string[] { null } );
+            var file = Path.Combine( InstallFolder, "GameConfigurations", "hosttestrules.xml" );
+
+            Run( "click Configure Game\nclick Edit Configuration\nclick 1\nclick hosttestrules.xml\nclick Load\nclick Rules\n"
+                + "click Save Configuration\ntype 1=hosttestrules\nclick Save\nwait 0.3\nclick Yes\nclick OK\nquit\n" );
+            var saved = GameConfiguration.FromXMLFile( file );
+            File.Delete( file );
+
+            Assert.AreEqual( 2, saved.UnitsOfWoodFitPlayer );
+            Assert.AreEqual( RaftRewardDistributionRule.VoteForBonusLeader, saved.DistributionRule );
+        }
+
+        [Test]
+        public void PortThatIsNoNumberGoesToTheErrorScreen()
+        {
+            var output = Run( "click Start Server\ntype 9=abc\nclick Ok\nwait 0.5\nquit\n" );
+
+            StringAssert.Contains( "System.FormatException : Input string was not in a correct format.", output );
         }
 
         [Test]

@@ -27,10 +27,14 @@ public class ClientWaitingScreen : CenteredWindow
     }
 
     /// <summary>
-    /// The finalizer runs on the garbage collector thread at an unknown time, so handlers can stay
-    /// subscribed long after the window closes.
+    /// The handlers are removed when the window closes; the finalizer is a last resort.
     /// </summary>
     ~ClientWaitingScreen()
+    {
+        RemoveHandlers();
+    }
+
+    private void RemoveHandlers()
     {
         GlobalGameNetworkServices.OnInitialized -= OnGameNetworkReady;
         GlobalGameNetworkServices.OnTerminated -= OnNetworkTerminated;
@@ -45,7 +49,10 @@ public class ClientWaitingScreen : CenteredWindow
         base.OnManagerSet(manager);
 
         if (manager == null)
+        {
+            RemoveHandlers();
             return;
+        }
 
         // If the services are already up, the handler runs at once; otherwise it waits for the
         // static initialized event.

@@ -230,8 +230,10 @@ public class CustomizableAvatar : MonoBehaviour
         }
 
         // Apply the serialized starting look only after all materials are swapped to instances;
-        // doing it earlier would tint the shared assets.
-        changeHairStyle(m_hairStyle);
+        // doing it earlier would tint the shared assets. A style the avatar lacks falls back to
+        // the first configured one, as the hairStyle setter does.
+        if (!changeHairStyle(m_hairStyle))
+            changeHairStyle(m_hairs[0].style);
         // changeHairStyle must run first: it sets m_activeHair, which changeHairColor
         // dereferences.
         changeHairColor(getHairColor(m_hairColor));

@@ -50,9 +50,8 @@ public struct AgentEntry
 
     public override int GetHashCode()
     {
-        // DLLPath and ControlerTypeName are null for the constant entries, so calling GetHashCode
-        // on them throws for those entries.
-        return this.controlerType.GetHashCode() ^ this.DLLPath.GetHashCode() ^ this.ControlerTypeName.GetHashCode();
+        // DLLPath and ControlerTypeName are null for the constant entries, and hash as 0.
+        return this.controlerType.GetHashCode() ^ (this.DLLPath ?? string.Empty).GetHashCode() ^ (this.ControlerTypeName ?? string.Empty).GetHashCode();
     }
 
     public static bool operator ==(AgentEntry e1, AgentEntry e2)
@@ -158,11 +157,11 @@ public static class DirectoryManagement
         // get rid of the file name
         path = Path.GetDirectoryName(path);
 
-        string[] folders = path.Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }
-                                    , StringSplitOptions.RemoveEmptyEntries);
         // start at the root(drive letter)
+        string currentPath = Path.GetPathRoot(path);
 
-        string currentPath = string.Empty + Path.DirectorySeparatorChar;
+        string[] folders = path.Substring(currentPath.Length).Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }
+                                    , StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string folder in folders)
         {

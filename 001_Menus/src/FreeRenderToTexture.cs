@@ -34,6 +34,8 @@ public class FreeRenderToTexture : MonoBehaviour
 			return;
 		}
 
+		if (m_renderTexture != null)
+			Destroy(m_renderTexture);
 		m_renderTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
 		m_camera.pixelRect = new Rect(0f, 0f, width, height);
 	}

@@ -7,6 +7,7 @@ public class GUIAbandonPlayers : IGUI
     private static GUIAbandonPlayers instance;
 
     private Vector2 scrollPosition;
+    private Vector2 automaticScrollPosition;
 
     public List<string> chosenPlayersToAbandon = new List<string>();
 
@@ -77,7 +78,7 @@ public class GUIAbandonPlayers : IGUI
         #region Scroll View Volunteers to be troops
         //SCROLL VIEW
 
-        GUILayout.BeginScrollView(scrollPosition, true, false);
+        scrollPosition = GUILayout.BeginScrollView(scrollPosition, true, false);
 
         foreach (var item in teammates)
         {
@@ -105,9 +106,7 @@ public class GUIAbandonPlayers : IGUI
 
         
         GUILayout.Label(GUITextLabels.AbandonPlayerText6, GUIStyles.leftBoldItalicSmallTextStyle, GUILayout.ExpandWidth(true));
-        // Uses the same scroll position as the first view, and the return value is not stored, so
-        // neither view keeps a scroll offset.
-        GUILayout.BeginScrollView(scrollPosition, true, false);
+        automaticScrollPosition = GUILayout.BeginScrollView(automaticScrollPosition, true, false);
 
         foreach (var item in automaticChoices)
         {

@@ -980,13 +980,13 @@ public class GUIDisplay : IGUI
       foreach(PlayerData player in teamMembers)
       {
         teamStatus[index++] = player.Name;
-        teamStatus[index++] = player.Wood.ToString();
-        teamStatus[index++] = player.Gold.ToString();
+        teamStatus[index++] = otherTeamsWoodFeedback ? player.Wood.ToString() : "??";
+        teamStatus[index++] = otherTeamsGoldFeedback ? player.Gold.ToString() : "??";
       }
       
       teamStatus[index++] = "Total";
-      teamStatus[index++] = team.Value.TotalWood.ToString();
-      teamStatus[index++] = team.Value.TotalGold.ToString();
+      teamStatus[index++] = otherTeamsWoodFeedback ? team.Value.TotalWood.ToString() : "??";
+      teamStatus[index++] = otherTeamsGoldFeedback ? team.Value.TotalGold.ToString() : "??";
       
       // A selection index of -1 means no cell is ever selected, so the grid works only as a
       // three-column table.
@@ -1083,6 +1083,9 @@ public class GUIDisplay : IGUI
 	{
 		GUILayout.BeginVertical(options);
 		int numberOfAvailable = 0;
+		// The alive counter runs down once a frame, on the repaint event.
+		if(Event.current.type == EventType.Repaint)
+			m_notificationAliveCounters["waitingOnTeams"] -= UnityEngine.Time.deltaTime;
 		// Shown only while teams are awaited and its alive counter, set by activateNotification,
 		// stays positive.
 		if(waitingOnTeams>0 && m_notificationAliveCounters["waitingOnTeams"] > 0)

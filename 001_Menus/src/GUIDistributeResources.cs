@@ -9,6 +9,7 @@ public class GUIDistributeResources : IGUI
 {
     private static GUIDistributeResources instance = new GUIDistributeResources();
     private Vector2 scrollPosition;
+    private Vector2 automaticScrollPosition;
 
     // Inputs to this dialog
     public float total = 0;
@@ -81,7 +82,7 @@ public class GUIDistributeResources : IGUI
         GUILayout.Label(GUITextLabels.DistributeBonusText2 + this.total, GUILayout.ExpandWidth(true));
 
         // scrollbar implementation
-        GUILayout.BeginScrollView(scrollPosition, true, false);
+        scrollPosition = GUILayout.BeginScrollView(scrollPosition, true, false);
 
         // Iterate over a copy, because writing distributedResources[key] during this loop would
         // invalidate the enumerator and throw.
@@ -110,10 +111,10 @@ public class GUIDistributeResources : IGUI
                 parsed = last;
             newval = (float)parsed;
 
-            // total is the amount still unassigned. A change is accepted only if that amount stays
-            // non-negative. Example: total 10, last 3, typed 8 gives 10 + (3 - 8) = 5, which is
-            // accepted. Typed 20 gives -7, which is rejected.
-            if (totalbonus + (last - newval) >= 0)
+            // total is the amount still unassigned. A change is accepted only if the share and that
+            // amount stay non-negative. Example: total 10, last 3, typed 8 gives 10 + (3 - 8) = 5,
+            // which is accepted. Typed 20 gives -7, and typed -1 a negative share: both rejected.
+            if (newval >= 0 && totalbonus + (last - newval) >= 0)
             {
                 total = total + (last - newval);
                 distributedResources[keyVal.Key] = newval;
@@ -123,7 +124,7 @@ public class GUIDistributeResources : IGUI
         GUILayout.EndScrollView();
 
         GUILayout.Label(GUITextLabels.DistributeBonusText6, GUIStyles.leftBoldItalicSmallTextStyle);
-        GUILayout.BeginScrollView(scrollPosition, true, false);
+        automaticScrollPosition = GUILayout.BeginScrollView(automaticScrollPosition, true, false);
         foreach (String s in automaticChoices)
         {
             // AutomaticClicked and OkClicked must have subscribers before Draw runs, since they

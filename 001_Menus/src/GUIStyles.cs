@@ -699,7 +699,7 @@ public static class GUIStyles {
             return 3;
         if (Screen.height < 2048)
             return 4;
-        return 3;
+        return 4;
     }
 
     /// <summary>

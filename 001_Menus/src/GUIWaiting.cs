@@ -161,7 +161,7 @@ public class GUIWaiting
     
     /// <summary>
     /// Reset the state before raising the event so a handler can call Wait again. The stage is
-    /// cleared after the handler runs, so a stage set inside the handler is lost. The event must
+    /// cleared before the handler runs, so a stage set inside the handler is kept. The event must
     /// have a subscriber, because it is raised without a null check.
     /// </summary>
     public void CallOkClicked()
@@ -169,8 +169,9 @@ public class GUIWaiting
         closing = false;
         this.waiting = false;
 		this.counter = 0f;
-        OkClicked(missedGameStage);
+        string stage = missedGameStage;
         missedGameStage = string.Empty;
+        OkClicked(stage);
     }
 
 }

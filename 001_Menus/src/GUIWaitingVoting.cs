@@ -10,8 +10,8 @@ using UnityEngine;
 public class GUIWaitingVoting {
 	private static GUIWaitingVoting instance;
 	/// <summary>
-	/// True while results are awaited; only CallOkClicked sets it false, which switches DoMainMenu
-	/// to the tally view.
+	/// True while results are awaited; Done and CallOkClicked set it false, which switches
+	/// DoMainMenu to the tally view.
 	/// </summary>
 	private bool waiting = true;
 	private Dictionary<string, int> votes;
@@ -139,19 +139,22 @@ public class GUIWaitingVoting {
 	}
 
 	public void Done() {
+		waiting = false;
 		message = string.Empty;
 	}
 
 	public void Done(string newmessage){
+		waiting = false;
 		message = newmessage;
 	}
 
     public void CallOkClicked()
     {
         waiting = false;
-        // OkClicked must have a subscriber, or this throws; the missed stage is cleared only after
-        // handlers have run.
-        OkClicked(missedGameStage);
-		missedGameStage = string.Empty;
+        // OkClicked must have a subscriber, or this throws; the missed stage is cleared before
+        // handlers run, so a stage they set is kept.
+        string stage = missedGameStage;
+        missedGameStage = string.Empty;
+        OkClicked(stage);
     }
 }

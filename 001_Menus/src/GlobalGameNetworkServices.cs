@@ -116,7 +116,8 @@ public class GlobalGameNetworkServices : MonoBehaviour
         name = RESOURCE_NAME;
         DontDestroyOnLoad(gameObject);
 
-        if (OnInitialized != null)
+        // The server announces itself in InitializeServer, once its data exists.
+        if (OnInitialized != null && !GlobalInformation.IsServer)
         {
             OnInitialized();
         }
@@ -583,7 +584,8 @@ public class GlobalGameNetworkServices : MonoBehaviour
         var currentName = GetPlayerName(player);
         var playerOwnerOfNewName = GetPlayerByName(newName);
         
-        if (playerOwnerOfNewName != default(NetworkPlayer))
+        // The server's own player is the default NetworkPlayer, so ownership is told by the name.
+        if (m_playersData.Values.Any(data => data.Name == newName))
         {
             // This means that the new name already belongs to a player
             m_playersData[playerOwnerOfNewName].Name = currentName;
@@ -625,6 +627,8 @@ public class GlobalGameNetworkServices : MonoBehaviour
 
         var listOfNames = new List<string>(m_allSelectableNames);
         var listOfPlayers = new List<NetworkPlayer>(m_playersData.Keys);
+        // The server's own player keeps its name, which is not one of the selectable names.
+        listOfPlayers.Remove(Network.player);
         foreach (var player in listOfPlayers)
         {
             var indexInNameList = UnityEngine.Random.Range(0, listOfNames.Count);
@@ -634,6 +638,7 @@ public class GlobalGameNetworkServices : MonoBehaviour
 
             var currentPlayerName = m_playersData[player].Name;
             m_playersData[player].Name = name;
+            m_playersData[player].AllowAvatarPick = m_availableConfigurations[name].Avatar.AvatarTypeDefinedByPlayer;
             if (nameChange != null)
             {
                 nameChange(player, name, currentPlayerName);
@@ -725,7 +730,8 @@ public class GlobalGameNetworkServices : MonoBehaviour
     {
         // The match goes on in the log it resumes from.
         INVITE.Log.LogManager.Instance.LoadLOg();
-        StreamReader fileInput = File.OpenText(logPath);
+        // The log is read whole at once, so the file is closed again even if it does not parse.
+        StringReader fileInput = new StringReader(File.ReadAllText(logPath));
         String nextLine = fileInput.ReadLine();
         String[] splitLine;
         uint daysLeftToEruption = 0;

@@ -229,6 +229,8 @@ public static class GlobalInformation
         if (!networkManagerIONClient.ConnectWithION())
         {
             CloseAllConnections();
+            // The Unity connection may still be pending, which CloseAllConnections leaves alone.
+            Network.Disconnect();
             throw new Exception("Problems connecting with ION Server.");
         }
 
@@ -270,6 +272,11 @@ public static class GlobalInformation
         {
             Network.CloseConnection(unityPlayer, true);
         }
+
+        // The services object disconnects Unity when it is destroyed; without it, Unity is
+        // disconnected here.
+        if (!GlobalGameNetworkServices.IsInitialized)
+            Network.Disconnect();
     }
 
     private static bool isRemotePlayer(PlayerConfiguration playerCfg)

@@ -35,12 +35,12 @@ public static class MenuAuxiliaryFunctions
     /// </summary>
     public static string getNumberThString(int i)
     {
-        // Only 1, 2 and 3 get special suffixes, so 21 gives "th".
-        if (i == 1)
+        // The last digit picks the suffix, so 21 gives "st", but 11, 12 and 13 give "th".
+        if (i % 10 == 1 && i % 100 != 11)
             return "st";
-        else if (i == 2)
+        else if (i % 10 == 2 && i % 100 != 12)
             return "nd";
-        else if (i == 3)
+        else if (i % 10 == 3 && i % 100 != 13)
             return "rd";
         else
             return "th";
@@ -130,17 +130,15 @@ public static class MenuAuxiliaryFunctions
         if (GUILayout.Button("", leftInPrefabStyle, GUILayout.Height(buttonSize), GUILayout.Width(buttonSize)))
         {
             //Decrease the value if predecessor is available
-            if (value - 1 >= 0)
-            {
-                return (value - 1);
-            }
-            return (value);
+            if (value > min)
+                value -= 1;
         }
         GUILayout.Space(2);
         if (GUILayout.Button("", rightInPrefabStyle, GUILayout.Height(buttonSize), GUILayout.Width(buttonSize)))
         {
             //Increase the value if successor is available
-            return (value + 1);
+            if (value < max)
+                value += 1;
         }
 
         GUILayout.EndHorizontal();

@@ -82,7 +82,10 @@ public class MiniGameValuesGUI
         plRoundsScrollPosition = GUILayout.BeginScrollView(plRoundsScrollPosition, GUILayout.ExpandWidth(true));
 
         GUILayout.BeginVertical("box", GUILayout.ExpandHeight(true));
-            plRoundsIndex = GUILayout.SelectionGrid(plRoundsIndex, RoundsString.ToArray(), numberColumns, "box");
+            string[] rounds;
+            lock (RoundsString)
+                rounds = RoundsString.ToArray();
+            plRoundsIndex = GUILayout.SelectionGrid(plRoundsIndex, rounds, numberColumns, "box");
         GUILayout.EndVertical();
         
         GUILayout.EndScrollView();

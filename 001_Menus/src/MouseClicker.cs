@@ -173,7 +173,8 @@ public class MouseClicker : MonoBehaviour
                 m_lastMouseover.ZoneMouseOver();
             }
 
-            if (GUIDisplay.Instance.CanClick() && Input.GetKeyDown(KeyCode.Mouse0))
+            // Only a zone is a place to go; a click on bare ground does nothing.
+            if (z != null && GUIDisplay.Instance.CanClick() && Input.GetKeyDown(KeyCode.Mouse0))
             {
                 // Unselects the previous zone before selecting the new one, so only one zone stays
                 // highlighted.

@@ -103,12 +103,12 @@ public class MouseMover : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gives 0 to 1 for the tag sizing in PlayerNameController. It divides by the range width
-	/// without subtracting minDistance, so 350 / (350 - 20) clamps to 1.
+	/// Gives 0 to 1 for the tag sizing in PlayerNameController: 0 at minDistance, 1 at
+	/// maxDistance.
 	/// </summary>
 	public float GetZoomPercent()
 	{
-		return Mathf.Clamp01(currentDistance/ (maxDistance - minDistance)); 
+		return Mathf.Clamp01((currentDistance - minDistance) / (maxDistance - minDistance)); 
 	}
 
 	/// <summary>

@@ -377,7 +377,7 @@ public class PathFindingFollow : MonoBehaviour
         // simply gives up.
         if (seeker == null || !seeker.IsDone())
         {
-            StartCoroutine(WaitToRepath());
+            StartCoroutine("WaitToRepath");
             return;
         }
 
@@ -570,7 +570,7 @@ public class PathFindingFollow : MonoBehaviour
         if (notStopping)
         {
             ionPlayer.Mover.Start(new INVITE.MoveTo(destinSite));
-            seeker.GetCurrentPath().vectorPath.Initialize();
+            path = null;
             notStopping = false;
         }
 

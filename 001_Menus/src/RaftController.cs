@@ -58,7 +58,9 @@ public class RaftController : MonoBehaviour {
     public void LeaveIsland() {
         m_raftOcculter.enabled = false;
         CheckShowParts(1f);
-        StartCoroutine(RaftAnimCoroutine());
+        // A voyage still running is stopped, so only one moves the raft.
+        StopCoroutine("RaftAnimCoroutine");
+        StartCoroutine("RaftAnimCoroutine");
     }
 
     public void CheckShowParts(float raftpercentage) {

@@ -82,12 +82,12 @@ public class ResourceZone : SelectableZone
         {
             if (transparencyDim)
             {
-                transparencyCounter -= Time.fixedDeltaTime;
+                transparencyCounter -= Time.deltaTime;
                 
             }
             else
             {
-                transparencyCounter += Time.fixedDeltaTime;
+                transparencyCounter += Time.deltaTime;
             }
 
             if (transparencyCounter <= 0 || transparencyCounter > transparencyTimeLoop)

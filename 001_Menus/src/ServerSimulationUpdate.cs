@@ -132,9 +132,9 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
 
     private void OnGUI () {
         if (Game.Instance.HasGameEnded) {
-            // The countdown is tied to OnGUI, which can run several times per frame, so each call
-            // takes off another deltaTime and the countdown runs faster than real time.
-            counterToRematch -= UnityEngine.Time.deltaTime;
+            // OnGUI runs several times per frame, so the countdown runs on the repaint event only.
+            if (UnityEngine.Event.current.type == EventType.Repaint)
+                counterToRematch -= UnityEngine.Time.deltaTime;
             // For numbered matches the rematch starts by itself every 30 units of the counter.
             // Otherwise a button appears once the counter reaches 0, and pressing it resets the
             // counter to 5.

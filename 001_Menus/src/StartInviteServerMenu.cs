@@ -112,9 +112,16 @@ public class StartInviteServerMenu : CenteredWindow
         float buttonWidth = this.WindowWidth * 0.3f;
         if (GUILayout.Button("Ok", GUIStyles.middleButtonMenuStyle, GUILayout.Width(buttonWidth)))
         {
-            // int.Parse throws on a non-numeric port text, and that happens outside the try in
-            // startServer.
-            startServer(gameID, serverID, int.Parse(unityServPort), int.Parse(ionServPort), configFilePath, m_dedicatedServer);
+            // int.Parse throws on a non-numeric port text, outside the try in startServer, so it
+            // goes to the error screen here.
+            try
+            {
+                startServer(gameID, serverID, int.Parse(unityServPort), int.Parse(ionServPort), configFilePath, m_dedicatedServer);
+            }
+            catch (System.FormatException e)
+            {
+                GlobalInformation.GoToErrorScreen(e.GetType().ToString() + " : " + e.Message);
+            }
         }
         GUILayout.FlexibleSpace();
 

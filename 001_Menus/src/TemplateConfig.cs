@@ -12,10 +12,7 @@ public static class TemplateConfig
 	public static string chicken2by2 = "2x2 Chicken";
 	public static string stagHunt2x2 = "2x2 Stag Hunt";
 	public static string neutralLinear = "Team game neutral linear";
-	/// <summary>
-	/// Same text as neutralLinear, so the two presets cannot be told apart by this name.
-	/// </summary>
-	public static string neutralStepLevel = "Team game neutral linear";
+	public static string neutralStepLevel = "Team game neutral step-level";
 
 	public static GameConfiguration load2x2PrisonersDilemma()
 	{

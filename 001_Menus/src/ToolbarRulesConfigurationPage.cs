@@ -43,13 +43,6 @@ public class ToolbarRulesConfigurationPage : GUIExtention.ToolbarPage
         m_comboBoxAbandonmentRule = new GUIExtention.EnumComboBox<PlayerAbandonRule>(Manager, m_game.AbandonmentRule);
 
         m_comboBoxIslandLeaveTime = new IslandLeaveTimeComboBox(Manager, m_game.LeavingIslandTime);
-
-        // These two fields are reset every time the page is built, so any loaded value for them is
-        // lost once the page opens.
-        m_game.UnitsOfWoodFitPlayer = 0;
-        // With the rule at 0, the distribution function row further down stays hidden unless
-        // AgentsPriority is the enum's zero value.
-        m_game.DistributionRule = 0;
     }
 
     public override void Draw()

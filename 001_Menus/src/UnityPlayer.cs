@@ -100,7 +100,7 @@ public partial class UnityPlayer : MonoBehaviour {
 	{
 		transform.position = pathFinding.posOnRaft;
 		this.transform.localPosition = pathFinding.posOnRaft;
-		Quaternion newRotation = new Quaternion(0, 180, 0, 1);
+		Quaternion newRotation = Quaternion.Euler(0, 180, 0);
 		this.transform.rotation = newRotation;
 		this.transform.localRotation = newRotation;
 		

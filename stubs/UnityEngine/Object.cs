@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -325,6 +326,15 @@ namespace UnityEngine
             Engine.Coroutines.Add( coroutine );
             coroutine.Step();
             return coroutine;
+        }
+
+        /// <summary>
+        /// Starts the iterator method of that name of 'this' script as a coroutine.
+        /// </summary>
+        public Coroutine StartCoroutine( string methodName )
+        {
+            var method = GetType().GetMethod( methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic );
+            return StartCoroutine( (IEnumerator)method.Invoke( this, null ) );
         }
 
         /// <summary>

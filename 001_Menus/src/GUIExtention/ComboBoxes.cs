@@ -447,7 +447,7 @@ namespace GUIExtention
                     // Below, the scroll area starts one row under the box's top, matching where
                     // the unscrolled list would start.
                     scrollRect.y += (expandUpwards) ? -maxHeight : heightSteps;
-                    float horzSpace = screenRect.width - (scrollRect.x + scrollRect.width);
+                    float horzSpace = screenRect.width - (scrollRect.x + listDimentions.x + scrollRect.width);
                     // The scrollbar goes to the right of the list; if it would run past the screen
                     // edge it is placed left of the box instead.
                     if (horzSpace < 0)
@@ -462,9 +462,9 @@ namespace GUIExtention
                     // draw the scrollbar
                     m_scroll = GUI.VerticalScrollbar(scrollRect, m_scroll, maxHeight, 0, totalHeight);
 
-                    // draw the option container
+                    // draw the option container, where the scrollbar is: above the box or below it
                     Rect contentRect = new Rect(m_comboBoxOriginalPosition.x,
-                                                m_comboBoxOriginalPosition.y + heightSteps,
+                                                scrollRect.y,
                                                 listDimentions.x,
                                                 maxHeight);
 
@@ -473,7 +473,8 @@ namespace GUIExtention
                     // Begin Owercontainer
                     GUI.BeginGroup(contentRect);
 
-                    selection = DrawOptions(optionHolder, heightSteps);
+                    // the options scroll downwards inside the container whichever way it opens
+                    selection = DrawOptions(optionHolder, Math.Abs(heightSteps));
 
                     GUI.EndGroup();
                 }
@@ -544,6 +545,8 @@ namespace GUIExtention
             : base(windowManager, initialValue, options, stringToGUIContent)
         {
             this.m_partialEqual = partialEqual;
+            // The base constructor selected with exact matching; select again with the flag set.
+            SelectedOption = initialValue;
         }
 
         /// <summary>
@@ -558,6 +561,7 @@ namespace GUIExtention
             : base(windowManager, initialValue, options, valueToGUIContent)
         {
             this.m_partialEqual = partialEqual;
+            SelectedOption = initialValue;
         }
 
         private static GUIContent stringToGUIContent(string value)

@@ -116,11 +116,11 @@ namespace GUIExtention
             //start by getting the controlId the GUI.Window/GUILayout.Window would use
             int id = GUIUtility.GetControlID(FocusType.Passive, m_windowRect);
 
-            //draw the window
+            //draw the window, which keeps the place and size it is dragged or laid out to
             if (useLayout)
-                GUILayout.Window(id, m_windowRect, internal_onDraw, GUIContent.none, m_windowStyle);
+                m_windowRect = GUILayout.Window(id, m_windowRect, internal_onDraw, GUIContent.none, m_windowStyle);
             else
-                GUI.Window(id, m_windowRect, internal_onDraw, GUIContent.none, m_windowStyle);
+                m_windowRect = GUI.Window(id, m_windowRect, internal_onDraw, GUIContent.none, m_windowStyle);
 
             //do the focusing
             if (shouldFocus)

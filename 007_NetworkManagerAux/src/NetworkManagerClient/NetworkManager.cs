@@ -105,6 +105,7 @@ namespace NetworkManagerClient
                 if (MarteladaIONClass.GetGameInstance() == null)
                 {
                     System.Console.WriteLine("Error loading ION framework proxy(ies)"); //A problem in life
+                    CloseIONConnection();
                     return false;
                 }
                 else //If it does'nt return null than we can set the Singletons Instances
@@ -134,12 +135,14 @@ namespace NetworkManagerClient
                 {
                     System.Console.WriteLine("An Exception was thrown : " + e );
                     System.Console.WriteLine("Address:" + ServerPath + ", app:" + myApp);
+                    CloseIONConnection();
                     return false;
                 }
             }
             catch(Exception e)
             {
                 System.Console.WriteLine("An Exception was thrown : " + e);
+                CloseIONConnection();
                 return false;
             }
             

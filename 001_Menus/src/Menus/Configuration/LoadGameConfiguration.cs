@@ -77,8 +77,15 @@ namespace Menus.Configuration
             {
                 // The file is parsed only when Load is pressed, from the full path in
                 // SelectedOption; the label text becomes the name shown in the next menu.
-                this.CloseWindow();
-                Manager.AddWindow(new GameConfigurationMenu(m_comboBoxGameFiles.SelectedLabel.text, GameConfiguration.FromXMLFile(m_comboBoxGameFiles.SelectedOption), m_avatarController));
+                if (m_comboBoxGameFiles.SelectedOption == null)
+                {
+                    Manager.AddWindow(new MessageWindow("There is no configuration file to load."));
+                }
+                else
+                {
+                    this.CloseWindow();
+                    Manager.AddWindow(new GameConfigurationMenu(m_comboBoxGameFiles.SelectedLabel.text, GameConfiguration.FromXMLFile(m_comboBoxGameFiles.SelectedOption), m_avatarController));
+                }
             }
 
             GUILayout.EndHorizontal();

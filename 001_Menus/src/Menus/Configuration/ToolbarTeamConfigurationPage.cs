@@ -183,9 +183,10 @@ namespace Menus.Configuration
 
                 if (team_to_remove != -1)
                 {
-                    // Removing a team lowers NrTeams, and the foldout array is resized to match on
-                    // the next Draw. The flags of later teams keep their old positions, so they
-                    // end up on the wrong teams.
+                    // The removed team's foldout flag goes with it, so later teams keep theirs.
+                    List<bool> foldouts = new List<bool>(m_teamFoldouts);
+                    foldouts.RemoveAt(team_to_remove);
+                    m_teamFoldouts = foldouts.ToArray();
                     m_game.RemoveTeam(team_to_remove);
                 }
             }

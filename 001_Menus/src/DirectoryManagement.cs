@@ -50,7 +50,7 @@ public struct AgentEntry
 
     public override int GetHashCode()
     {
-        // DLLPath and ControlerTypeName are null for the constant entries, and hash as 0.
+        // DLLPath and ControlerTypeName are null for the constant entries, and hash as empty strings.
         return this.controlerType.GetHashCode() ^ (this.DLLPath ?? string.Empty).GetHashCode() ^ (this.ControlerTypeName ?? string.Empty).GetHashCode();
     }
 

@@ -63,7 +63,7 @@ namespace INVITE.Serialization
 				//Assign fields
 				IEnumerable<FieldInfo> serializableFields = Enumerable.Empty<FieldInfo>();
 				for ( Type declaringType = type; declaringType != null; declaringType = declaringType.BaseType )
-					serializableFields = serializableFields.Concat( declaringType.GetFields( BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly ) );
+					serializableFields = serializableFields.Concat( declaringType.GetFields( flags | BindingFlags.DeclaredOnly ) );
 				serializableFields = serializableFields.Where( (FieldInfo f) => !f.IsNotSerialized );
 				
 				PropertyInfo[] myProp = type.GetProperties( BindingFlags.Public | BindingFlags.Instance );

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine library: not Unity's code. It holds only the members
-// that the game's scripts (001_Menus) call, doing their work in plain .NET: objects, components and
+// that the game's scripts (Assets) call, doing their work in plain .NET: objects, components and
 // messages; the host program (stubs/UnityHost) drives it through UnityEngine.Engine.
 using System;
 using System.Collections;

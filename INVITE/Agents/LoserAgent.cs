@@ -66,26 +66,26 @@ namespace INVITE.Agents
 
         protected void OnBonusDistributionStarted(IStartedEvent<IMultipleStepEffector<DistributeBonus>> evt)
         {
-            Dictionary<string, float> d = new Dictionary<string, float>();
-            List<string> l = this.BonusDistributer.ExecutingAction.ActivePlayers;
-            float f = this.BonusDistributer.ExecutingAction.Bonus;
+            Dictionary<string, float> distribution = new Dictionary<string, float>();
+            List<string> players = this.BonusDistributer.ExecutingAction.ActivePlayers;
+            float bonusLeft = this.BonusDistributer.ExecutingAction.Bonus;
 
-            for (int i = 0; i < l.Count; i++)
+            for (int i = 0; i < players.Count; i++)
             {
-                string id = l[i];
-                float w = f;
+                string id = players[i];
+                float share = bonusLeft;
 
                 // Every player but the last gets a random whole share of what is left; the last
                 // gets the whole remainder, so the shares add up to the bonus. With a bonus of 10
                 // and three players, draws of 4 then 3 give 4, 3 and 3.
-                if (i < l.Count - 1)
-                    w = InviteRandom.Instance.RandomBetween(0, (int)f);
+                if (i < players.Count - 1)
+                    share = InviteRandom.Instance.RandomBetween(0, (int)bonusLeft);
 
-                d.Add(id, w);
-                f -= w;
+                distribution.Add(id, share);
+                bonusLeft -= share;
             }
 
-            this.BonusDistributer.ExecutingAction.ApplyDistribution(d);
+            this.BonusDistributer.ExecutingAction.ApplyDistribution(distribution);
         }
 
         protected void OnBonusDistributionStopped(IStoppedEvent<IMultipleStepEffector<DistributeBonus>> evt)
@@ -121,9 +121,8 @@ namespace INVITE.Agents
 
         public void PlayRandomMiniGame()
         {
-            uint timeLeftToday = TimeLeftToday.Value;
             uint minTime = 0;
-            uint maxTime = timeLeftToday;
+            uint maxTime = TimeLeftToday.Value;
             // The game length is drawn between minDelay and maxDelay, with maxDelay set to 10 in
             // the constructor.
             uint time = InviteRandom.Instance.RandomBetween(minDelay, maxDelay);

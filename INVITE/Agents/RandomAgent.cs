@@ -116,8 +116,7 @@ namespace INVITE.Agents
 		{
 			// With no hours left the agent stops playing and only heads back to camp; it does
 			// nothing if already there.
-			uint time = TimeLeftToday.Value;
-			if (time > 0)
+			if (TimeLeftToday.Value > 0)
 			{
 				if (Locale.Value is IResourceSite)//The player's locale is a resource site, so the agent can play a minigame
 				{
@@ -132,7 +131,7 @@ namespace INVITE.Agents
 			else
 			{
 				// Player must go back to camsite, if it is not there yet
-				if ((object)Locale.Value != (object)Team.CampSite)
+				if (Locale.Value != Team.CampSite)
 					Mover.Start(new MoveTo(Team.CampSite));
 			}
 		}

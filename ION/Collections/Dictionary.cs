@@ -20,7 +20,7 @@ namespace ION.Collections
     {
       RequestMediators.Set(
         new Type[] { typeof(AddRequest), typeof(RemoveRequest), typeof(SetRequest) },
-        MediateChangeDicitonaryRequests );
+        MediateChangeDictionaryRequests );
 
       RequestExecutors.SetOnAccept<AddRequest>(ExecuteAdd);
       RequestExecutors.SetOnAccept<RemoveRequest>(ExecuteRemove);
@@ -171,7 +171,7 @@ namespace ION.Collections
       (evt.Item as IElement).Raise((Event)evt);
     }
 
-    private void MediateChangeDicitonaryRequests( IEnumerable<Request> requests )
+    private void MediateChangeDictionaryRequests( IEnumerable<Request> requests )
     {
       // Only requests of this dictionary's own change types are grouped; grouping uses the key's
       // default equality.

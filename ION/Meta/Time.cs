@@ -87,7 +87,7 @@ namespace ION.Meta
         public static bool operator >(Time a, Time b)
         {
             // Phases are ordered by their byte value within the same step.
-            return a.Step > b.Step || (a.Step == b.Step && (byte)a.Phase > (byte)b.Phase);
+            return a.Step > b.Step || (a.Step == b.Step && a.Phase > b.Phase);
         }
 
         public static bool operator <(Time a, Time b)

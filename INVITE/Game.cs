@@ -28,7 +28,7 @@ namespace INVITE {
 		private uint nWoodFitPlayer;
 		private uint numberOfMatch;
 		private uint woodRequiredForRaftCompletion;
-		private uint maxWoodCollecable;
+		private uint maxWoodCollectable;
 		private uint maximumPlayableDays;
 		private LinkedList<LinkedList<ITeam>> teamsRank;
 		private bool m_canStartNewDay = false;
@@ -91,7 +91,7 @@ namespace INVITE {
 	        }
 			// Example: 20 of 50 wood gives effort 0.4; with 10 per wood that is round(4) = 4,
 			// times the raft's wood with a Relative prize.
-			float playerEffort = (float) player.WoodCollected.Value / totalWoodCollected;
+			float playerEffort = player.WoodCollected.Value / totalWoodCollected;
 			uint playerReward;
 			switch(gameConfiguration.TypeOfPrize) {
 			case TypeOfPrice.Relative: playerReward = player.Team.BuildRaftTask.WoodGathered
@@ -119,7 +119,7 @@ namespace INVITE {
 			woodPerTimeUnit = config.WoodPerTimeUnit;
 			nWoodFitPlayer = (uint) config.UnitsOfWoodFitPlayer;
 			woodRequiredForRaftCompletion = (uint) config.WoodRequiredForRaftCompletion;
-			maxWoodCollecable = (uint) config.MaxWoodRaft;
+			maxWoodCollectable = (uint) config.MaxWoodRaft;
 			raftRewardDistributionRule = config.DistributionRule;
 			maximumPlayableDays = (uint) config.NumberDaysUntilEruption;
 			playerAbandonmentRule = config.AbandonmentRule;
@@ -139,7 +139,7 @@ namespace INVITE {
 			}
 			//PrizePerRaft
 			goldPerWoodUnit = config.GoldPerWood;
-			(Island.Instance).DaysLeftToEruption.Value = (uint) config.NumberDaysUntilEruption;
+			Island.Instance.DaysLeftToEruption.Value = (uint) config.NumberDaysUntilEruption;
 			
 			//==> Init Teams
 			var teams = CreateTeamsAndPlayers(config, agentsFolder);
@@ -153,7 +153,7 @@ namespace INVITE {
 			// Set one past the current day count so the first completed raft always opens a new
 			// rank group.
 			lastRaftCompletedUpdateTime = Island.Instance.DaysLeftToEruption.Value + 1;
-			(Island.Instance).DaysLeftToEruption.ValueChanged += OnDayChanged;
+			Island.Instance.DaysLeftToEruption.ValueChanged += OnDayChanged;
 			teamsRank = new LinkedList<LinkedList<ITeam>>();
 			numberOfTeamsThatCompletedRaft = (uint) Teams.Count();
 			
@@ -168,7 +168,7 @@ namespace INVITE {
 		}
 		
 		private IEnumerable<ITeam> CreateTeamsAndPlayers(GameConfiguration gameConfig, string agentsFolder) {
-			var rands = new System.Random();
+			var random = new System.Random();
 
 			var teams = new LinkedList<ITeam>();
 
@@ -224,28 +224,28 @@ namespace INVITE {
 						player.GoldCollected.SetValue((uint) initGold);
 						//Visual Information
 						if (player_config.Avatar.RandomTagnameColor) {
-							player.TagnameColor.SetValue(GetRandomEnum<TagNameColors>(rands));
+							player.TagnameColor.SetValue(GetRandomEnum<TagNameColors>(random));
 						} else {
 							player.TagnameColor.SetValue(player_config.Avatar.TagnameColor);
 						}
 						player.AvatarType.SetValue(player_config.Avatar.AvatarType);
 						if (player_config.Avatar.RandomHairStyle) {
-							player.HairStyle.SetValue(GetRandomEnum<HairStyles>(rands));
+							player.HairStyle.SetValue(GetRandomEnum<HairStyles>(random));
 						} else {
 							player.HairStyle.SetValue(player_config.Avatar.HairStyle);
 						}
 						if (player_config.Avatar.RandomHairColor) {
-							player.HairColor.SetValue(GetRandomEnum<HairColors>(rands));
+							player.HairColor.SetValue(GetRandomEnum<HairColors>(random));
 						} else {
 							player.HairColor.SetValue(player_config.Avatar.HairColor);
 						}
 						if (player_config.Avatar.RandomSkinColor) {
-							player.SkinColor.SetValue(GetRandomEnum<SkinColors>(rands));
+							player.SkinColor.SetValue(GetRandomEnum<SkinColors>(random));
 						} else {
 							player.SkinColor.SetValue(player_config.Avatar.SkinColor);
 						}
 						if (player_config.Avatar.RandomUniformColor) {
-							player.UniformColor.SetValue(GetRandomEnum<UniformColors>(rands));
+							player.UniformColor.SetValue(GetRandomEnum<UniformColors>(random));
 						} else {
 							player.UniformColor.SetValue(player_config.Avatar.UniformColor);
 						}
@@ -263,8 +263,8 @@ namespace INVITE {
 		/// members.
 		/// </summary>
 		private static T GetRandomEnum<T>(System.Random rand) {
-			var vs = (T[]) Enum.GetValues(typeof(T));
-			return vs[rand.Next(vs.Length)];
+			var values = (T[]) Enum.GetValues(typeof(T));
+			return values[rand.Next(values.Length)];
 		}
 
 		private void CreateLocales(IEnumerable<ITeam> teams) {
@@ -341,7 +341,7 @@ namespace INVITE {
 		}
 
 		public uint MaxWoodCollectable {
-			get { return maxWoodCollecable; }
+			get { return maxWoodCollectable; }
 		}
 
 		public uint MaximumPlayableDays {
@@ -421,18 +421,18 @@ namespace INVITE {
 			if(lastRaftCompletedUpdateTime == Island.Instance.DaysLeftToEruption.Value) {// its the same day
 				teamsRank.Last.Value.AddLast(team);
 			} else { 
-				var tmp = new LinkedList<ITeam>();
-				tmp.AddLast(team);
-				teamsRank.AddLast(tmp);
+				var sameDayTeams = new LinkedList<ITeam>();
+				sameDayTeams.AddLast(team);
+				teamsRank.AddLast(sameDayTeams);
 			}
 			lastRaftCompletedUpdateTime = Island.Instance.DaysLeftToEruption.Value;
 			// Rank is zero-based. GoldPerWood must have at least as many entries as there are
 			// distinct completion days, or the index lookup below throws.
-			team.RaftCompletionRank.SetValue((int)teamsRank.Count - 1);
+			team.RaftCompletionRank.SetValue(teamsRank.Count - 1);
 			switch(gameConfiguration.TypeOfPrize) {
-				case TypeOfPrice.Relative: team.RaftBonus.SetValue((float)((float)team.BuildRaftTask.WoodGathered * (float)GoldPerWoodUnit[((int)teamsRank.Count - 1)])); break;
+				case TypeOfPrice.Relative: team.RaftBonus.SetValue(team.BuildRaftTask.WoodGathered * GoldPerWoodUnit[teamsRank.Count - 1]); break;
 				case TypeOfPrice.Fixed:
-				default: team.RaftBonus.SetValue(GoldPerWoodUnit[((int)teamsRank.Count - 1)]); break;
+				default: team.RaftBonus.SetValue(GoldPerWoodUnit[teamsRank.Count - 1]); break;
 			}
 		}
 
@@ -475,9 +475,9 @@ namespace INVITE {
 				// The day count and the time of day start again too, or the first day of the
 				// rematch would never end.
 				lastCompletedDay = 0;
-				(Island.Instance).DaysPassed.SetValue(0);
-				(Island.Instance).TimeOfTheDay.SetValue(TimeOfDay.BeginDay);
-				(Island.Instance).DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
+				Island.Instance.DaysPassed.SetValue(0);
+				Island.Instance.TimeOfTheDay.SetValue(TimeOfDay.BeginDay);
+				Island.Instance.DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
 				// Same reset as in Initialize, so ranking restarts cleanly for the new match. The
 				// days left change only at the next update, so the new count is taken from the
 				// configuration.
@@ -511,9 +511,9 @@ namespace INVITE {
 			LogManager.Instance.Rematch();
 			hasGameEnded = false;
 			lastCompletedDay = 0;
-			(Island.Instance).DaysPassed.SetValue(0);
-			(Island.Instance).TimeOfTheDay.SetValue(TimeOfDay.BeginDay);
-			(Island.Instance).DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
+			Island.Instance.DaysPassed.SetValue(0);
+			Island.Instance.TimeOfTheDay.SetValue(TimeOfDay.BeginDay);
+			Island.Instance.DaysLeftToEruption.SetValue((uint) gameConfiguration.NumberDaysUntilEruption);
 			lastRaftCompletedUpdateTime = (uint) gameConfiguration.NumberDaysUntilEruption + 1;
 			teamsRank = new LinkedList<LinkedList<ITeam>>();
 			numberOfTeamsThatCompletedRaft = (uint) Teams.Count();

@@ -21,13 +21,13 @@ namespace INVITE
 			// nothing changes.
 			if (player.Locale.Value is IResourceSite)
 			{
-				Request r = base.Execute(action);
-				Request s = player.TimeLeftToday.Decrement(action.SpendTime);
+				Request request = base.Execute(action);
+				Request timeSpent = player.TimeLeftToday.Decrement(action.SpendTime);
 				// Example: SpendTime 3 with GoldPerTimeUnit 5 adds 15 gold and takes 3 from
 				// today's time.
-				Request t = player.GoldCollected.Increment(action.SpendTime * GoldPerTimeUnit);
-				r.Join(s, t);
-				return r;
+				Request goldGathered = player.GoldCollected.Increment(action.SpendTime * GoldPerTimeUnit);
+				request.Join(timeSpent, goldGathered);
+				return request;
 			}
 			else
 			{

@@ -28,10 +28,10 @@ namespace INVITE
         /// </summary>
         public Island() : base("Island", World.Instance.PhysicalSpace)
 		{
-            Request r = CreateRequest;
+            Request request = CreateRequest;
 			daysLeftToEruption = new Resource<IIsland>("DaysLeftToEruption", this, 0);
             daysPassed = new Resource<IIsland>("DaysPassed", this, 0);
-			r.Join(daysLeftToEruption.CreateRequest);
+			request.Join(daysLeftToEruption.CreateRequest);
 			m_timeOfDay = new Property<TimeOfDay, IIsland>("TimeOfDay", this, TimeOfDay.BeginDay);
 		}
 
@@ -62,7 +62,7 @@ namespace INVITE
 				return Request.InvalidRequest;
 			}
 
-			Request r = TimeOfTheDay.SetValue(TimeOfDay.DayEnd);
+			Request request = TimeOfTheDay.SetValue(TimeOfDay.DayEnd);
 
 			Game game = Game.Instance;
 			// foreach team still on the island reset variable
@@ -75,12 +75,12 @@ namespace INVITE
 					// foreach player then reinit
 					foreach (IPlayer player in team.Members.OfType<IPlayer>())
 					{
-						r.Join(player.IsReadyToStartDay.SetValue(false));
+						request.Join(player.IsReadyToStartDay.SetValue(false));
 					}
 				}
 			}
 
-			return r;
+			return request;
 		}
 
 		public Request StartNewDay()
@@ -93,8 +93,8 @@ namespace INVITE
 
 			// DaysPassed and DaysLeftToEruption change in the same request, so their sum stays
 			// fixed.
-			Request r = DaysPassed.Increment(1);
-			r.Join(DaysLeftToEruption.Decrement(1));
+			Request request = DaysPassed.Increment(1);
+			request.Join(DaysLeftToEruption.Decrement(1));
 
 			// Read after the decrement, so time, day-done flags and BeginDay are reset only while
 			// more than one day remains.
@@ -109,15 +109,15 @@ namespace INVITE
 						// foreach player then reinit
 						foreach (IPlayer player in team.Members.OfType<IPlayer>())
 						{
-							r.Join(player.TimeLeftToday.SetValue(game.PlayerTimePerDay));
-							r.Join(player.IsDayDone.SetValue(false));
+							request.Join(player.TimeLeftToday.SetValue(game.PlayerTimePerDay));
+							request.Join(player.IsDayDone.SetValue(false));
 						}
 					}
 				}
-				r.Join(TimeOfTheDay.SetValue(TimeOfDay.BeginDay));
+				request.Join(TimeOfTheDay.SetValue(TimeOfDay.BeginDay));
 			}
 
-			return r;
+			return request;
 		}
 
         public uint CurrentDay 

@@ -186,7 +186,7 @@ namespace INVITE
 			if(!WasKicked.Value)
 			{
 				// The float sum must not be negative, or the cast to uint is out of range.
-				Score = (uint)((float)goldCollected.Value+bonus);
+				Score = (uint)(goldCollected.Value+bonus);
 			}
 			else
 			{

@@ -22,11 +22,11 @@ namespace INVITE
 			// and passes; 3 units gives 105 and is refused.
 			if(player.Locale.Value is IResourceSite && player.Team.BuildRaftTask.WoodGathered + action.SpendTime*WoodPerTimeUnit <= player.Team.BuildRaftTask.MaxWoodCollectible)
 			{
-				Request r = base.Execute(action);
-				Request s = player.TimeLeftToday.Decrement(action.SpendTime);
-				Request t = player.WoodCollected.Increment(action.SpendTime * WoodPerTimeUnit);
-				r.Join(s, t);
-				return r;
+				Request request = base.Execute(action);
+				Request timeSpent = player.TimeLeftToday.Decrement(action.SpendTime);
+				Request woodGathered = player.WoodCollected.Increment(action.SpendTime * WoodPerTimeUnit);
+				request.Join(timeSpent, woodGathered);
+				return request;
 			}
 			else
 			{

@@ -85,7 +85,6 @@ namespace INVITE.Log
 
         // the output order might get messy if one agent runs time ahead of other agents, since the agents are cooperative level executed, a better solution would be to have a global log functions that assigns tickcounts...
         List<String> loglines;
-        List<String> loglines2;
         DateTime startTime;
         public bool loadedLog;
         bool matchEnd = false;
@@ -108,7 +107,6 @@ namespace INVITE.Log
             playertimestamps = new Dictionary<IPlayer, float>();
             playerlogs = new Dictionary<IPlayer, List<string>>();
             loglines = new List<string>();
-            loglines2 = new List<string>();
         }
 
         // METHODS
@@ -124,19 +122,19 @@ namespace INVITE.Log
         public void logPlace(String type, String place, float[] position)
         {
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
+            TimeSpan timeStamp = GetTimeStamp();
             // The position array must hold at least three entries (x, y, z) or indexing throws.
             // The PHYSICAL_PLACE prefix makes WriteToFile send this line to the positions file.
-            LogSave(PHYSICAL_PLACE + "_" + type + DIVIDER + place + DIVIDER + position[0] + DIVIDER + position[1] + DIVIDER + position[2], ms);
+            LogSave(PHYSICAL_PLACE + "_" + type + DIVIDER + place + DIVIDER + position[0] + DIVIDER + position[1] + DIVIDER + position[2], timeStamp);
         }
 
         public void logPlaceToPlayer(String type, String place, IPlayer agentToWrite, float[] position)
         {
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
+            TimeSpan timeStamp = GetTimeStamp();
             // Goes to the player's own list, which WriteToFile does not write, so it never reaches
             // the positions file.
-            LogSave(agentToWrite, PHYSICAL_PLACE + "_" + type + DIVIDER + place + DIVIDER + position[0] + DIVIDER + position[1] + DIVIDER + position[2], ms);
+            LogSave(agentToWrite, PHYSICAL_PLACE + "_" + type + DIVIDER + place + DIVIDER + position[0] + DIVIDER + position[1] + DIVIDER + position[2], timeStamp);
         }
 
         protected void logPlayerState(Player agent)
@@ -317,12 +315,11 @@ namespace INVITE.Log
 		protected void OnGameStartPlaying(IStartedEvent <IMultipleStepEffector<MiniGame>> evt)
         {
             Player p = evt.Effector.Agent as Player;
-            ITeam t = p.Team;
 
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
+            TimeSpan timeStamp = GetTimeStamp();
 
-            LogSave(MINI_GAME_STARTED + DIVIDER + p.Name, ms);
+            LogSave(MINI_GAME_STARTED + DIVIDER + p.Name, timeStamp);
             LogSave(LINEBREAK);
         }
 
@@ -330,9 +327,9 @@ namespace INVITE.Log
         {
             IPlayer p = evt.Effector.Agent as IPlayer;
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
+            TimeSpan timeStamp = GetTimeStamp();
 
-            LogSave(MINI_GAME_PLAYED + DIVIDER + p.Name, ms);
+            LogSave(MINI_GAME_PLAYED + DIVIDER + p.Name, timeStamp);
             LogSave(MINI_GAME_WOOD + p.MiniGamePlayer.GetLastPlayedWood());
             LogSave(MINI_GAME_GOLD + p.MiniGamePlayer.GetLastPlayedGold());
             // The time used is taken as wood plus gold from the last round, which assumes one time
@@ -346,8 +343,8 @@ namespace INVITE.Log
             IPlayer p = evt.Effector.Agent as IPlayer;
 
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(MOVE_STARTED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(MOVE_STARTED + DIVIDER + p.Name, timeStamp);
             LogSave(LOCATION_CURRENT + p.Locale.Value.Name);
             LogSave(LOCATION_DESTINATION + p.Mover.ExecutingAction.TargetSite.Name);
             LogSave(LINEBREAK);
@@ -358,8 +355,8 @@ namespace INVITE.Log
             IPlayer p = evt.Effector.Agent as IPlayer;
 
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(MOVE_STOPPED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(MOVE_STOPPED + DIVIDER + p.Name, timeStamp);
             LogSave(LOCATION_CURRENT + p.Locale.Value.Name);
             LogSave(LINEBREAK);
         }
@@ -368,8 +365,8 @@ namespace INVITE.Log
         {
             IPlayer p = evt.Effector.Agent as IPlayer;
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(SELECTING_PLAYERS_STARTED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(SELECTING_PLAYERS_STARTED + DIVIDER + p.Name, timeStamp);
             LogSave(SELECTING_MOTIVE + p.PlayerChooser.ExecutingAction.Motive);
             LogSave(LINEBREAK);
         }
@@ -378,8 +375,8 @@ namespace INVITE.Log
         {
             IPlayer p = evt.Effector.Agent as IPlayer;
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(SELECTING_PLAYERS_STOPPED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(SELECTING_PLAYERS_STOPPED + DIVIDER + p.Name, timeStamp);
             string method = "Manual";
             // An empty automaticChoice string means a person chose, so "Manual" is logged; any
             // other value is logged as the method name.
@@ -402,8 +399,8 @@ namespace INVITE.Log
         {
             IPlayer p = evt.Effector.Agent as IPlayer;
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(DISTRIBUTING_ASSETS_STARTED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(DISTRIBUTING_ASSETS_STARTED + DIVIDER + p.Name, timeStamp);
             LogSave(DISTRIBUTING_MOTIVE + p.BonusDistributer.ExecutingAction.Motive);
             LogSave(DISTRIBUTING_ASSETNR + p.BonusDistributer.ExecutingAction.Bonus);
             LogSave(LINEBREAK);
@@ -415,8 +412,8 @@ namespace INVITE.Log
             IPlayer p = evt.Effector.Agent as IPlayer;
 
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(DISTRIBUTING_ASSETS_STOPPED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(DISTRIBUTING_ASSETS_STOPPED + DIVIDER + p.Name, timeStamp);
 
             String method = "Manual";
             // Same rule as player selection: an empty distribfunc logs "Manual".
@@ -440,8 +437,8 @@ namespace INVITE.Log
             IPlayer p = evt.Effector.Agent as IPlayer;
 
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(VOTING_STARTED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(VOTING_STARTED + DIVIDER + p.Name, timeStamp);
             LogSave(VOTING_MOTIVE + p.Voter.ExecutingAction.Motive);
             foreach (String s in p.Voter.ExecutingAction.Options)
             {
@@ -455,8 +452,8 @@ namespace INVITE.Log
             IPlayer p = evt.Effector.Agent as IPlayer;
 
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
-            LogSave(VOTING_STOPPED + DIVIDER + p.Name, ms);
+            TimeSpan timeStamp = GetTimeStamp();
+            LogSave(VOTING_STOPPED + DIVIDER + p.Name, timeStamp);
             LogSave(VOTING_CHOICE + p.Voter.latestchoice);
             LogSave(LINEBREAK);
         }
@@ -465,12 +462,12 @@ namespace INVITE.Log
         {
             IPlayer p = evt.Property.Owner as IPlayer;
             // get timestamp
-            TimeSpan ms = GetTimeStamp();
+            TimeSpan timeStamp = GetTimeStamp();
             // Only the switch to emoting is logged; the switch back to false is ignored. This line
             // stores the TimeSpan text, not seconds, and has no player name.
             if (evt.Property.Value)
             {
-                LogSave(PLAYER_EMOTED + DIVIDER + ms);
+                LogSave(PLAYER_EMOTED + DIVIDER + timeStamp);
                 LogSave(EMOTION + p.Emoter.latestEmotion);
                 LogSave(LINEBREAK);
             }
@@ -486,10 +483,10 @@ namespace INVITE.Log
                 return;
             }
 
-            // Times are seconds since startTime as a float, not milliseconds despite the variable
-            // name. Example: 90.25 s after EnableLogger gives "label-90.25".
-            float msdiff = (float)diff.TotalSeconds;
-            loglines.Add(label + DIVIDER + msdiff);
+            // Times are seconds since startTime as a float. Example: 90.25 s after EnableLogger
+            // gives "label-90.25".
+            float seconds = (float)diff.TotalSeconds;
+            loglines.Add(label + DIVIDER + seconds);
 
         }
 
@@ -511,14 +508,14 @@ namespace INVITE.Log
                 return;
             }
 
-            List<String> a;
+            List<String> lines;
             // Requires the player to have been registered in EnableLogger; for an unknown player
             // TryGetValue leaves a null and the Add throws.
-            playerlogs.TryGetValue(agent, out a);
-            a.Add(label);
+            playerlogs.TryGetValue(agent, out lines);
+            lines.Add(label);
             // Reassigning the same list reference has no effect beyond the Add, since the
             // dictionary already holds that list.
-            playerlogs[agent] = a;
+            playerlogs[agent] = lines;
         }
 
         protected void LogSave(IPlayer agent, String label, TimeSpan diff)
@@ -527,13 +524,13 @@ namespace INVITE.Log
             {
                 return;
             }
-            List<String> a;
+            List<String> lines;
             // Same precondition as the untimed overload: the player must already own a list in
             // playerlogs.
-            playerlogs.TryGetValue(agent, out a);
-            float msdiff = (float)diff.TotalSeconds;
-            a.Add(label + DIVIDER + msdiff);
-            playerlogs[agent] = a;
+            playerlogs.TryGetValue(agent, out lines);
+            float seconds = (float)diff.TotalSeconds;
+            lines.Add(label + DIVIDER + seconds);
+            playerlogs[agent] = lines;
         }
 
         // Get the time elapsed since the start
@@ -542,10 +539,7 @@ namespace INVITE.Log
             // Uses local wall-clock time, so a clock or daylight-saving change during play shifts
             // all following timestamps. Before EnableLogger sets startTime, it is
             // DateTime.MinValue and the result is the full time since year 1.
-            DateTime dateTime1 = DateTime.Now;
-            TimeSpan ms = dateTime1 - startTime;
-
-            return ms;
+            return DateTime.Now - startTime;
         }
 
         // Listeners of State changes
@@ -581,7 +575,6 @@ namespace INVITE.Log
             {
 
                 // also stores the timestamps with player names as the key place
-                DateTime dateTime1 = DateTime.Now;
                 // Each player is added with Dictionary.Add, so calling EnableLogger twice for the
                 // same players throws on the duplicate key. The same holds for playerlogs below.
                 playertimestamps.Add(p, 0.0f); // *should* add match relative time stamps in float
@@ -786,11 +779,11 @@ namespace INVITE.Log
                 Directory.CreateDirectory(directory);
             }
             string path = directory + "/MATCHLOG_" + GameConfiguration.GAME_ID + "_Config&EventLog.txt";
-            string path2 = directory + "/MATCHLOG_" + GameConfiguration.GAME_ID + "_PositionsLog.txt";
+            string positionsPath = directory + "/MATCHLOG_" + GameConfiguration.GAME_ID + "_PositionsLog.txt";
 
             //appending to existing file when a log was loaded
             StreamWriter sw = new StreamWriter(path, loadedLog);
-            StreamWriter sw2 = new StreamWriter(path2, loadedLog);
+            StreamWriter positionsWriter = new StreamWriter(positionsPath, loadedLog);
 
             //write the physical places log to another file
             foreach (String l in loglines)
@@ -799,14 +792,14 @@ namespace INVITE.Log
                 // "REPORT" goes to the positions file. Every PHYSICAL_PLACE line contains it,
                 // which is how logPlace output ends up there.
                 if (l.Contains("REPORT")) //if this log is a REPORT, then save to a different file (the physical places one), otherwise to the event log one
-                    sw2.WriteLine(l);
+                    positionsWriter.WriteLine(l);
                 else
                     sw.WriteLine(l);
             }
 
             //Close the file
             sw.Close();
-            sw2.Close();
+            positionsWriter.Close();
             // Appended lines are not written again by the next append.
             if (loadedLog)
                 loglines.Clear();

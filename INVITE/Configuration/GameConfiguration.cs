@@ -566,17 +566,17 @@ namespace INVITE.Configuration
         public void Serialize(string fileName)
         {
             // FileMode.Create truncates an existing file.
-            Stream fs1 = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Write);
+            Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Write);
 
-            TextWriter writer = new StreamWriter(fs1, Encoding.UTF8);
+            TextWriter writer = new StreamWriter(stream, Encoding.UTF8);
 
             XmlSerializer serializer = new XmlSerializer(typeof(GameConfiguration));
 
-            // The writer is not flushed before fs1 is closed, so buffered output may not reach the
-            // file.
+            // Serialize flushes the XML writer it puts over this writer, and with it the buffered
+            // text, so closing the stream afterwards loses nothing.
             serializer.Serialize(writer, this);
 
-            fs1.Close();
+            stream.Close();
         }
 
         #endregion
@@ -604,19 +604,19 @@ namespace INVITE.Configuration
         {
             get
             {
-                string val = null;
+                string firstMessage = null;
 
                 // Stops at the first team whose message differs from the first team's. With no
                 // teams, or one, the result is true.
                 foreach (TeamConfiguration team in m_teams)
                 {
-                    if (val == null)
+                    if (firstMessage == null)
                     {
-                        // A null message on the first team leaves val null, so the comparison
-                        // starts again from the next team.
-                        val = team.PrimingMessage;
+                        // A null message on the first team leaves firstMessage null, so the
+                        // comparison starts again from the next team.
+                        firstMessage = team.PrimingMessage;
                     }
-                    else if (val != team.PrimingMessage)
+                    else if (firstMessage != team.PrimingMessage)
                     {
                         return false;
                     }
@@ -688,10 +688,10 @@ namespace INVITE.Configuration
                 // Shrinking drops teams from the end, and the same count of finishing-place ratios
                 // is dropped from the end. Example: 5 teams set to 3 removes indices 3 and 4 from
                 // both lists.
-                int n = m_teams.Count - value;
+                int count = m_teams.Count - value;
 
-                m_teams.RemoveRange(value, n);
-                m_goldPerWood.RemoveRange(value, n);
+                m_teams.RemoveRange(value, count);
+                m_goldPerWood.RemoveRange(value, count);
             }
         }
 
@@ -1124,15 +1124,15 @@ namespace INVITE.Configuration
                 // Compares every avatar with the first player's using isEqual. An empty team, or a
                 // first player with a null Avatar, gives true or restarts the comparison in the
                 // same way as the priming check.
-                AvatarConfiguraton val = null;
+                AvatarConfiguraton firstAvatar = null;
 
                 foreach(PlayerConfiguration player in Players)
                 {                    
-                    if (val == null)
+                    if (firstAvatar == null)
                     {
-                        val = player.Avatar;
+                        firstAvatar = player.Avatar;
                     }
-                    else if(!val.isEqual(player.Avatar))
+                    else if(!firstAvatar.isEqual(player.Avatar))
                     {
                         return false;
                     }

@@ -166,8 +166,8 @@ namespace INVITE.Serialization
 				case SerializationType.Object:
 					// The serializer of the declared type is the one built for the field, and the
 					// one that reads it back.
-					var ojectSerializer = s_objectSerializers[fieldType];
-					ojectSerializer.Serialize( writer, value, default_xml_namespace );
+					var objectSerializer = s_objectSerializers[fieldType];
+					objectSerializer.Serialize( writer, value, default_xml_namespace );
 					return;
 				}
 			}
@@ -194,7 +194,7 @@ namespace INVITE.Serialization
 					}
 					else
 					{
-						objectSerializer.Serialize( writer, enumerator.Current,default_xml_namespace );
+						objectSerializer.Serialize( writer, elem,default_xml_namespace );
 					}
 				}
 			}
@@ -300,9 +300,9 @@ namespace INVITE.Serialization
 					}
 					else
 					{
-						var sub = reader.ReadSubtree();
-						element = elementSerializer.Deserialize( sub );
-						sub.Close();
+						var elementReader = reader.ReadSubtree();
+						element = elementSerializer.Deserialize( elementReader );
+						elementReader.Close();
 					}
 					list.Add( element );
 				}
@@ -311,9 +311,9 @@ namespace INVITE.Serialization
 				
 				if ( collectionType.IsArray )
 				{
-					var a = Activator.CreateInstance( collectionType, list.Count ) as Array;
-					list.CopyTo( a, 0 );
-					return a;
+					var array = Activator.CreateInstance( collectionType, list.Count ) as Array;
+					list.CopyTo( array, 0 );
+					return array;
 				}
 				// The collection type needs a constructor taking an IEnumerable of its elements,
 				// as List<T> has.

@@ -164,11 +164,11 @@ public class GUIPrimingMessage : IGUI
 			GUILayout.BeginVertical ("box");
 			GUILayout.Label ("Bonus gold to be received upon completion of raft:", GUIStyles.label3MenuStyle);
 			for (int i = 0; i < m_goldBonus.Length; ++i) {
-				string aux = "\t" + AddOrdinal(i + 1) + " place: " + m_goldBonus[i];
+				string line = "\t" + AddOrdinal(i + 1) + " place: " + m_goldBonus[i];
 				// With a relative prize, the bonus is a multiplier per unit of wood, not a fixed
 				// amount of gold.
-				if (m_isRelative) aux += " x units of wood";
-				GUILayout.Label (aux, GUIStyles.label3MenuStyle);
+				if (m_isRelative) line += " x units of wood";
+				GUILayout.Label (line, GUIStyles.label3MenuStyle);
 			}
 			GUILayout.EndVertical ();
 		}

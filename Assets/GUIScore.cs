@@ -137,15 +137,15 @@ public class GUIScore : IGUI
 		float max = (GUIWidth - 126)/3;
 		scrollPos = GUILayout.BeginScrollView (scrollPos);
 		for(int i = 0; i < m_data.Length; ++i) {
-			PlayerData aux = m_data[i];
+			PlayerData row = m_data[i];
 			// A row whose name is exactly "ME" gets a visible box to mark it out.
-			GUILayout.BeginHorizontal((aux.Name == "ME") ? "box": "InvisibleBox");
+			GUILayout.BeginHorizontal((row.Name == "ME") ? "box": "InvisibleBox");
 			GUILayout.FlexibleSpace ();
-			GUILayout.Label (aux.Name, GUIStyles.TextLeftFieldStyle, GUILayout.Width(max));
-			GUILayout.Label (aux.TeamName, GUIStyles.TextFieldStyle, GUILayout.Width(max));
+			GUILayout.Label (row.Name, GUIStyles.TextLeftFieldStyle, GUILayout.Width(max));
+			GUILayout.Label (row.TeamName, GUIStyles.TextFieldStyle, GUILayout.Width(max));
 			// A zero score is shown as a plain "0" with no breakdown.
-			string s = (aux.Score == 0) ? "0" : aux.Score + " (" + aux.Gold + " gold + " + aux.Prize + " prize)";
-			GUILayout.Label (s, GUIStyles.TextFieldStyle, GUILayout.Width(max));
+			string score = (row.Score == 0) ? "0" : row.Score + " (" + row.Gold + " gold + " + row.Prize + " prize)";
+			GUILayout.Label (score, GUIStyles.TextFieldStyle, GUILayout.Width(max));
 			GUILayout.FlexibleSpace ();
 			GUILayout.EndHorizontal ();
 		}

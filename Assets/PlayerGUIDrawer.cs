@@ -225,13 +225,13 @@ public abstract class PlayerGUIDrawer : GUIDrawer
         {
             GUIDisplay.Instance.loadPlayersInfo();
             m_waitingForOthers = false;
-            bool x = CheckIfAllRaftsLeftIsland();
+            bool allRaftsLeft = CheckIfAllRaftsLeftIsland();
 
 
             ITeam team = IONPlayer.Team;
 
             // Day 0 or every raft gone ends the match before any bonus update.
-            if (newday == 0 || x)
+            if (newday == 0 || allRaftsLeft)
             {
                 EndGame();
             }

@@ -23,19 +23,19 @@ public class ReadSceneNames : MonoBehaviour
     /// </summary>
     private static string[] ReadNames()
     {
-        List<string> temp = new List<string>();
-        foreach (EditorBuildSettingsScene S in EditorBuildSettings.scenes)
+        List<string> names = new List<string>();
+        foreach (EditorBuildSettingsScene scene in EditorBuildSettings.scenes)
         {
-            if (S.enabled)
+            if (scene.enabled)
             {
-                string name = S.path.Substring(S.path.LastIndexOf('/') + 1);
+                string name = scene.path.Substring(scene.path.LastIndexOf('/') + 1);
                 // Removes the last 6 characters of the file name, which is the length of ".unity".
                 // For example, "Levels/Main.unity" becomes "Main".
                 name = name.Substring(0, name.Length - 6);
-                temp.Add(name);
+                names.Add(name);
             }
         }
-        return temp.ToArray();
+        return names.ToArray();
     }
 
     [MenuItem("CONTEXT/ReadSceneNames/Update Scene Names")]

@@ -73,14 +73,14 @@ public class SaveMenu : CenteredWindow
         GUILayout.Space(5);
         // GUI.changed is cleared to catch edits to this text field only, then the earlier flag is
         // restored so outer code still sees changes.
-        var temp = GUI.changed;
+        var changedBefore = GUI.changed;
         GUI.changed = false;
         this.m_filename = GUILayout.TextField(m_filename, GUIStyles.rowLabelStyle, GUILayout.ExpandWidth(true));
         if (GUI.changed)
         {
             this.updateOptions();
         }
-        GUI.changed |= temp;
+        GUI.changed |= changedBefore;
 
         GUILayout.Space(5);
         m_availableFiles.Draw(GUIStyles.ComboBoxButtonStyle, GUIStyles.ComboBoxListElementStyle, GUILayout.ExpandWidth(false));

@@ -21,15 +21,15 @@ public class ScoreTeamsOptionalGUI
         IPlayer player = ION.Agents.World.Instance.Agents[GlobalGameNetworkServices.Instance.LocalPlayerName] as IPlayer;
         myTeam = player.Team.Name.ToString();
 
-        IEnumerator<ITeam> teamsEnumerator1 = INVITE.Game.Instance.Teams.GetEnumerator();
+        IEnumerator<ITeam> teamsEnumerator = INVITE.Game.Instance.Teams.GetEnumerator();
         woodList = new List<uint>();
         teamsNameList = new List<String>();
 
         // woodList and teamsNameList are filled in parallel, one entry per team in enumeration
         // order; NewDay relies on that order.
-        while (teamsEnumerator1.MoveNext())
+        while (teamsEnumerator.MoveNext())
         {
-            teamsNameList.Add(teamsEnumerator1.Current.Name.ToString());
+            teamsNameList.Add(teamsEnumerator.Current.Name.ToString());
             woodList.Add(0);
         }
 
@@ -52,14 +52,14 @@ public class ScoreTeamsOptionalGUI
     /// starting at zero.
     /// </summary>
     public void NewDay() {
-        IEnumerator<ITeam> teamsEnumerator2 = INVITE.Game.Instance.Teams.GetEnumerator();
-        int aux = 0;
-        while (teamsEnumerator2.MoveNext())
+        IEnumerator<ITeam> teamsEnumerator = INVITE.Game.Instance.Teams.GetEnumerator();
+        int teamIndex = 0;
+        while (teamsEnumerator.MoveNext())
         {
             // Assumes the team list has the same length and order as at construction, otherwise
             // the index goes out of range or is misaligned.
-            woodList[aux] = teamsEnumerator2.Current.BuildRaftTask.WoodGathered;
-            aux++;
+            woodList[teamIndex] = teamsEnumerator.Current.BuildRaftTask.WoodGathered;
+            teamIndex++;
         }
     }
 

@@ -1009,10 +1009,10 @@ public partial class ServerSimulationUpdate : MonoBehaviour {
     private void RaftLeaving(ITeam team){
         if (!team.PlayersFit)
             return;
-        GameObject o;
-        // If no locale matches the camp site, o stays null and the next line throws.
-        Zone.UnityLocales.TryGetValue(team.CampSite, out o);
-        Transform raft = o.transform.parent.FindChild ("raft");
+        GameObject campZone;
+        // If no locale matches the camp site, campZone stays null and the next line throws.
+        Zone.UnityLocales.TryGetValue(team.CampSite, out campZone);
+        Transform raft = campZone.transform.parent.FindChild ("raft");
         foreach (IPlayer member in team.Members) {
             // Kicked members stay on the island. Every other member is placed on the raft, but
             // only AIs and the local player are put into riding animation here.

@@ -641,8 +641,8 @@ namespace GUIExtention
 
         private static GUIContent enumToGUIContent(E value)
         {
-            String n = Enum.GetName(typeof(E), value);
-            return new GUIContent(n);
+            String name = Enum.GetName(typeof(E), value);
+            return new GUIContent(name);
         }
 
         protected override E getDefaultValue()

@@ -39,12 +39,12 @@ namespace GUIExtention
         public void Draw()
         {
             //create a copy to be safe
-            List<GUIWindow> temp = new List<GUIWindow>(m_list);
+            List<GUIWindow> windows = new List<GUIWindow>(m_list);
             // Iterates a copy because a window may close itself while drawing, which removes it
             // from m_list.
-            for (int i = 0, e = temp.Count; i < e; i++)
+            for (int i = 0, e = windows.Count; i < e; i++)
             {
-                GUIWindow w = temp[i];
+                GUIWindow w = windows[i];
                 // Only the last window, the highest layer after sorting, is brought to front each
                 // frame.
                 w.Draw(object.ReferenceEquals(w, m_focusedWindow), i == e - 1);
@@ -70,8 +70,8 @@ namespace GUIExtention
         public void Update()
         {
             //create a copy to be safe
-            List<GUIWindow> temp = new List<GUIWindow>(m_list);
-            foreach (var w in temp)
+            List<GUIWindow> windows = new List<GUIWindow>(m_list);
+            foreach (var w in windows)
             {
                 w.internal_update();
             }

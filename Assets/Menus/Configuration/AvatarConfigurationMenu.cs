@@ -504,9 +504,9 @@ namespace Menus.Configuration
         /// </summary>
         private static T RandomEnum<T>()
         {
-            Array a = System.Enum.GetValues(typeof(T));
+            Array values = System.Enum.GetValues(typeof(T));
 
-            return RandomElement<T>(a as T[]);
+            return RandomElement<T>(values as T[]);
         }
 
         /// <summary>

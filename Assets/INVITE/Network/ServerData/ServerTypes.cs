@@ -173,8 +173,8 @@ namespace INVITE.Network.ServerData
                 if (dif != 0) return dif;
             }
 
-            int dif2 = InvitePort - other.InvitePort;
-            if (dif2 != 0) return dif2;
+            int portDif = InvitePort - other.InvitePort;
+            if (portDif != 0) return portDif;
             return IonPort - other.IonPort;
         }
     }

@@ -136,18 +136,7 @@ public class GUIPrimingMessage : IGUI
 
 	private static string AddOrdinal (int i)
 	{
-		string num = i.ToString ();
-		// Only the last digit is checked, so 11, 12 and 13 come out as "11st", "12nd" and "13rd".
-		switch (num [num.Length - 1]) {
-		case '1' :
-			return num + "st";
-		case '2' :
-			return num + "nd";
-		case '3' :
-			return num + "rd";
-		default :
-			return num + "th";
-		}
+		return i + MenuAuxiliaryFunctions.getNumberThString (i);
 	}
 
 	private void DoMainMenu (int windowId)

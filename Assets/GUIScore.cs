@@ -73,12 +73,12 @@ public class GUIScore : IGUI
 
 		// playerScores is a flat list of four entries per player: name, team, gold and score. Any
 		// leftover entries past a multiple of four are ignored.
-		int len = playerScores.Count / 4;
+		int len = playerScores.Count / ElementsPerPlayer;
 		m_data = new PlayerData[len];
 
 		// populate information data
 		for (int i = 0; i < m_data.Length; ++i) {
-			int j = i * 4;
+			int j = i * ElementsPerPlayer;
 			m_data[i].Name = (string) playerScores[j + 0];
 			m_data[i].TeamName = (string) playerScores[j + 1];
 			// These are unboxing casts, so the boxed values must really be uint, or the cast

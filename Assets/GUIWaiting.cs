@@ -45,8 +45,8 @@ public class GUIWaiting
     {
         // temporary - restore skin back to normal
 		GUI.skin = GUIStyles.customSkin;
-        widthMenuWindow = (int)((float)Screen.width * 0.75f);
-        heightMenuWindow = (int)((float)Screen.height * 0.4f);
+        widthMenuWindow = (int)(Screen.width * 0.75f);
+        heightMenuWindow = (int)(Screen.height * 0.4f);
 
         mainMenuWindow = new Rect( (Screen.width - widthMenuWindow) * 0.5f, (Screen.height - heightMenuWindow) * 0.5f, widthMenuWindow, heightMenuWindow);
         GUILayout.Window(0, mainMenuWindow, DoMainMenu, string.Empty);

@@ -145,8 +145,7 @@ public static class DirectoryManagement
             CreateDirectory(GameConfigurationsPath);
         }
 
-        String[] files = Directory.GetFiles(GameConfigurationsPath, "*.xml");
-        return files;
+        return Directory.GetFiles(GameConfigurationsPath, "*.xml");
     }
     /// <summary>
     /// Creates subdirectories as needed in order to reach the given path.

@@ -38,10 +38,10 @@ namespace INVITE
         {
             get
             {
-                IEnumerable<IResourceSite> resorces = Island.Instance.Descendants.OfType<IResourceSite>();
-                int numberOfSites = resorces.Count();
-                // Throws ArgumentOutOfRangeException when there are no resource sites, because the
-                // upper bound becomes 0 and is below the lower bound.
+                IEnumerable<IResourceSite> resources = Island.Instance.Descendants.OfType<IResourceSite>();
+                int numberOfSites = resources.Count();
+                // With no resource sites the draw is 0 and the modulo below throws
+                // DivideByZeroException.
                 int randomResult = random.Next(0, numberOfSites * 10000);
 
                 // With 3 sites, a draw of 20005 gives 20005 % 3 = 2, so the third resource site is
@@ -49,9 +49,7 @@ namespace INVITE
                 int chosenResourceSite = randomResult % numberOfSites;
 
 
-                IResourceSite result = resorces.ElementAt(chosenResourceSite);
-
-                return result;
+                return resources.ElementAt(chosenResourceSite);
             }
         }
 

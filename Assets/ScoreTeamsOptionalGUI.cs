@@ -19,7 +19,7 @@ public class ScoreTeamsOptionalGUI
     private ScoreTeamsOptionalGUI()
 	{
         IPlayer player = ION.Agents.World.Instance.Agents[GlobalGameNetworkServices.Instance.LocalPlayerName] as IPlayer;
-        myTeam = player.Team.Name.ToString();
+        myTeam = player.Team.Name;
 
         IEnumerator<ITeam> teamsEnumerator = INVITE.Game.Instance.Teams.GetEnumerator();
         woodList = new List<uint>();
@@ -29,7 +29,7 @@ public class ScoreTeamsOptionalGUI
         // order; NewDay relies on that order.
         while (teamsEnumerator.MoveNext())
         {
-            teamsNameList.Add(teamsEnumerator.Current.Name.ToString());
+            teamsNameList.Add(teamsEnumerator.Current.Name);
             woodList.Add(0);
         }
 
